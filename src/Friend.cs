@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class Friend : MonoBehaviour {
+	
+	public UIEventListener[] mClickLIstener;
+	
+	private GameObject mBottomMenu;
+
+
+
+	// Use this for initialization
+	void Start () 
+	{
+		
+		foreach(UIEventListener mClick in mClickLIstener)
+		{
+			mClick.onClick = OnClick;
+		}
+		mBottomMenu = Resources.Load("prefab/BottmMenu") as GameObject;
+	}
+
+	
+	void OnClick(GameObject go)
+	{
+
+		
+		GameObject obj = NGUITools.AddChild(transform.parent.gameObject, mBottomMenu) as GameObject;
+		ButtomMenu bottomMenu = obj.GetComponent<ButtomMenu>();
+		bottomMenu.OnBottomMenu();
+		
+		DestroyImmediate(gameObject);
+	
+	}
+	
+	
+}

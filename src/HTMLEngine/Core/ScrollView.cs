@@ -1,0 +1,93 @@
+using HTMLEngine;
+using HTMLEngine.Core.MemoryPools;
+using HTMLEngine.Core;
+using System;
+using System.Diagnostics;
+using UnityEngine;
+
+namespace HTMLEngine.Core {
+	internal enum TextAlign {
+		Left, Right, Center, Justify
+	}
+
+	internal enum VertAlign {
+		Top, Middle, Bottom
+	}
+
+	[Flags]
+	internal enum DrawTextDeco {
+		None=0,
+		Underline=1,
+		Strike=2,
+	}
+	
+	public enum DrawTextEffect {
+		None, Shadow, Outline
+	}
+	
+	[Flags]
+	internal enum FontStyle {
+		Normal=0,
+		Bold=1,
+		Italic=2,
+		Underline=4,
+		Strike=8
+	}
+	
+	internal delegate bool ReaderDelegate(Reader reader);
+}
+
+namespace HTMLEngine {
+	public enum HtLogLevel {
+		Debug, Info, Warning, Error
+	}
+
+	internal delegate void ObjectPoolHandler(PoolableObject obj);
+}
+
+namespace AnimationOrTween {
+	public enum Trigger {
+		OnClick,
+		OnHover,
+		OnPress,
+		OnHoverTrue,
+		OnHoverFalse,
+		OnPressTrue,
+		OnPressFalse,
+		OnActivate,
+		OnActivateTrue,
+		OnActivateFalse,
+		OnDoubleClick,
+		OnSelect,
+		OnSelectTrue,
+		OnSelectFalse,
+	}
+
+	public enum Direction {
+		Reverse = -1,
+		Toggle = 0,
+		Forward = 1,
+	}
+
+	public enum EnableCondition {
+		DoNothing = 0,
+		EnableThenPlay = 1,
+	}
+
+	public enum DisableCondition {
+		DisableAfterReverse = -1,
+		DoNotDisable = 0,
+		DisableAfterForward = 1,
+	}
+}
+
+public enum ORTimerStart { 
+	DontStart = 0,
+	Awake,
+	Start,
+}
+
+public enum ORTimerMode { 
+	Normal = 0,
+	Pattern,
+}

@@ -1,0 +1,81 @@
+using UnityEngine;
+
+public class LOGIN_OnTextChanged : MonoBehaviour
+{
+	private enum INPUT
+	{
+		ID,
+		PASSWORD,
+		ID_BACKSPACE,
+		PASS_BACKSPACE
+	}
+
+	public UIInput miptPw;
+
+	public UIInput miptId;
+
+	public UIImageButton mbtnClose;
+
+	private char BACK_SPACE = '<';
+
+	private void Start()
+	{
+		this.miptId.validator += new UIInput.Validator(this.ValidatorID);
+		this.miptPw.validator += new UIInput.Validator(this.ValidatorPass);
+	}
+
+	private void Update()
+	{
+		if (Input.GetKeyDown(KeyCode.Backspace))
+		{
+			if (this.miptId.selected)
+			{
+				this.TextChangeListener(string.Empty, this.BACK_SPACE, LOGIN_OnTextChanged.INPUT.ID_BACKSPACE);
+			}
+			else if (this.miptPw.selected)
+			{
+				this.TextChangeListener(string.Empty, this.BACK_SPACE, LOGIN_OnTextChanged.INPUT.PASS_BACKSPACE);
+			}
+		}
+	}
+
+	private char TextChangeListener(string currentText, char nextchar, LOGIN_OnTextChanged.INPUT callInput)
+	{
+		string text = NGUITools.StripSymbols(this.miptId.text);
+		string text2 = NGUITools.StripSymbols(this.miptPw.text);
+		if (callInput == LOGIN_OnTextChanged.INPUT.ID)
+		{
+			text += nextchar;
+		}
+		else if (callInput == LOGIN_OnTextChanged.INPUT.PASSWORD)
+		{
+			text2 += nextchar;
+		}
+		else if (callInput == LOGIN_OnTextChanged.INPUT.ID_BACKSPACE)
+		{
+			if (text.Length > 0)
+			{
+				text = text.Substring(0, text.Length - 1);
+			}
+		}
+		else if (callInput == LOGIN_OnTextChanged.INPUT.PASS_BACKSPACE && text2.Length > 0)
+		{
+			text2 = text2.Substring(0, text2.Length - 1);
+		}
+		if (string.IsNullOrEmpty(text) || string.IsNullOrEmpty(text2))
+		{
+			this.mbtnClose.transform.GetComponentInChildren<UILabel>().text = text2;
+		}
+		return nextchar;
+	}
+
+	private char ValidatorID(string currentText, char nextChar)
+	{
+		return this.TextChangeListener(currentText, nextChar, LOGIN_OnTextChanged.INPUT.ID);
+	}
+
+	private char ValidatorPass(string currentText, char nextChar)
+	{
+		return this.TextChangeListener(currentText, nextChar, LOGIN_OnTextChanged.INPUT.PASSWORD);
+	}
+}

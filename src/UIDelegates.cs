@@ -1,0 +1,3 @@
+public delegate void ModifyFinished(string key, string value);
+
+public delegate void OnItemClick(int idx);

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public delegate void ClickDelegate(UIPopupState state);
+
+public enum UIPopupDiv {
+
+	ONE, TWO
+}
+public enum UIPopupState {
+	
+	SUBMIT, CANCEL 
+}
