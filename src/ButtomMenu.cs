@@ -70,7 +70,7 @@ public class ButtomMenu : MonoBehaviour {
 		mTarget = GetComponentsInChildren<UISprite>()[1];
 		
 
-		// A pending FEED, RECV_MSG or SPEED_MESSAGE request skips the menu: that page is added
+		// A pending FEED, MESSAGE or SPEED_MESSAGE request skips the menu: that page is added
 		// under the parent and the menu removes itself at once, while any other value shows the
 		// menu sliding up.
 		if (DataManager.Instance.OnNextPageEvent == DataManager.NEXT_EVENT.FEED)
@@ -78,7 +78,7 @@ public class ButtomMenu : MonoBehaviour {
 			OnFeed();
 			DestroyImmediate(gameObject);
 		}
-		else if ( DataManager.Instance.OnNextPageEvent == DataManager.NEXT_EVENT.RECV_MSG )
+		else if ( DataManager.Instance.OnNextPageEvent == DataManager.NEXT_EVENT.MESSAGE )
 		{
 			OnMessage();
 			DestroyImmediate(gameObject);

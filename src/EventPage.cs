@@ -154,7 +154,7 @@ public class EventPage : MonoBehaviour {
 	
 	private void OnPopConfrim( UIPopupState state)
 	{
-		if( state == UIPopupState.ConfrimButton )
+		if( state == UIPopupState.SUBMIT )
 		{   
 			if(Application.platform.Equals(RuntimePlatform.Android))
 			{				

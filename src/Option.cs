@@ -1,4 +1,3 @@
-using Ultra;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
@@ -67,7 +66,7 @@ public class Option : MonoBehaviour
 		
 		PrefsManager.Instance.clearAutoLogin();
 		
-		if(UIPopupState.Yes == state)
+		if(UIPopupState.SUBMIT == state)
 		{			
 			Application.LoadLevel(0);			
 			PrefsManager.Instance.clearUserLoginInfo();

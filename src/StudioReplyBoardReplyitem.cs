@@ -56,7 +56,7 @@ public class StudioReplyBoardReplyitem : MonoBehaviour {
     private void OnPopClick(UIPopupState state)
     {
 
-        if (state == UIPopupState.Confirm)
+        if (state == UIPopupState.SUBMIT)
         {
             mHttpcon.onConnection(mHttpcon.Parser.ReqFamBoardReplyDelete(PrefsManager.Instance.getStudioSN(), ReplyID));			
         }

@@ -106,7 +106,7 @@ public class StudioView : StudioParent {
     private void OnPopClick(UIPopupState state)
     {
         
-        if (state == UIPopupState.Confirm)
+        if (state == UIPopupState.SUBMIT)
         {
             mHttpcon.onConnection(mHttpcon.Parser.ReqFamBoardDelete(PrefsManager.Instance.getFamSN(),mstrMsgID));
             

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Ultra;
 using System.Collections.Generic;
 
 public class SpeedMessageNextBar : MonoBehaviour {

@@ -80,14 +80,3 @@ namespace AnimationOrTween {
 		DisableAfterForward = 1,
 	}
 }
-
-public enum ORTimerStart { 
-	DontStart = 0,
-	Awake,
-	Start,
-}
-
-public enum ORTimerMode { 
-	Normal = 0,
-	Pattern,
-}

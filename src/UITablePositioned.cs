@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// The table that holds a friend group's rows (FriendGroup adds them at run time).
+/// </summary>
+public class UITablePositioned : UITable {
+}

@@ -1,0 +1,316 @@
+// Stand-in for NGUI's input side: UICamera sends a click, press or typing to an object as NGUI
+// does (OnPress, OnSelect, OnClick, OnInput), UIEventListener turns those into delegates, and the
+// interactive widgets (UIInput, UICheckbox, UIPopupList, UIImageButton, UISlider, UIScrollBar) react.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+	public static Camera currentCamera;
+	public static Vector2 lastTouchPosition;
+	public static GameObject hoveredObject;
+	static GameObject mSelected;
+
+	public static GameObject selectedObject
+	{
+		get { return mSelected; }
+		set
+		{
+			if (mSelected == value) return;
+			if (mSelected != null) mSelected.SendMessage("OnSelect", false, SendMessageOptions.DontRequireReceiver);
+			mSelected = value;
+			if (value != null) value.SendMessage("OnSelect", true, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	static void At(GameObject go)
+	{
+		currentCamera = Camera.main;
+		lastTouchPosition = currentCamera != null ? (Vector2)currentCamera.WorldToScreenPoint(go.transform.position) : (Vector2)go.transform.position;
+		Input.mousePosition = lastTouchPosition;
+	}
+
+	/// <summary>A finger down on the object: OnPress(true), then it becomes the selection.</summary>
+	public static void Press(GameObject go)
+	{
+		At(go);
+		hoveredObject = go;
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		selectedObject = go;
+	}
+
+	/// <summary>The finger up again: OnPress(false).</summary>
+	public static void Release(GameObject go)
+	{
+		At(go);
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>A tap: press, release and OnClick.</summary>
+	public static void Click(GameObject go)
+	{
+		Press(go);
+		Release(go);
+		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>Typing into an object: it is selected, then gets OnInput with the text.</summary>
+	public static void Type(GameObject go, string text)
+	{
+		selectedObject = go;
+		go.SendMessage("OnInput", text, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
+public class UIEventListener : MonoBehaviour
+{
+	public delegate void VoidDelegate(GameObject go);
+	public delegate void BoolDelegate(GameObject go, bool state);
+	public delegate void StringDelegate(GameObject go, string text);
+
+	public object parameter;
+	public VoidDelegate onSubmit;
+	public VoidDelegate onClick;
+	public BoolDelegate onPress;
+	public BoolDelegate onSelect;
+	public StringDelegate onInput;
+
+	void OnSubmit() { if (onSubmit != null) onSubmit(gameObject); }
+	void OnClick() { if (onClick != null) onClick(gameObject); }
+	void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
+	void OnSelect(bool selected) { if (onSelect != null) onSelect(gameObject, selected); }
+	void OnInput(string text) { if (onInput != null) onInput(gameObject, text); }
+
+	public static UIEventListener Get(GameObject go)
+	{
+		UIEventListener listener = go.GetComponent<UIEventListener>();
+		return listener ?? go.AddComponent<UIEventListener>();
+	}
+}
+
+public class UIInput : MonoBehaviour
+{
+	public delegate char Validator(string currentText, char nextChar);
+	public delegate void OnSubmit(string inputString);
+
+	public static UIInput current;
+	public UILabel label;
+	public int maxChars;
+	public bool isPassword;
+	public string caratChar = "|";
+	public GameObject eventReceiver;
+	public string functionName = "OnSubmit";
+	public Validator validator;
+	public OnSubmit onSubmit;
+	[SerializeField] string mText = "";
+
+	public string text
+	{
+		get { return mText; }
+		set
+		{
+			mText = value ?? "";
+			if (label != null) label.text = isPassword ? new string('*', mText.Length) : mText;
+		}
+	}
+	public bool selected
+	{
+		get { return UICamera.selectedObject == gameObject; }
+		set { if (value) UICamera.selectedObject = gameObject; else if (selected) UICamera.selectedObject = null; }
+	}
+	public string defaultText { get; set; }
+
+	/// <summary>Each typed character goes through the validator; '\b' erases, '\n' submits.</summary>
+	void OnInput(string input)
+	{
+		foreach (char c in input)
+		{
+			if (c == '\b') { if (mText.Length > 0) text = mText.Substring(0, mText.Length - 1); continue; }
+			if (c == '\n' || c == '\r')
+			{
+				current = this;
+				if (onSubmit != null) onSubmit(mText);
+				if (eventReceiver != null) eventReceiver.SendMessage(functionName, mText, SendMessageOptions.DontRequireReceiver);
+				current = null;
+				continue;
+			}
+			char ch = validator != null ? validator(mText, c) : c;
+			if (ch == 0 || (maxChars > 0 && mText.Length >= maxChars)) continue;
+			text = mText + ch;
+		}
+		SendMessage("OnInputChanged", this, SendMessageOptions.DontRequireReceiver);
+	}
+
+	public override string ToString() { return mText; }
+}
+
+public class UICheckbox : MonoBehaviour
+{
+	public delegate void OnStateChange(bool state);
+
+	public static UICheckbox current;
+	public UISprite checkSprite;
+	public bool startsChecked;
+	public Transform radioButtonRoot;
+	public bool optionCanBeNone;
+	public GameObject eventReceiver;
+	public string functionName = "OnActivate";
+	/// <summary>The garden's item boxes name the floor controller that they activate.</summary>
+	public GameObject floorReceiver;
+	public OnStateChange onStateChange;
+	[SerializeField] bool mChecked;
+	bool mStarted;
+
+	public bool isChecked
+	{
+		get { return mChecked; }
+		set { if (!mStarted) { startsChecked = value; mChecked = value; } else if (radioButtonRoot == null || value || optionCanBeNone) Set(value); }
+	}
+
+	void Awake() { mChecked = startsChecked; }
+
+	void Start()
+	{
+		mStarted = true;
+		if (checkSprite != null) checkSprite.alpha = mChecked ? 1f : 0f;
+	}
+
+	void OnClick() { if (enabled) isChecked = !mChecked; }
+
+	void Set(bool state)
+	{
+		if (mChecked == state) return;
+		if (radioButtonRoot != null && state)
+			foreach (UICheckbox cb in radioButtonRoot.GetComponentsInChildren<UICheckbox>(true))
+				if (cb != this && cb.radioButtonRoot == radioButtonRoot) cb.Set(false);
+		mChecked = state;
+		if (checkSprite != null) checkSprite.alpha = state ? 1f : 0f;
+		current = this;
+		if (onStateChange != null) onStateChange(state);
+		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+			eventReceiver.SendMessage(functionName, state, SendMessageOptions.DontRequireReceiver);
+		current = null;
+	}
+}
+
+/// <summary>A click opens the list as child objects named after the items; a click on one selects it.</summary>
+public class UIPopupList : MonoBehaviour
+{
+	public delegate void OnSelectionChange(string item);
+
+	public static UIPopupList current;
+	public List<string> items = new List<string>();
+	public UILabel textLabel;
+	public GameObject eventReceiver;
+	public string functionName = "OnSelectionChange";
+	public OnSelectionChange onSelectionChange;
+	[SerializeField] string mSelectedItem;
+	GameObject mChild;
+
+	public string selection
+	{
+		get { return mSelectedItem; }
+		set
+		{
+			if (mSelectedItem == value) return;
+			mSelectedItem = value;
+			if (textLabel != null) textLabel.text = value;
+			current = this;
+			if (onSelectionChange != null) onSelectionChange(value);
+			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+				eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
+			current = null;
+		}
+	}
+	public bool isOpen { get { return mChild != null; } }
+
+	void Start()
+	{
+		if (string.IsNullOrEmpty(mSelectedItem) && items.Count > 0) selection = items[0];
+		else if (textLabel != null) textLabel.text = mSelectedItem;
+	}
+
+	void OnClick()
+	{
+		if (mChild != null) { NGUITools.Destroy(mChild); mChild = null; return; }
+		mChild = NGUITools.AddChild(gameObject);
+		mChild.name = "Drop-down List";
+		foreach (string item in items)
+		{
+			GameObject row = NGUITools.AddChild(mChild);
+			row.name = item;
+			row.AddComponent<UILabel>().text = item;
+			string chosen = item;
+			UIEventListener.Get(row).onClick = go => { selection = chosen; NGUITools.Destroy(mChild); mChild = null; };
+		}
+	}
+}
+
+public class UIImageButton : MonoBehaviour
+{
+	public UISprite target;
+	public string normalSprite;
+	public string hoverSprite;
+	public string pressedSprite;
+	public string disabledSprite;
+
+	public bool isEnabled
+	{
+		get { Collider c = GetComponent<Collider>(); return enabled && (c == null || c.enabled); }
+		set { Collider c = GetComponent<Collider>(); if (c != null) c.enabled = value; UpdateImage(); }
+	}
+
+	void OnEnable() { UpdateImage(); }
+	void OnDisable() { UpdateImage(); }
+	void UpdateImage()
+	{
+		if (target == null) return;
+		string s = isEnabled ? normalSprite : disabledSprite;
+		if (!string.IsNullOrEmpty(s)) target.spriteName = s;
+	}
+	void OnPress(bool pressed)
+	{
+		if (target == null || !isEnabled) return;
+		string s = pressed ? pressedSprite : normalSprite;
+		if (!string.IsNullOrEmpty(s)) target.spriteName = s;
+	}
+}
+
+public class UISlider : MonoBehaviour
+{
+	public delegate void OnValueChange(float val);
+	public Transform foreground;
+	public GameObject eventReceiver;
+	public string functionName = "OnSliderChange";
+	public OnValueChange onValueChange;
+	public int numberOfSteps;
+	[SerializeField] float rawValue = 1f;
+
+	public float sliderValue
+	{
+		get { return numberOfSteps > 1 ? Mathf.Round(rawValue * (numberOfSteps - 1)) / (numberOfSteps - 1) : rawValue; }
+		set
+		{
+			float v = Mathf.Clamp01(value);
+			if (rawValue == v) return;
+			rawValue = v;
+			if (onValueChange != null) onValueChange(sliderValue);
+			if (eventReceiver != null) eventReceiver.SendMessage(functionName, sliderValue, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+	public void ForceUpdate() { }
+}
+
+public class UIScrollBar : MonoBehaviour
+{
+	public delegate void OnScrollBarChange(UIScrollBar sb);
+	public OnScrollBarChange onChange;
+	[SerializeField] float mScroll;
+	public float barSize = 1f;
+	public float scrollValue
+	{
+		get { return mScroll; }
+		set { float v = Mathf.Clamp01(value); if (v == mScroll) return; mScroll = v; if (onChange != null) onChange(this); }
+	}
+}

@@ -1,0 +1,179 @@
+// Stand-in for the NGUI widget kit's drawing side: widgets keep their state (text, sprite, colour,
+// texture) and draw nothing; atlases are sprite-name lists; NGUITools and NGUIMath as src/ calls them.
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+
+public class UIWidget : MonoBehaviour
+{
+	public Color color = Color.white;
+	public int depth;
+	public Pivot pivot = Pivot.Center;
+	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+
+	public Transform cachedTransform { get { return transform; } }
+	public float alpha { get { return color.a; } set { Color c = color; c.a = value; color = c; } }
+	public virtual Texture mainTexture { get; set; }
+	public virtual Vector2 relativeSize { get { return Vector2.one; } }
+	public UIPanel panel { get { return NGUITools.FindInParents<UIPanel>(gameObject); } }
+	public virtual void MakePixelPerfect() { }
+	public virtual void MarkAsChanged() { }
+	/// <summary>What the stand-in's screen shows of this widget.</summary>
+	public virtual string Describe() { return GetType().Name; }
+}
+
+public class UILabel : UIWidget
+{
+	[SerializeField] string mText = "";
+	public UIFont font;
+	public int lineWidth;
+	public int maxLineCount;
+	public bool multiLine = true;
+	public bool password;
+	public bool supportEncoding = true;
+	public bool shrinkToFit;
+	public Effect effectStyle;
+	public Color effectColor = Color.black;
+	public enum Effect { None, Shadow, Outline }
+
+	public string text { get { return mText; } set { mText = value ?? ""; } }
+	public string processedText { get { return mText; } }
+	public override Vector2 relativeSize
+	{
+		get
+		{
+			string[] lines = mText.Split('\n');
+			return new Vector2(lines.Max(l => l.Length) * 0.5f + 0.01f, lines.Length);
+		}
+	}
+	public override string Describe() { return "UILabel \"" + mText.Replace("\n", "\\n") + "\"" + (alpha < 1f ? " alpha=" + alpha.ToString("0.##") : ""); }
+}
+
+public class UISprite : UIWidget
+{
+	public enum Type { Simple, Sliced, Tiled, Filled }
+	public UIAtlas atlas;
+	[SerializeField] string mSpriteName = "";
+	public virtual Type type { get { return Type.Simple; } }
+	public float fillAmount = 1f;
+	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
+	public UIAtlas.Sprite sprite { get { return atlas == null ? null : atlas.GetSprite(mSpriteName); } }
+	public override string Describe() { return "UISprite " + mSpriteName + (enabled ? "" : " (hidden)") + (alpha < 1f ? " alpha=" + alpha.ToString("0.##") : ""); }
+}
+
+public class UISlicedSprite : UISprite { }
+public class UIFilledSprite : UISprite { }
+
+public class UITexture : UIWidget
+{
+	public Material material;
+	public Rect uvRect = new Rect(0, 0, 1, 1);
+	public override string Describe() { return "UITexture " + (mainTexture == null ? "none" : mainTexture.width + "x" + mainTexture.height); }
+}
+
+public class UIFont : MonoBehaviour { }
+
+/// <summary>An atlas placeholder: the names of its sprites and no pixels.</summary>
+public class UIAtlas : MonoBehaviour
+{
+	public class Sprite { public string name; public Rect outer; public Rect inner; }
+
+	public string[] sprites = new string[0];
+	public Material spriteMaterial;
+	public Texture texture { get { return null; } }
+
+	public List<Sprite> spriteList { get { return sprites.Select(n => new Sprite { name = n }).ToList(); } }
+	public Sprite GetSprite(string name) { return sprites.Contains(name) ? new Sprite { name = name } : null; }
+	public List<string> GetListOfSprites() { return sprites.ToList(); }
+}
+
+public static class NGUITools
+{
+	public static GameObject AddChild(GameObject parent)
+	{
+		GameObject go = new GameObject("GameObject");
+		if (parent != null) Attach(go, parent);
+		return go;
+	}
+
+	public static GameObject AddChild(GameObject parent, GameObject prefab)
+	{
+		GameObject go = (GameObject)Object.Instantiate(prefab);
+		if (parent != null) Attach(go, parent);
+		return go;
+	}
+
+	static void Attach(GameObject go, GameObject parent)
+	{
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = Vector3.zero;
+		go.transform.localRotation = Quaternion.identity;
+		go.transform.localScale = Vector3.one;
+		go.layer = parent.layer;
+	}
+
+	public static T AddChild<T>(GameObject parent) where T : Component
+	{
+		GameObject go = AddChild(parent);
+		go.name = typeof(T).Name;
+		return go.AddComponent<T>();
+	}
+
+	public static void Destroy(Object obj)
+	{
+		if (obj == null) return;
+		if (obj is GameObject go) go.transform.parent = null;
+		Object.Destroy(obj);
+	}
+
+	public static void DestroyImmediate(Object obj)
+	{
+		if (obj != null) Object.DestroyImmediate(obj);
+	}
+
+	public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActive(state); }
+	public static void SetActiveChildren(GameObject go, bool state)
+	{
+		foreach (Transform t in go.transform) t.gameObject.SetActive(state);
+	}
+
+	public static T FindInParents<T>(GameObject go) where T : Component
+	{
+		for (Transform t = go == null ? null : go.transform; t != null; t = t.parent)
+		{
+			T c = t.GetComponent<T>();
+			if (c != null) return c;
+		}
+		return null;
+	}
+
+	/// <summary>Drops NGUI's colour codes ([rrggbb] and [-]) from a text.</summary>
+	public static string StripSymbols(string text)
+	{
+		return text == null ? null : Regex.Replace(text, @"\[([0-9A-Fa-f]{6}|-)\]", "");
+	}
+
+	public static void MarkParentAsChanged(GameObject go) { }
+}
+
+public static class NGUIMath
+{
+	/// <summary>Bounds of the widgets under child, in root's space; a widget is its scale times its relative size, centred.</summary>
+	public static Bounds CalculateRelativeWidgetBounds(Transform root, Transform child)
+	{
+		UIWidget[] widgets = child.GetComponentsInChildren<UIWidget>();
+		if (widgets.Length == 0) return new Bounds(Vector3.zero, Vector3.zero);
+		Vector3 min = new Vector3(float.MaxValue, float.MaxValue, 0), max = new Vector3(float.MinValue, float.MinValue, 0);
+		foreach (UIWidget w in widgets)
+		{
+			Vector3 size = Vector3.Scale(w.transform.lossyScale, w.relativeSize);
+			Vector3 c = w.transform.position;
+			min = new Vector3(Mathf.Min(min.x, c.x - size.x / 2), Mathf.Min(min.y, c.y - size.y / 2), 0);
+			max = new Vector3(Mathf.Max(max.x, c.x + size.x / 2), Mathf.Max(max.y, c.y + size.y / 2), 0);
+		}
+		Vector3 lmin = root.InverseTransformPoint(min), lmax = root.InverseTransformPoint(max);
+		return new Bounds((lmin + lmax) * 0.5f, lmax - lmin);
+	}
+}
