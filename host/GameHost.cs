@@ -77,7 +77,12 @@ public static class GameHost
 				int cut = rest.IndexOf(' ');
 				UICamera.Type(Find(cut < 0 ? rest : rest.Substring(0, cut)), cut < 0 ? "" : rest.Substring(cut + 1));
 				break;
-			case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); break;
+			case "key":
+				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true);
+				Input.PressKey(key);
+				// NGUI hands a typed backspace to the selected input as text.
+				if (key == KeyCode.Backspace && UICamera.selectedObject != null) UICamera.Type(UICamera.selectedObject, "\b");
+				break;
 			case "touch": EasyTouch.Touch(Find(rest)); break;
 			case "drag": EasyTouch.Drag(float.Parse(w[1]), float.Parse(w[2])); break;
 			case "pinch": EasyTouch.Pinch(float.Parse(w[1])); break;

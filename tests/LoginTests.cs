@@ -35,9 +35,12 @@ public class LoginTests
 	{
 		ToLogin();
 		Do("click BtnLogin");
-		Assert.Equal(UError.getEMessage(UError.NOT_IPT), PopupText());
 		Assert.Equal("Masukkan ID dan password", PopupText());
 		ClosePopup();
+		Do("type Password ab");
+		Assert.Equal("ab", GameObject.Find("BtnClose/Label").GetComponent<UILabel>().text);
+		Do("key Backspace");
+		Do("key Backspace");
 		Do("type ID tester");
 		Do("click BtnLogin");
 		Assert.Equal(UError.getEMessage(UError.NOT_IPT_PASS), PopupText());
