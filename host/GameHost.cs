@@ -87,7 +87,7 @@ public static class GameHost
 			case "drag": EasyTouch.Drag(float.Parse(w[1]), float.Parse(w[2])); break;
 			case "pinch": EasyTouch.Pinch(float.Parse(w[1])); break;
 			case "send":
-				if (w.Length > 3) Find(w[1]).SendMessage(w[2], string.Join(" ", w.Skip(3)), SendMessageOptions.DontRequireReceiver);
+				if (w.Length > 3) Find(w[1]).SendMessage(w[2], Argument(string.Join(" ", w.Skip(3))), SendMessageOptions.DontRequireReceiver);
 				else Find(w[1]).SendMessage(w[2], SendMessageOptions.DontRequireReceiver);
 				break;
 			case "wait": Wait(double.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); return;
@@ -96,6 +96,14 @@ public static class GameHost
 			default: output.WriteLine("unknown command: " + w[0]); return;
 		}
 		Engine.Frame();
+	}
+
+	/// <summary>A message's argument as typed: a boolean, a whole number, or text.</summary>
+	static object Argument(string text)
+	{
+		if (bool.TryParse(text, out bool b)) return b;
+		if (int.TryParse(text, out int i)) return i;
+		return text;
 	}
 
 	/// <summary>The stand-in's screen: the active objects, indented, with each widget's state.</summary>
@@ -123,7 +131,7 @@ public static class GameHost
 		switch (c)
 		{
 			case UIWidget w: return w.enabled ? w.Describe() : w.Describe() + " (off)";
-			case UIInput i: return "UIInput \"" + i.text + "\"" + (i.selected ? " (selected)" : "");
+			case UIInput i: return "UIInput \"" + (i.isPassword ? new string('*', i.text.Length) : i.text) + "\"" + (i.selected ? " (selected)" : "");
 			case UICheckbox cb: return "UICheckbox " + (cb.isChecked ? "checked" : "unchecked");
 			case UIPopupList p: return "UIPopupList \"" + p.selection + "\" of " + string.Join(",", p.items);
 			case UISlider s: return "UISlider " + s.sliderValue.ToString("0.##");

@@ -242,14 +242,15 @@ public static class GardenPages
     }
 
     // The Flower bundle's atlas: one sprite name a line, every step and grow state (1 to 6).
+    // The atlas as a one-line layout (the engine stand-in's prefab form): a UIAtlas with its sprite names.
     static string AtlasSprites()
     {
-        var sb = new StringBuilder();
+        var names = new List<string>();
         foreach (var kind in Kinds)
             for (int step = 1; step <= MAX_STEP; step++)
                 for (int state = 1; state <= 6; state++)
-                    sb.Append(kind.File).Append('_').Append(step).Append('_').Append(kind.Type).Append('_').Append(kind.Color).Append('_').Append(state).Append('\n');
-        return sb.ToString();
+                    names.Add(kind.File + "_" + step + "_" + kind.Type + "_" + kind.Color + "_" + state);
+        return ATLAS + " : UIAtlas sprites=" + string.Join(",", names) + "\n";
     }
 
     static byte[] Zip(Dictionary<string, string> entries)
