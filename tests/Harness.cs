@@ -38,6 +38,7 @@ public static class Harness
 		DateTime end = DateTime.Now.AddSeconds(seconds);
 		while (!condition())
 		{
+			Assert.Empty(Engine.Errors);
 			if (DateTime.Now > end) Assert.Fail("timed out; screen:\n" + GameHost.Show(null));
 			Engine.Frame();
 			Thread.Sleep(5);
