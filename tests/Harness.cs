@@ -58,6 +58,15 @@ public static class Harness
 		Engine.Frame();
 	}
 
+	/// <summary>Types the ID and password, clicks the login button and waits for the home level.</summary>
+	public static void LogIn(string id)
+	{
+		Do("type ID " + id);
+		Do("type Password pass1234");
+		Do("click BtnLogin");
+		Until(() => Application.loadedLevelName == "notice");
+	}
+
 	/// <summary>The text of the message popup on screen.</summary>
 	public static string PopupText()
 	{

@@ -20,10 +20,7 @@ public class LoginTests
 	{
 		ToLogin();
 		Do("click AutoLogin");
-		Do("type ID tester");
-		Do("type Password pass1234");
-		Do("click BtnLogin");
-		Until(() => Application.loadedLevelName == "notice");
+		LogIn("tester");
 		Assert.Equal("Tester", PrefsManager.Instance.getUserNick());
 		Assert.Equal("5", PrefsManager.Instance.getUserLevel());
 		Assert.StartsWith("SessionId=", PrefsManager.Instance.Session.Trim());
@@ -59,10 +56,7 @@ public class LoginTests
 		ToLogin(data);
 		Do("click Publisher");
 		Do("click Publisher/Drop-down List/다음");
-		Do("type ID friend");
-		Do("type Password pass1234");
-		Do("click BtnLogin");
-		Until(() => Application.loadedLevelName == "notice");
+		LogIn("friend");
 		Assert.Equal("1", PrefsManager.Instance.getPublisher());
 
 		Start(data);

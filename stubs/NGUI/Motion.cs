@@ -339,15 +339,21 @@ public class SpringPosition : MonoBehaviour
 
 	void Update()
 	{
-		Vector3 current = worldSpace ? transform.position : transform.localPosition;
-		Vector3 next = Vector3.Lerp(current, target, 1f - Mathf.Pow(2.718f, -strength * Time.deltaTime));
-		bool done = Vector3.Distance(next, target) < 0.5f;
-		if (done) next = target;
+		bool done;
+		Vector3 next = Step(worldSpace ? transform.position : transform.localPosition, target, strength, out done);
 		if (worldSpace) transform.position = next; else transform.localPosition = next;
 		if (!done) return;
 		enabled = false;
 		if (onFinished != null) onFinished();
 		if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished)) eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>One frame of a spring: most of the way at first, snapping to the target once close.</summary>
+	internal static Vector3 Step(Vector3 current, Vector3 target, float strength, out bool done)
+	{
+		Vector3 next = Vector3.Lerp(current, target, 1f - Mathf.Pow(2.718f, -strength * Time.deltaTime));
+		done = Vector3.Distance(next, target) < 0.5f;
+		return done ? target : next;
 	}
 
 	public static SpringPosition Begin(GameObject go, Vector3 pos, float strength)
@@ -373,9 +379,8 @@ public class SpringPanel : MonoBehaviour
 	{
 		UIPanel panel = GetComponent<UIPanel>();
 		Vector3 current = transform.localPosition;
-		Vector3 next = Vector3.Lerp(current, target, 1f - Mathf.Pow(2.718f, -strength * Time.deltaTime));
-		bool done = Vector3.Distance(next, target) < 0.5f;
-		if (done) next = target;
+		bool done;
+		Vector3 next = SpringPosition.Step(current, target, strength, out done);
 		if (panel != null) panel.MoveContent(next - current); else transform.localPosition = next;
 		if (!done) return;
 		enabled = false;
