@@ -290,14 +290,6 @@ public class TweenPosition : UITweener
 	}
 }
 
-public class TweenScale : UITweener
-{
-	public Vector3 from = Vector3.one;
-	public Vector3 to = Vector3.one;
-	public Vector3 scale { get { return transform.localScale; } set { transform.localScale = value; } }
-	protected override void OnUpdate(float f, bool finished) { scale = Vector3.Lerp(from, to, f); }
-}
-
 public class TweenColor : UITweener
 {
 	public Color from = Color.white;
