@@ -9,7 +9,6 @@ public class UICamera : MonoBehaviour
 {
 	public static Camera currentCamera;
 	public static Vector2 lastTouchPosition;
-	public static GameObject hoveredObject;
 	static GameObject mSelected;
 
 	public static GameObject selectedObject
@@ -35,7 +34,6 @@ public class UICamera : MonoBehaviour
 	public static void Press(GameObject go)
 	{
 		At(go);
-		hoveredObject = go;
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		selectedObject = go;
 	}
@@ -69,7 +67,6 @@ public class UIEventListener : MonoBehaviour
 	public delegate void BoolDelegate(GameObject go, bool state);
 	public delegate void StringDelegate(GameObject go, string text);
 
-	public object parameter;
 	public VoidDelegate onSubmit;
 	public VoidDelegate onClick;
 	public BoolDelegate onPress;
@@ -94,13 +91,8 @@ public class UIInput : MonoBehaviour
 	public delegate char Validator(string currentText, char nextChar);
 	public delegate void OnSubmit(string inputString);
 
-	public static UIInput current;
 	public UILabel label;
-	public int maxChars;
 	public bool isPassword;
-	public string caratChar = "|";
-	public GameObject eventReceiver;
-	public string functionName = "OnSubmit";
 	public Validator validator;
 	public OnSubmit onSubmit;
 	[SerializeField] string mText = "";
@@ -129,14 +121,11 @@ public class UIInput : MonoBehaviour
 			if (c == '\b') { if (mText.Length > 0) text = mText.Substring(0, mText.Length - 1); continue; }
 			if (c == '\n' || c == '\r')
 			{
-				current = this;
 				if (onSubmit != null) onSubmit(mText);
-				if (eventReceiver != null) eventReceiver.SendMessage(functionName, mText, SendMessageOptions.DontRequireReceiver);
-				current = null;
 				continue;
 			}
 			char ch = validator != null ? validator(mText, c) : c;
-			if (ch == 0 || (maxChars > 0 && mText.Length >= maxChars)) continue;
+			if (ch == 0) continue;
 			text = mText + ch;
 		}
 		SendMessage("OnInputChanged", this, SendMessageOptions.DontRequireReceiver);
@@ -147,25 +136,18 @@ public class UIInput : MonoBehaviour
 
 public class UICheckbox : MonoBehaviour
 {
-	public delegate void OnStateChange(bool state);
-
-	public static UICheckbox current;
 	public UISprite checkSprite;
 	public bool startsChecked;
 	public Transform radioButtonRoot;
-	public bool optionCanBeNone;
-	public GameObject eventReceiver;
-	public string functionName = "OnActivate";
 	/// <summary>The garden's item boxes name the floor controller that they activate.</summary>
 	public GameObject floorReceiver;
-	public OnStateChange onStateChange;
 	[SerializeField] bool mChecked;
 	bool mStarted;
 
 	public bool isChecked
 	{
 		get { return mChecked; }
-		set { if (!mStarted) { startsChecked = value; mChecked = value; } else if (radioButtonRoot == null || value || optionCanBeNone) Set(value); }
+		set { if (!mStarted) { startsChecked = value; mChecked = value; } else if (radioButtonRoot == null || value) Set(value); }
 	}
 
 	void Awake() { mChecked = startsChecked; }
@@ -186,11 +168,6 @@ public class UICheckbox : MonoBehaviour
 				if (cb != this && cb.radioButtonRoot == radioButtonRoot) cb.Set(false);
 		mChecked = state;
 		if (checkSprite != null) checkSprite.alpha = state ? 1f : 0f;
-		current = this;
-		if (onStateChange != null) onStateChange(state);
-		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
-			eventReceiver.SendMessage(functionName, state, SendMessageOptions.DontRequireReceiver);
-		current = null;
 	}
 }
 
@@ -199,11 +176,8 @@ public class UIPopupList : MonoBehaviour
 {
 	public delegate void OnSelectionChange(string item);
 
-	public static UIPopupList current;
 	public List<string> items = new List<string>();
 	public UILabel textLabel;
-	public GameObject eventReceiver;
-	public string functionName = "OnSelectionChange";
 	public OnSelectionChange onSelectionChange;
 	[SerializeField] string mSelectedItem;
 	GameObject mChild;
@@ -216,14 +190,9 @@ public class UIPopupList : MonoBehaviour
 			if (mSelectedItem == value) return;
 			mSelectedItem = value;
 			if (textLabel != null) textLabel.text = value;
-			current = this;
 			if (onSelectionChange != null) onSelectionChange(value);
-			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
-				eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
-			current = null;
 		}
 	}
-	public bool isOpen { get { return mChild != null; } }
 
 	void Start()
 	{
@@ -247,31 +216,17 @@ public class UIPopupList : MonoBehaviour
 	}
 }
 
+/// <summary>Shows the pressed sprite while pressed and the normal one otherwise.</summary>
 public class UIImageButton : MonoBehaviour
 {
 	public UISprite target;
 	public string normalSprite;
 	public string hoverSprite;
 	public string pressedSprite;
-	public string disabledSprite;
 
-	public bool isEnabled
-	{
-		get { Collider c = GetComponent<Collider>(); return enabled && (c == null || c.enabled); }
-		set { Collider c = GetComponent<Collider>(); if (c != null) c.enabled = value; UpdateImage(); }
-	}
-
-	void OnEnable() { UpdateImage(); }
-	void OnDisable() { UpdateImage(); }
-	void UpdateImage()
-	{
-		if (target == null) return;
-		string s = isEnabled ? normalSprite : disabledSprite;
-		if (!string.IsNullOrEmpty(s)) target.spriteName = s;
-	}
 	void OnPress(bool pressed)
 	{
-		if (target == null || !isEnabled) return;
+		if (target == null || !enabled) return;
 		string s = pressed ? pressedSprite : normalSprite;
 		if (!string.IsNullOrEmpty(s)) target.spriteName = s;
 	}
@@ -279,38 +234,10 @@ public class UIImageButton : MonoBehaviour
 
 public class UISlider : MonoBehaviour
 {
-	public delegate void OnValueChange(float val);
-	public Transform foreground;
-	public GameObject eventReceiver;
-	public string functionName = "OnSliderChange";
-	public OnValueChange onValueChange;
-	public int numberOfSteps;
-	[SerializeField] float rawValue = 1f;
-
-	public float sliderValue
-	{
-		get { return numberOfSteps > 1 ? Mathf.Round(rawValue * (numberOfSteps - 1)) / (numberOfSteps - 1) : rawValue; }
-		set
-		{
-			float v = Mathf.Clamp01(value);
-			if (rawValue == v) return;
-			rawValue = v;
-			if (onValueChange != null) onValueChange(sliderValue);
-			if (eventReceiver != null) eventReceiver.SendMessage(functionName, sliderValue, SendMessageOptions.DontRequireReceiver);
-		}
-	}
-	public void ForceUpdate() { }
+	[SerializeField] float mValue = 1f;
+	public float sliderValue { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
 }
 
 public class UIScrollBar : MonoBehaviour
 {
-	public delegate void OnScrollBarChange(UIScrollBar sb);
-	public OnScrollBarChange onChange;
-	[SerializeField] float mScroll;
-	public float barSize = 1f;
-	public float scrollValue
-	{
-		get { return mScroll; }
-		set { float v = Mathf.Clamp01(value); if (v == mScroll) return; mScroll = v; if (onChange != null) onChange(this); }
-	}
 }

@@ -12,16 +12,12 @@ public class UIGrid : MonoBehaviour
 	public int maxPerLine;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
-	public bool repositionNow;
-	public bool sorted;
-	public bool hideInactive = true;
 
 	void Start() { Reposition(); }
-	void Update() { if (repositionNow) { repositionNow = false; Reposition(); } }
 
 	public void Reposition()
 	{
-		List<Transform> list = transform.Cast<Transform>().Where(t => !hideInactive || t.gameObject.activeSelf).OrderBy(t => t.name, System.StringComparer.Ordinal).ToList();
+		List<Transform> list = UITable.Children(transform);
 		int x = 0, y = 0;
 		foreach (Transform t in list)
 		{
@@ -34,50 +30,30 @@ public class UIGrid : MonoBehaviour
 
 public class UITable : MonoBehaviour
 {
-	public delegate void OnReposition();
-	public enum Direction { Down, Up }
-	public int columns;
-	public Direction direction = Direction.Down;
-	public Vector2 padding = Vector2.zero;
-	public bool sorted;
-	public bool hideInactive = true;
-	public bool repositionNow;
-	public OnReposition onReposition;
-
-	public List<Transform> children
+	/// <summary>The active children, ordered by name.</summary>
+	internal static List<Transform> Children(Transform parent)
 	{
-		get { return transform.Cast<Transform>().Where(t => !hideInactive || t.gameObject.activeSelf).OrderBy(t => t.name, System.StringComparer.Ordinal).ToList(); }
+		return parent.Cast<Transform>().Where(t => t.gameObject.activeSelf).OrderBy(t => t.name, System.StringComparer.Ordinal).ToList();
 	}
 
 	void Start() { Reposition(); }
-	void LateUpdate() { if (repositionNow) { repositionNow = false; Reposition(); } }
 
-	/// <summary>Stacks the children one under another (or in rows of `columns`), each by its widgets' bounds.</summary>
+	/// <summary>Stacks the children one under another, each by its widgets' bounds.</summary>
 	public void Reposition()
 	{
-		float y = 0f, x = 0f, rowHeight = 0f;
-		int col = 0;
-		foreach (Transform t in children)
+		float y = 0f;
+		foreach (Transform t in Children(transform))
 		{
 			Bounds b = NGUIMath.CalculateRelativeWidgetBounds(t, t);
-			Vector3 scale = t.localScale;
-			float w = b.size.x * scale.x, h = b.size.y * scale.y;
-			float sign = direction == Direction.Down ? -1f : 1f;
-			t.localPosition = new Vector3(x + padding.x - b.min.x * scale.x, sign * (y + padding.y) - (direction == Direction.Down ? b.max.y : b.min.y) * scale.y, t.localPosition.z);
-			rowHeight = Mathf.Max(rowHeight, h + padding.y * 2f);
-			if (columns > 0 && ++col < columns) { x += w + padding.x * 2f; continue; }
-			col = 0; x = 0f; y += rowHeight; rowHeight = 0f;
+			t.localPosition = new Vector3(-b.min.x * t.localScale.x, -y - b.max.y * t.localScale.y, t.localPosition.z);
+			y += b.size.y * t.localScale.y;
 		}
-		if (onReposition != null) onReposition();
 	}
 }
 
 public class UIPanel : MonoBehaviour
 {
-	public enum Clipping { None, HardClip, AlphaClip, SoftClip }
-	public Clipping clipping = Clipping.None;
 	public Vector4 clipRange = new Vector4(0, 0, 480, 800);
-	public Vector2 clipSoftness = Vector2.zero;
 	public bool widgetsAreStatic;
 
 	public void Refresh() { }
@@ -107,10 +83,7 @@ public class UIPanel : MonoBehaviour
 
 public class UIDraggablePanel : MonoBehaviour
 {
-	public delegate void OnDragFinished();
-	public OnDragFinished onDragFinished;
 	public Vector3 scale = new Vector3(0, 1, 0);
-	public bool restrictWithinPanel = true;
 	Vector3 mStartPos;
 	Vector4 mStartClip;
 
@@ -152,7 +125,6 @@ public class UIDraggablePanel : MonoBehaviour
 		else SpringPanel.Begin(gameObject, transform.localPosition + offset, 13f);
 	}
 
-	public void MoveRelative(Vector3 relative) { if (Panel != null) Panel.MoveContent(relative); }
 }
 
 public class UICenterOnChild : MonoBehaviour
@@ -186,21 +158,14 @@ public abstract class UITweener : MonoBehaviour
 	public Method method = Method.Linear;
 	public Style style = Style.Once;
 	public float duration = 1f;
-	public float delay;
-	public bool ignoreTimeScale = true;
-	public int tweenGroup;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
 	public OnFinished onFinished;
 	float mFactor;
 	float mDirection = 1f;
-	float mDelayLeft;
-
-	public float factor { get { return mFactor; } }
 
 	void Update()
 	{
-		if (mDelayLeft > 0f) { mDelayLeft -= Time.deltaTime; return; }
 		mFactor += (duration > 0f ? Time.deltaTime / duration : 1f) * mDirection;
 		if (style == Style.Loop && mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
 		else if (style == Style.PingPong && (mFactor > 1f || mFactor < 0f))
@@ -229,10 +194,8 @@ public abstract class UITweener : MonoBehaviour
 	public void Play(bool forward)
 	{
 		mDirection = forward ? 1f : -1f;
-		mDelayLeft = delay;
 		enabled = true;
 	}
-	public void Toggle() { Play(mDirection < 0f); }
 	public void Reset() { mFactor = mDirection > 0f ? 0f : 1f; Sample(mFactor, false); }
 
 	public static T Begin<T>(GameObject go, float duration) where T : UITweener
@@ -323,8 +286,6 @@ public class SpringPosition : MonoBehaviour
 	public delegate void OnFinished();
 	public Vector3 target = Vector3.zero;
 	public float strength = 10f;
-	public bool worldSpace;
-	public bool ignoreTimeScale;
 	public OnFinished onFinished;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
@@ -332,8 +293,7 @@ public class SpringPosition : MonoBehaviour
 	void Update()
 	{
 		bool done;
-		Vector3 next = Step(worldSpace ? transform.position : transform.localPosition, target, strength, out done);
-		if (worldSpace) transform.position = next; else transform.localPosition = next;
+		transform.localPosition = Step(transform.localPosition, target, strength, out done);
 		if (!done) return;
 		enabled = false;
 		if (onFinished != null) onFinished();
@@ -390,16 +350,11 @@ public class SpringPanel : MonoBehaviour
 	}
 }
 
-/// <summary>Plays the tweens of its target (itself by default) forward or back.</summary>
+/// <summary>Plays the tweens of its object and children forward or back.</summary>
 public class UIButtonTween : MonoBehaviour
 {
-	public GameObject tweenTarget;
-	public int tweenGroup;
-
 	public void Play(bool forward)
 	{
-		GameObject go = tweenTarget != null ? tweenTarget : gameObject;
-		foreach (UITweener tw in go.GetComponentsInChildren<UITweener>(true))
-			if (tw.tweenGroup == tweenGroup) { tw.Play(forward); }
+		foreach (UITweener tw in GetComponentsInChildren<UITweener>(true)) tw.Play(forward);
 	}
 }

@@ -10,16 +10,12 @@ public class UIWidget : MonoBehaviour
 {
 	public Color color = Color.white;
 	public int depth;
-	public Pivot pivot = Pivot.Center;
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
 
 	public Transform cachedTransform { get { return transform; } }
 	public float alpha { get { return color.a; } set { Color c = color; c.a = value; color = c; } }
 	public virtual Texture mainTexture { get; set; }
-	public virtual Vector2 relativeSize { get { return Vector2.one; } }
-	public UIPanel panel { get { return NGUITools.FindInParents<UIPanel>(gameObject); } }
+	public virtual Vector2 relativeSize { get { return new Vector2(1f, 1f); } }
 	public virtual void MakePixelPerfect() { }
-	public virtual void MarkAsChanged() { }
 	/// <summary>What the stand-in's screen shows of this widget.</summary>
 	public virtual string Describe() { return GetType().Name; }
 }
@@ -27,16 +23,7 @@ public class UIWidget : MonoBehaviour
 public class UILabel : UIWidget
 {
 	[SerializeField] string mText = "";
-	public UIFont font;
 	public int lineWidth;
-	public int maxLineCount;
-	public bool multiLine = true;
-	public bool password;
-	public bool supportEncoding = true;
-	public bool shrinkToFit;
-	public Effect effectStyle;
-	public Color effectColor = Color.black;
-	public enum Effect { None, Shadow, Outline }
 
 	public string text { get { return mText; } set { mText = value ?? ""; } }
 	public string processedText { get { return mText; } }
@@ -57,36 +44,22 @@ public class UISprite : UIWidget
 	public UIAtlas atlas;
 	[SerializeField] string mSpriteName = "";
 	public virtual Type type { get { return Type.Simple; } }
-	public float fillAmount = 1f;
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
-	public UIAtlas.Sprite sprite { get { return atlas == null ? null : atlas.GetSprite(mSpriteName); } }
 	public override string Describe() { return "UISprite " + mSpriteName + (enabled ? "" : " (hidden)") + (alpha < 1f ? " alpha=" + alpha.ToString("0.##") : ""); }
 }
 
 public class UISlicedSprite : UISprite { }
-public class UIFilledSprite : UISprite { }
 
 public class UITexture : UIWidget
 {
 	public Material material;
-	public Rect uvRect = new Rect(0, 0, 1, 1);
 	public override string Describe() { return "UITexture " + (mainTexture == null ? "none" : mainTexture.width + "x" + mainTexture.height); }
 }
-
-public class UIFont : MonoBehaviour { }
 
 /// <summary>An atlas placeholder: the names of its sprites and no pixels.</summary>
 public class UIAtlas : MonoBehaviour
 {
-	public class Sprite { public string name; public Rect outer; public Rect inner; }
-
 	public string[] sprites = new string[0];
-	public Material spriteMaterial;
-	public Texture texture { get { return null; } }
-
-	public List<Sprite> spriteList { get { return sprites.Select(n => new Sprite { name = n }).ToList(); } }
-	public Sprite GetSprite(string name) { return sprites.Contains(name) ? new Sprite { name = name } : null; }
-	public List<string> GetListOfSprites() { return sprites.ToList(); }
 }
 
 public static class NGUITools
@@ -114,13 +87,6 @@ public static class NGUITools
 		go.layer = parent.layer;
 	}
 
-	public static T AddChild<T>(GameObject parent) where T : Component
-	{
-		GameObject go = AddChild(parent);
-		go.name = typeof(T).Name;
-		return go.AddComponent<T>();
-	}
-
 	public static void Destroy(Object obj)
 	{
 		if (obj == null) return;
@@ -134,10 +100,6 @@ public static class NGUITools
 	}
 
 	public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActive(state); }
-	public static void SetActiveChildren(GameObject go, bool state)
-	{
-		foreach (Transform t in go.transform) t.gameObject.SetActive(state);
-	}
 
 	public static T FindInParents<T>(GameObject go) where T : Component
 	{
@@ -154,8 +116,6 @@ public static class NGUITools
 	{
 		return text == null ? null : Regex.Replace(text, @"\[([0-9A-Fa-f]{6}|-)\]", "");
 	}
-
-	public static void MarkParentAsChanged(GameObject go) { }
 }
 
 public static class NGUIMath

@@ -107,11 +107,6 @@ namespace UnityEngine
 			if (!was && activeInHierarchy) Engine.Activate(this);
 			else if (was && !activeInHierarchy) Engine.Deactivate(this);
 		}
-		public void SetActiveRecursively(bool value)
-		{
-			foreach (Transform t in mTransform) t.gameObject.SetActiveRecursively(value);
-			SetActive(value);
-		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
@@ -142,10 +137,6 @@ namespace UnityEngine
 		public void SendMessage(string method, object value) { Engine.Send(this, method, value, true, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string method, object value, SendMessageOptions options) { Engine.Send(this, method, value, true, options); }
 		public void SendMessage(string method, SendMessageOptions options) { Engine.Send(this, method, null, false, options); }
-		public void BroadcastMessage(string method, object value, SendMessageOptions options)
-		{
-			foreach (Transform t in mTransform.GetComponentsInChildren<Transform>(true)) Engine.Send(t.gameObject, method, value, true, options);
-		}
 
 		/// <summary>An active object by name, or by a path whose first step may stand anywhere ("/A/B" starts at a root).</summary>
 		public static GameObject Find(string path)
@@ -210,8 +201,6 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; }
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
@@ -223,8 +212,6 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 		public void Invoke(string methodName, float time) { StartCoroutine(Engine.InvokeLater(this, methodName, time)); }
-		public void CancelInvoke() { }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -283,8 +270,6 @@ namespace UnityEngine
 		public Transform GetChild(int i) { return children[i]; }
 		internal List<Transform> Children { get { return children; } }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-		public void DetachChildren() { foreach (Transform t in children.ToList()) t.parent = null; }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.mParent) if (t == p) return true; return false; }
 
 		public Transform Find(string path)
 		{
@@ -323,5 +308,4 @@ namespace UnityEngine
 	public class ExecuteInEditMode : Attribute { }
 	public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
 	public class SerializeField : Attribute { }
-	public class HideInInspector : Attribute { }
 }

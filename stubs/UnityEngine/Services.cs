@@ -16,7 +16,6 @@ namespace UnityEngine
 		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static string loadedLevelName { get; internal set; }
 		public static int loadedLevel { get; internal set; }
-		public static bool isPlaying { get { return true; } }
 		/// <summary>Called by Quit; the host ends itself here.</summary>
 		public static Action OnQuit;
 		/// <summary>Where OpenURL goes: printed unless a test listens.</summary>
@@ -39,15 +38,6 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static float timeScale = 1f;
-		public static float realtimeSinceStartup { get { return (float)Engine.Clock(); } }
-		public static int frameCount { get { return Engine.FrameCount; } }
-	}
-
-	public struct Touch
-	{
-		public Vector2 position;
-		public TouchPhase phase;
-		public int fingerId;
 	}
 
 	/// <summary>Keys and the pointer as the host sets them for one frame.</summary>
@@ -56,7 +46,7 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), held = new HashSet<KeyCode>();
 		public static Vector3 mousePosition;
 		public static int touchCount;
-		static bool mouseDown, mouseHeld, mouseUp;
+		static bool mouseDown, mouseHeld;
 
 		public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
 		/// <summary>By name: "mouse 0" is the first mouse button.</summary>
@@ -64,10 +54,6 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode k) { return up.Contains(k); }
 		public static bool GetKey(KeyCode k) { return held.Contains(k) || down.Contains(k); }
 		public static bool GetKey(string name) { return name == "mouse 0" ? mouseHeld || mouseDown : Enum.TryParse(name, true, out KeyCode k) && GetKey(k); }
-		public static bool GetMouseButtonDown(int b) { return b == 0 && mouseDown; }
-		public static bool GetMouseButton(int b) { return b == 0 && (mouseHeld || mouseDown); }
-		public static bool GetMouseButtonUp(int b) { return b == 0 && mouseUp; }
-		public static Touch GetTouch(int i) { return new Touch { position = mousePosition, phase = TouchPhase.Moved }; }
 
 		/// <summary>A key pressed and released: down this frame, up the next.</summary>
 		public static void PressKey(KeyCode k) { down.Add(k); }
@@ -75,7 +61,6 @@ namespace UnityEngine
 		{
 			mousePosition = position;
 			if (pressed && !mouseHeld) mouseDown = true;
-			if (!pressed && mouseHeld) mouseUp = true;
 			mouseHeld = pressed;
 			touchCount = pressed ? 1 : 0;
 		}
@@ -85,7 +70,7 @@ namespace UnityEngine
 			up.Clear();
 			foreach (KeyCode k in down) up.Add(k);
 			down.Clear();
-			mouseDown = mouseUp = false;
+			mouseDown = false;
 		}
 	}
 
@@ -180,8 +165,6 @@ namespace UnityEngine
 		public static int GetInt(string key, int def) { return Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : def; }
 		public static void SetString(string key, string value) { Values[key] = value; }
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static void DeleteAll() { Values.Clear(); }
 		public static void Save()
 		{
@@ -224,8 +207,8 @@ namespace UnityEngine
 			Resize((png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19], (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23]);
 			return true;
 		}
-		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
-		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
+		Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
+		void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		public Color[] GetPixels(int x, int y, int w, int h, int miplevel)
 		{
@@ -248,7 +231,6 @@ namespace UnityEngine
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 		public static RenderTexture active { get; set; }
 		public static RenderTexture GetTemporary(int width, int height, int depth, RenderTextureFormat format) { return new RenderTexture(width, height, depth); }
-		public static void ReleaseTemporary(RenderTexture t) { }
 		public void Release() { }
 	}
 

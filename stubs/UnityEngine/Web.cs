@@ -86,7 +86,6 @@ namespace UnityEngine
 			}
 		}
 		public AssetBundle assetBundle { get { return isDone && mError == null ? new AssetBundle(bytes) : null; } }
-		public void LoadImageIntoTexture(Texture2D t) { t.LoadImage(bytes); }
 		public void Dispose() { }
 	}
 
@@ -134,7 +133,6 @@ namespace UnityEngine
 			string ext = typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject) ? ".prefab" : entry.Key;
 			return Resources.AssetAs(Resources.FromFile(name, ext, entry.Value), type);
 		}
-		public Object mainAsset { get { return entries.Count == 0 ? null : Load(entries.Keys.First()); } }
 		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 }
