@@ -69,8 +69,6 @@ namespace UnityEngine
 					try { LoadReferences(Assembly.Load(n), seen); } catch (Exception) { }
 		}
 
-		internal static bool IsAwake(Component c) { return c.awoken; }
-
 		internal static void Awaken(Component c)
 		{
 			if (c.awoken || c.destroyed) return;

@@ -23,22 +23,14 @@ namespace UnityEngine
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static void Destroy(Object o) { Engine.Destroy(o, false); }
-		public static void Destroy(Object o, float delay) { Engine.Destroy(o, false); }
 		public static void DestroyImmediate(Object o) { Engine.Destroy(o, true); }
 		public static void DontDestroyOnLoad(Object o) { Engine.GameObjectOf(o).transform.root.gameObject.keep = true; }
 
-		public static Object Instantiate(Object original) { return Instantiate(original, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = Instantiate(original, null);
-			Engine.GameObjectOf(o).transform.position = position;
-			return o;
-		}
-		static Object Instantiate(Object original, Transform parent)
+		public static Object Instantiate(Object original)
 		{
 			if (!(original is GameObject) && !(original is Component)) return original;
 			GameObject src = Engine.GameObjectOf(original);
-			GameObject copy = Layout.Clone(src, parent);
+			GameObject copy = Layout.Clone(src);
 			copy.name = src.name + "(Clone)";
 			if (original is Component) return copy.GetComponent(original.GetType());
 			return copy;
@@ -194,7 +186,7 @@ namespace UnityEngine
 			{
 				if (mEnabled == value) return;
 				mEnabled = value;
-				if (gameObjectRef != null && gameObjectRef.activeInHierarchy && Engine.IsAwake(this)) Engine.Call(this, value ? "OnEnable" : "OnDisable");
+				if (gameObjectRef != null && gameObjectRef.activeInHierarchy && awoken) Engine.Call(this, value ? "OnEnable" : "OnDisable");
 			}
 		}
 	}
