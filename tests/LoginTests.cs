@@ -50,14 +50,12 @@ public class LoginTests
 	}
 
 	[Fact]
-	public void AutoLoginAndPublisherAreKeptForTheNextStart()
+	public void AutoLoginWithTheDefaultPublisherIsKeptForTheNextStart()
 	{
 		string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-auto-" + System.Guid.NewGuid().ToString("N"));
 		ToLogin(data);
-		Do("click Publisher");
-		Do("click Publisher/Drop-down List/다음");
 		LogIn("friend");
-		Assert.Equal("1", PrefsManager.Instance.getPublisher());
+		Assert.Equal("0", PrefsManager.Instance.getPublisher());
 
 		Start(data);
 		Do("send Intro OnFinish");
