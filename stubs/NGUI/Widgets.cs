@@ -52,7 +52,8 @@ public class UISlicedSprite : UISprite { }
 
 public class UITexture : UIWidget
 {
-	public Material material;
+	public Material material = new Material();
+	public override Texture mainTexture { get { return material == null ? null : material.mainTexture; } set { material.mainTexture = value; } }
 	public override string Describe() { return "UITexture " + (mainTexture == null ? "none" : mainTexture.width + "x" + mainTexture.height); }
 }
 
