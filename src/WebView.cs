@@ -38,7 +38,7 @@ public class WebView : MonoBehaviour
 		else
 		{
 			mLoadingBar.enabled = true;
-			WebViewObject.Instance.EvaluateJS("history.go()");
+			WebViewObject.Instance.EvaluateJS("history.go(1)");
 		}
 	}
 

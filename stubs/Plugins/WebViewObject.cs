@@ -2,6 +2,7 @@
 // its history and visibility, prints each load, and calls back when a load is done.
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public class WebViewObject
@@ -27,16 +28,26 @@ public class WebViewObject
 
 	public void EvaluateJS(string js)
 	{
-		// history.go() with no step reloads the current page, as in a browser.
-		if (js == "history.back()" && current > 0) current--;
-		else if (js != "history.go()" || current < 0) return;
+		// history.back() steps one page back; history.go(n) steps n pages, and with no step reloads.
+		Match m = Regex.Match(js, @"^history\.(back|go)\((-?\d*)\)$");
+		if (!m.Success) return;
+		int to = current + (m.Groups[1].Value == "back" ? -1 : m.Groups[2].Value.Length == 0 ? 0 : int.Parse(m.Groups[2].Value));
+		if (current < 0 || to < 0 || to >= history.Count) return;
+		current = to;
 		Show();
 	}
 
+	/// <summary>Prints the page; its load is reported on the next frame, as a browser's comes after the call.</summary>
 	void Show()
 	{
 		Debug.Log("WebView: " + CurrentUrl);
-		if (callback != null) callback(true);
+		new GameObject("WebViewLoad").AddComponent<LoadReport>().callback = callback;
+	}
+
+	class LoadReport : MonoBehaviour
+	{
+		public Action<bool> callback;
+		void Update() { Destroy(gameObject); if (callback != null) callback(true); }
 	}
 
 	public void SetVisibleWithMargins(int left, int top, int right, int bottom) { Visible = true; }
