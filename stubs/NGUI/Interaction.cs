@@ -23,17 +23,18 @@ public class UICamera : MonoBehaviour
 		}
 	}
 
-	static void At(GameObject go)
+	/// <summary>The finger (the first mouse button) goes down or up over the object.</summary>
+	static void At(GameObject go, bool down)
 	{
 		currentCamera = Camera.main;
 		lastTouchPosition = currentCamera != null ? (Vector2)currentCamera.WorldToScreenPoint(go.transform.position) : (Vector2)go.transform.position;
-		Input.mousePosition = lastTouchPosition;
+		Input.SetMouse(lastTouchPosition, down);
 	}
 
 	/// <summary>A finger down on the object: OnPress(true), then it becomes the selection.</summary>
 	public static void Press(GameObject go)
 	{
-		At(go);
+		At(go, true);
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		selectedObject = go;
 	}
@@ -41,7 +42,7 @@ public class UICamera : MonoBehaviour
 	/// <summary>The finger up again: OnPress(false).</summary>
 	public static void Release(GameObject go)
 	{
-		At(go);
+		At(go, false);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 	}
 
