@@ -1,6 +1,5 @@
 // Job 3: the home screen (notice level) after logging in, through the level layout and the game's scripts.
 using System.Globalization;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Harness;
@@ -14,7 +13,6 @@ public class NoticeTests
 	{
 		Do("click " + button);
 		Until(() => Text("Quick/Page") == counter && !GameObject.Find("Alram").GetComponent<SpringPanel>().enabled);
-		Engine.Frame();
 	}
 
 	[Fact]
@@ -46,7 +44,8 @@ public class NoticeTests
 		Assert.Equal(1f, Alpha("btnright/Arrow"));
 		Page("btnleft", "1 ");
 		Until(() => Alpha("btnleft/Arrow") < 0.31f);
-		Assert.Equal(first.transform.position.x, GameObject.Find("Alram").GetComponent<UIPanel>().clipRange.x + GameObject.Find("Alram").transform.position.x, 1);
+		Transform strip = GameObject.Find("Alram").transform;
+		Assert.Equal(first.transform.position.x, strip.position.x + strip.GetComponent<UIPanel>().clipRange.x, 1);
 
 		Do("click BtnFeed");
 		Assert.Null(GameObject.Find("TopBar"));
