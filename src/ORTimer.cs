@@ -307,6 +307,7 @@ public class ORTimer : MonoBehaviour
     o.onTimerTickMessage = OnTimerTickDefaultMessage;
     o.onTimerPatterCompleteMessage = OnTimerPatternCompleteDefaultMessage;
     o.onTimerCompleteMessage = onTimerCompleteMessage;
+    o.StartTimer();
     return o;
   }
 

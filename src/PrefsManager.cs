@@ -245,7 +245,7 @@ public class PrefsManager : MonoBehaviour {
 
     public bool getReviewActive()
     {
-        int val = getInt( KEY.BOTTOM_COUNT.ToString());
+        int val = getInt( KEY.ACTIVE_REVIEW.ToString());
         if( val== 0)
         {
             return true;

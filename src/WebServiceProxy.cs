@@ -395,8 +395,10 @@ public class WebServiceProxy : MonoBehaviour
             }
             else
             {
-                // Non-blocking requests only set a flag that the OnTimeOut loop checks.
+                // Non-blocking requests only set a flag that the OnTimeOut loop checks; the loop still
+                // reads the WWW, then reports CANCELLED and cleans up itself.
                 _cancelled = true; // let the update class call it... 
+                return true;
             }
         }
 

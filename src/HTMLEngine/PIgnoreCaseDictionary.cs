@@ -1,5 +1,5 @@
 /*
- * Pooled string-keyed dictionary, emptied on release so a reused instance holds no old entries.
+ * Pooled string-keyed dictionary that compares keys ignoring case, emptied on release so a reused instance holds no old entries.
  */
 using System.Collections.Generic;
 
@@ -7,7 +7,7 @@ namespace HTMLEngine
 {
     internal class PIgnoreCaseDictionary<V> : PoolableObject
     {
-        private readonly Dictionary<string, V> dict = new Dictionary<string, V>();
+        private readonly Dictionary<string, V> dict = new Dictionary<string, V>(System.StringComparer.OrdinalIgnoreCase);
 
         public PIgnoreCaseDictionary()
         {
