@@ -1,5 +1,6 @@
 /*
- * Pooled string-keyed dictionary that compares keys ignoring case, emptied on release so a reused instance holds no old entries.
+ * Pooled string-keyed dictionary that compares keys ignoring case, emptied on release so a reused
+ * instance holds no old entries.
  */
 using System.Collections.Generic;
 
