@@ -252,7 +252,7 @@ public class Floor : MonoBehaviour
                 _haveItem.minnerCount();
                 int _itemID = System.Convert.ToInt32(gesture.pickObject.name);
                 //파라마터 설정
-                if (ActionStatus == ActionState.State.NONE)
+                if (ActionStatus == ActionState.State.SEED)
                 {
                     
                     _paramDic = _parser.ReqSeed(_prefMgr.getFiarySN(), Index);

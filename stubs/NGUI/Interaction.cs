@@ -168,6 +168,7 @@ public class UICheckbox : MonoBehaviour
 				if (cb != this && cb.radioButtonRoot == radioButtonRoot) cb.Set(false);
 		mChecked = state;
 		if (checkSprite != null) checkSprite.alpha = state ? 1f : 0f;
+		if (floorReceiver != null) floorReceiver.SendMessage("OnActivate", gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 }
 
