@@ -82,6 +82,7 @@ public class SpeedMessageChat : MonoBehaviour {
 		int keyindex = System.Convert.ToInt32(index);
 		string k = string.Format("{0:0000000000}", keyindex);
 		instObj.name = k;
+		UIEventListener.Get(instObj).onPress = OnPress;
 		SpeedMessageChatItem chatitm = instObj.GetComponent<SpeedMessageChatItem>();
 		chatitm.MsgID = keyindex.ToString();
 		UILabel lb = chatitm.mlbContent;
@@ -216,6 +217,7 @@ public class SpeedMessageChat : MonoBehaviour {
 		
 		string k =string.Format("{0:0000000000}", ++keyindex);
 		instObj.name = k;
+		UIEventListener.Get(instObj).onPress = OnPress;
 		SpeedMessageChatItem chatitm = instObj.GetComponent<SpeedMessageChatItem>();
 		chatitm.MsgID = keyindex.ToString();
 		UILabel label = chatitm.mlbContent;
@@ -313,6 +315,7 @@ public class SpeedMessageChat : MonoBehaviour {
 							}
 
 							instObj.name = string.Format("{0:0000000000}", System.Convert.ToInt32(index));
+							UIEventListener.Get(instObj).onPress = OnPress;
 							SpeedMessageChatItem chatitm = instObj.GetComponent<SpeedMessageChatItem>();
 							UILabel lb = chatitm.mlbContent;
 							Transform t = chatitm.mspMsgBack.transform;

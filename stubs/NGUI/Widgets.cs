@@ -24,14 +24,29 @@ public class UILabel : UIWidget
 {
 	[SerializeField] string mText = "";
 	public int lineWidth;
+	public int maxLineCount;
 
 	public string text { get { return mText; } set { mText = value ?? ""; } }
-	public string processedText { get { return mText; } }
+	/// <summary>The text as drawn: wrapped at lineWidth (a character is half the label's x scale wide,
+	/// as relativeSize measures) and cut to maxLineCount lines (0: any).</summary>
+	public string processedText
+	{
+		get
+		{
+			if (lineWidth <= 0) return mText;
+			int perLine = System.Math.Max(1, (int)(lineWidth / (transform.localScale.x * 0.5f)));
+			var lines = new List<string>();
+			foreach (string l in mText.Split('\n'))
+				for (int i = 0; i == 0 || i < l.Length; i += perLine) lines.Add(l.Substring(i, System.Math.Min(perLine, l.Length - i)));
+			if (maxLineCount > 0 && lines.Count > maxLineCount) lines.RemoveRange(maxLineCount, lines.Count - maxLineCount);
+			return string.Join("\n", lines);
+		}
+	}
 	public override Vector2 relativeSize
 	{
 		get
 		{
-			string[] lines = mText.Split('\n');
+			string[] lines = processedText.Split('\n');
 			return new Vector2(lines.Max(l => l.Length) * 0.5f + 0.01f, lines.Length);
 		}
 	}
