@@ -501,6 +501,6 @@ public class SpeedMessageChat : MonoBehaviour {
 	void OnNotMessage(){
 		Toast toast = new Toast();
 		toast.init();
-		toast.MakeToast02(gameObject, UError.getEMessage(UError.FORMAT_MSG_SPEED_MSG_EMPTY), null);
+		toast.MakeToast02(gameObject, string.Format(UError.getEMessage(UError.FORMAT_MSG_SPEED_MSG_EMPTY), mUserNick), null);
 	}
 }

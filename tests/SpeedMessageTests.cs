@@ -148,11 +148,25 @@ public class SpeedMessageTests
 	}
 
 	[Fact]
-	public void NoMessagesGiveTheirLabels()
+	public void NoMessagesGiveTheirLabelsAndAnEmptyConversationItsToast()
 	{
-		ToMainScreen("noisy", DataManager.NEXT_EVENT.SPEED_MESSAGE);
-		Until(() => Label(Group + "/Error") == UError.getEMessage(UError.SPEED_MSG_EMPTY));
-		Do("click " + Group + "/btnRcmessage");
-		Until(() => Label("RecevieMessageBox(Clone)/Error") == UError.getEMessage(UError.SPEED_MESSAGE_NO_MESSAGE));
+		KeepingSpeeds(() =>
+		{
+			ToMainScreen("noisy", DataManager.NEXT_EVENT.SPEED_MESSAGE);
+			Until(() => GameObject.Find(Group) != null && Label(Group + "/Error") == UError.getEMessage(UError.SPEED_MSG_EMPTY));
+			Do("click " + Group + "/btnRcmessage");
+			Until(() => Label("RecevieMessageBox(Clone)/Error") == UError.getEMessage(UError.SPEED_MESSAGE_NO_MESSAGE));
+
+			// A conversation listed, then gone from the server before its chat opens.
+			var speed = new GameState.Speed { Id = 200, From = 2, To = 4, Msg = "Hi", At = "0 09:00:00" };
+			State.Speeds.Add(speed);
+			Do("click RecevieMessageBox(Clone)/btnSpeedMessage");
+			Until(() => Rows(Group + "/List/Grid") == 1);
+			Engine.Frame();
+			State.Speeds.Remove(speed);
+			Do("click " + Group + "/List/Grid/SpeedMessageGroupItem(Clone)");
+			Until(() => GameObject.Find(Chat + "/Toast_02(Clone)") != null);
+			Assert.Equal(string.Format(UError.getEMessage(UError.FORMAT_MSG_SPEED_MSG_EMPTY), "Friendly"), Label(Chat + "/Toast_02(Clone)/Content"));
+		});
 	}
 }
