@@ -166,16 +166,16 @@ public class DiaryList : MonoBehaviour {
 						dayList.mstrIdx = mCount["DiaryPostID"];
 						string time = mCount["WriteTime"];
 						string[] time1 = time.Split(' ');
-						time = time1[0].Replace("-","/");
+						time = time1[0].Replace("-","/") + " ";
 						if(time1[1].Equals(UError.getEMessage(UError.BEFORE_NOON)))
 						{
 							string[] timeCut = time1[2].Split(':');
-							time = time + timeCut[0] + ":" + timeCut[1];
+							time = time + (Convert.ToInt32(timeCut[0]) % 12).ToString("00") + ":" + timeCut[1];
 						}
 						else
 						{
 							string[] timeCut = time1[2].Split(':');
-							time = time + (Convert.ToInt32(timeCut[0])+12) + ":" + timeCut[1];
+							time = time + (Convert.ToInt32(timeCut[0]) % 12 + 12) + ":" + timeCut[1];
 						}
 
 						dayList.mlbTime.text = time;

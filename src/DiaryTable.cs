@@ -224,7 +224,7 @@ public class DiaryTable : MonoBehaviour {
 		
 		mnstartIndex = (int)now.DayOfWeek;
 		
-		int contentsDay = time.Day;	//현재 날
+		int contentsDay = DateTime.Now.Day;	//현재 날
 		
 		int today = 6;	//토요일
 		
