@@ -84,7 +84,10 @@ public static class GameHost
 				if (key == KeyCode.Backspace && UICamera.selectedObject != null) UICamera.Type(UICamera.selectedObject, "\b");
 				break;
 			case "touch": EasyTouch.Touch(Find(rest)); break;
-			case "drag": EasyTouch.Drag(float.Parse(w[1]), float.Parse(w[2])); break;
+			case "drag":
+				if (w.Length > 3) UICamera.Drag(Find(w[1]), float.Parse(w[2]), float.Parse(w[3]));
+				else EasyTouch.Drag(float.Parse(w[1]), float.Parse(w[2]));
+				break;
 			case "pinch": EasyTouch.Pinch(float.Parse(w[1])); break;
 			case "send":
 				if (w.Length > 3) Find(w[1]).SendMessage(w[2], Argument(string.Join(" ", w.Skip(3))), SendMessageOptions.DontRequireReceiver);

@@ -58,7 +58,7 @@ public class MainScreenTests
 		ToMainScreen("tester");
 		Assert.Equal(DateTime.Now.ToString("tt hh:mm"), GameObject.Find("TopBar/Timer").GetComponent<UILabel>().text);
 		Assert.Equal(UError.ALRAM_TEXT[0], GameObject.Find("TopBar/Marquee").GetComponent<UILabel>().text);
-		Assert.Equal("WallPaper_0004", GameObject.Find("Panel/Background").GetComponent<UISprite>().spriteName);
+		Assert.Equal("WallPaper_0004", GameObject.Find("Panel/Scene_BackGround").GetComponent<UISprite>().spriteName);
 		Assert.Contains("WEB  " + Parser.WEB_URL, GameObject.Find("ServerInfo").GetComponent<UILabel>().text);
 		Until(() => GameObject.Find("CharacterTexture").GetComponent<UITexture>().mainTexture != null);
 

@@ -1,5 +1,5 @@
-// Stand-in for NGUI's input side: UICamera sends a click, press or typing to an object as NGUI
-// does (OnPress, OnSelect, OnClick, OnInput), UIEventListener turns those into delegates, and the
+// Stand-in for NGUI's input side: UICamera sends a click, press, drag or typing to an object as NGUI
+// does (OnPress, OnSelect, OnClick, OnDrag, OnInput), UIEventListener turns those into delegates, and the
 // interactive widgets (UIInput, UICheckbox, UIPopupList, UIImageButton, UISlider, UIScrollBar) react.
 using System.Collections.Generic;
 using System.Linq;
@@ -51,6 +51,20 @@ public class UICamera : MonoBehaviour
 		Press(go);
 		Release(go);
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>A finger drag on the object by (dx, dy) screen pixels: press, OnDrag as the finger moves, release there.</summary>
+	public static void Drag(GameObject go, float dx, float dy)
+	{
+		Press(go);
+		Vector2 start = lastTouchPosition, step = new Vector2(dx, dy) / 4f;
+		for (int i = 1; i <= 4; i++)
+		{
+			lastTouchPosition = start + step * i;
+			Input.mousePosition = lastTouchPosition;
+			go.SendMessage("OnDrag", step, SendMessageOptions.DontRequireReceiver);
+		}
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 	}
 
 	/// <summary>Typing into an object: it is selected, then gets OnInput with the text.</summary>
