@@ -196,6 +196,9 @@ public abstract class UITweener : MonoBehaviour
 		mDirection = forward ? 1f : -1f;
 		enabled = true;
 	}
+	/// <summary>Plays back when played forward (or at the end), else forward.</summary>
+	public void Toggle() { Play(mDirection < 0f || mFactor <= 0f); }
+	public float direction { get { return mDirection; } }
 	public void Reset() { mFactor = mDirection > 0f ? 0f : 1f; Sample(mFactor, false); }
 
 	public static T Begin<T>(GameObject go, float duration) where T : UITweener
@@ -350,11 +353,32 @@ public class SpringPanel : MonoBehaviour
 	}
 }
 
-/// <summary>Plays the tweens of its object and children forward or back.</summary>
+/// <summary>Plays the tweens of its target (else its object) and children forward, back or toggled;
+/// it may enable the target first and disable it after playing back.</summary>
 public class UIButtonTween : MonoBehaviour
 {
+	public enum Direction { Reverse = -1, Toggle = 0, Forward = 1 }
+	public enum EnableCondition { DoNothing, EnableThenPlay }
+	public enum DisableCondition { DisableAfterReverse = -1, DoNotDisable = 0, DisableAfterForward = 1 }
+
+	public GameObject tweenTarget;
+	public Direction playDirection = Direction.Forward;
+	public EnableCondition ifDisabledOnPlay = EnableCondition.DoNothing;
+	public DisableCondition disableWhenFinished = DisableCondition.DoNotDisable;
+
 	public void Play(bool forward)
 	{
-		foreach (UITweener tw in GetComponentsInChildren<UITweener>(true)) tw.Play(forward);
+		GameObject go = tweenTarget != null ? tweenTarget : gameObject;
+		if (!go.activeInHierarchy)
+		{
+			if (ifDisabledOnPlay != EnableCondition.EnableThenPlay) return;
+			NGUITools.SetActive(go, true);
+		}
+		if (playDirection == Direction.Reverse) forward = !forward;
+		foreach (UITweener tw in go.GetComponentsInChildren<UITweener>(true))
+		{
+			if (playDirection == Direction.Toggle) tw.Toggle(); else tw.Play(forward);
+			tw.onFinished = t => { if ((int)disableWhenFinished == (t.direction > 0f ? 1 : -1)) NGUITools.SetActive(go, false); };
+		}
 	}
 }
