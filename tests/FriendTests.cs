@@ -90,4 +90,40 @@ public class FriendTests
 		Do("click Friend(Clone)/BtnClose");
 		Assert.NotNull(GameObject.Find("Panel/BottmMenu(Clone)"));
 	}
+
+	[Fact]
+	public void UnknownGroupGetsTheFreeGroupAndEmptyGroupsHide()
+	{
+		var link = new GameState.Link { Owner = 2, Sn = 4, Group = 9 };
+		State.Friends.Add(link);
+		try { ToFriendPage("friend"); }
+		finally { State.Friends.Remove(link); }
+		Assert.Equal(new[] { "[816504]Friends (1/1): Tester(3)", "[922a60]CLUB (1/1): Tester(3)", "[ff0000]Free Group (1/1): Noisy(0)" },
+			Groups().Select(Show));
+		Assert.Null(GameObject.Find("Friend(Clone)/Table/Couple"));
+	}
+
+	[Fact]
+	public void TypedMessageNeedsTextAndMasksSlang()
+	{
+		ToFriendPage("tester");
+		Do("click Friend(Clone)/Table/FriendGroup(Clone)/Bar");
+		Do("click Friend(Clone)/Table/FriendGroup(Clone)/Items/Table/FriendItem(Clone)");
+		Do("click FriendMenu(Clone)/BtnMessage");
+		Do("click FriendSpeedMessage(Clone)/CheckBox");
+		Assert.Null(GameObject.Find("FriendSpeedMessage(Clone)/Popup List"));
+		Do("click FriendSpeedMessage(Clone)/BtnSend");
+		Assert.Equal(UError.getEMessage(UError.NOT_EXISTS_TYPED_MSG), PopupText());
+		ClosePopup();
+		Do("type FriendSpeedMessage(Clone)/Input you stupid idiotic é");
+		Assert.Equal("(21/100byte)", Text("FriendSpeedMessage(Clone)/Input/viewbyte"));
+		int count = State.Speeds.Count;
+		Do("click FriendSpeedMessage(Clone)/BtnSend");
+		try
+		{
+			PopupText();
+			Assert.Equal("you ♡♡♡♡♡♡ ♡♡♡♡♡ic é", State.Speeds.Last().Msg);
+		}
+		finally { State.Speeds.RemoveRange(count, State.Speeds.Count - count); }
+	}
 }
