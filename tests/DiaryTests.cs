@@ -9,16 +9,6 @@ using static Harness;
 
 public class DiaryTests
 {
-	static void ToMainScreen(string id, DataManager.NEXT_EVENT next = DataManager.NEXT_EVENT.GENERAL)
-	{
-		ToLogin();
-		LogIn(id);
-		DataManager.Instance.OnNextPageEvent = next;
-		Application.LoadLevel("message");
-		Until(() => Application.loadedLevelName == "message");
-		Engine.Frame();
-	}
-
 	/// <summary>Escape goes up the frame after it goes down.</summary>
 	static void Escape() { Do("key Escape"); Engine.Frame(); }
 

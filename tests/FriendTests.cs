@@ -9,11 +9,7 @@ public class FriendTests
 {
 	static void ToFriendPage(string id)
 	{
-		ToLogin();
-		LogIn(id);
-		Application.LoadLevel("message");
-		Until(() => Application.loadedLevelName == "message");
-		Engine.Frame();
+		ToMainScreen(id);
 		Do("click BottmMenu/Friend");
 		Until(() => Groups().Count > 0 || GameObject.Find("Friend(Clone)/ErrorText").GetComponent<UILabel>().enabled);
 		Engine.Frame();

@@ -67,6 +67,23 @@ public static class Harness
 		Until(() => Application.loadedLevelName == "notice");
 	}
 
+	/// <summary>Goes on from the home screen to the main screen as its buttons do, with the given next-page event.</summary>
+	public static void ToMessage(DataManager.NEXT_EVENT next = DataManager.NEXT_EVENT.GENERAL)
+	{
+		DataManager.Instance.OnNextPageEvent = next;
+		Application.LoadLevel("message");
+		Until(() => Application.loadedLevelName == "message");
+		Engine.Frame();
+	}
+
+	/// <summary>Logs in and goes on to the main screen.</summary>
+	public static void ToMainScreen(string id, DataManager.NEXT_EVENT next = DataManager.NEXT_EVENT.GENERAL)
+	{
+		ToLogin();
+		LogIn(id);
+		ToMessage(next);
+	}
+
 	/// <summary>The text of the message popup on screen.</summary>
 	public static string PopupText()
 	{

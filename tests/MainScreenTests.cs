@@ -6,17 +6,6 @@ using static Harness;
 
 public class MainScreenTests
 {
-	/// <summary>Logs in and goes on to the main screen as the home screen's buttons do.</summary>
-	static void ToMainScreen(string id, DataManager.NEXT_EVENT next = DataManager.NEXT_EVENT.GENERAL)
-	{
-		ToLogin();
-		LogIn(id);
-		DataManager.Instance.OnNextPageEvent = next;
-		Application.LoadLevel("message");
-		Until(() => Application.loadedLevelName == "message");
-		Engine.Frame();
-	}
-
 	[Fact]
 	public void BottomMenuTogglesAndOpensPages()
 	{

@@ -7,19 +7,10 @@ using static Harness;
 
 public class NoticeEventTests
 {
-	static void ToMainScreen()
-	{
-		ToLogin();
-		LogIn("tester");
-		Application.LoadLevel("message");
-		Until(() => GameObject.Find("BottmMenu/Notice") != null);
-		Engine.Frame();
-	}
-
 	[Fact]
 	public void NoticePageBrowsesAndCloses()
 	{
-		ToMainScreen();
+		ToMainScreen("tester");
 		WebViewObject web = WebViewObject.Instance;
 		Do("click BottmMenu/Notice");
 		UISprite bar = GameObject.Find("Notice(Clone)/webProgress").GetComponent<UISprite>();
@@ -44,7 +35,7 @@ public class NoticeEventTests
 	[Fact]
 	public void EventPageShowsTheImageAndRewardsAReviewAfterTenSeconds()
 	{
-		ToMainScreen();
+		ToMainScreen("tester");
 		Do("click Event");
 		UITexture post = GameObject.Find("Event/Texture").GetComponent<UITexture>();
 		Until(() => post.enabled && post.mainTexture != null);

@@ -7,16 +7,6 @@ using static Harness;
 
 public class OptionTests
 {
-	/// <summary>Logs in and goes on to the main screen as the home screen's buttons do.</summary>
-	static void ToMainScreen(string id)
-	{
-		ToLogin();
-		LogIn(id);
-		Application.LoadLevel("message");
-		Until(() => Application.loadedLevelName == "message");
-		Engine.Frame();
-	}
-
 	static void ToOptions(string id)
 	{
 		ToMainScreen(id);
@@ -61,9 +51,7 @@ public class OptionTests
 		ToLogin();
 		Do("click AutoLogin");
 		LogIn("sweet");
-		Application.LoadLevel("message");
-		Until(() => Application.loadedLevelName == "message");
-		Engine.Frame();
+		ToMessage();
 		Do("click BottmMenu/SystemOption");
 		Do("click Option(Clone)/BtnAutoLogin");
 		Assert.Equal(UError.getEMessage(UError.ALRAM_OPTION_NOT_AUTO_LOGIN), Text("Panel/Toast_02(Clone)/Content"));

@@ -12,17 +12,6 @@ public class SpeedMessageTests
 	const string Chat = "SpeedMessageChat(Clone)";
 	const string Write = "FriendSpeedMessage(Clone)";
 
-	/// <summary>Logs in and goes on to the main screen as the home screen's buttons do.</summary>
-	static void ToMainScreen(string id, DataManager.NEXT_EVENT next = DataManager.NEXT_EVENT.GENERAL)
-	{
-		ToLogin();
-		LogIn(id);
-		DataManager.Instance.OnNextPageEvent = next;
-		Application.LoadLevel("message");
-		Until(() => Application.loadedLevelName == "message");
-		Engine.Frame();
-	}
-
 	/// <summary>Runs the test and puts the server's speed messages back as they were (reading marks them read).</summary>
 	static void KeepingSpeeds(Action test)
 	{
