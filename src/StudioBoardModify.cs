@@ -51,6 +51,7 @@ public class StudioBoardModify : StudioParent{
         miptTitle.text = title;
         miptContent.text = cotent;
         mViewIcon.spriteName = icon;
+        mstrSelectIconNumber = (Convert.ToInt32(icon.Substring("icon_".Length)) - 1).ToString();
         mnPage = page;
 
         if (notice > 0)
@@ -130,6 +131,7 @@ public class StudioBoardModify : StudioParent{
     void ToastFinished(UITweener tweener)
     {
         moveStudioBoardList(mnPage);
+        NGUITools.Destroy(mStudioWrite);
     }
 
     protected override void OnResponse(WWW www, int errortype)

@@ -163,8 +163,8 @@ static class Pages
         ["Fam/WMobileFamBoardReplyList.aspx"] = r => {
             Board b = PostOf(r, r.I("MsgSN"));
             if (b == null) return R(1);
-            return Ok(L("FamBoardReplyList", "ReplyID Nick UserSN Msg Time", r.S.Replies.Where(x => x.Post == b.Id && x.Id > r.I("LastMsgSN"))
-                .OrderBy(x => x.Id).Take(PAGE).Select(x => new object[] { x.Id, r.S.U(x.User).Nick, x.User, x.Msg, D(x.At) })));
+            return Ok(L("FamBoardReplyList", "ReplyID Nick UserSN Msg Time", r.S.Replies.Where(x => x.Post == b.Id && x.Id < r.I("LastMsgSN"))
+                .OrderByDescending(x => x.Id).Take(PAGE).Select(x => new object[] { x.Id, r.S.U(x.User).Nick, x.User, x.Msg, D(x.At) })));
         },
         ["Fam/WMobileFamBoardReplyWrite.aspx"] = r => {
             Board b = PostOf(r, r.I("MsgSN"));

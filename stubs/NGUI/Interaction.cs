@@ -155,6 +155,7 @@ public class UICheckbox : MonoBehaviour
 	void Start()
 	{
 		mStarted = true;
+		mChecked = startsChecked;
 		if (checkSprite != null) checkSprite.alpha = mChecked ? 1f : 0f;
 	}
 
