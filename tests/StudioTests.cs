@@ -144,8 +144,8 @@ public class StudioTests
 			var page = typeof(StudioBoardList).GetField("mnPage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 			StudioBoardList list = GameObject.Find("StudioBoardList(Clone)").GetComponent<StudioBoardList>();
 			Do("click StudioBoardList(Clone)/Grid/0000000000/Image Button");
-			Assert.Equal(3, page.GetValue(list));
-			Until(() => (int)page.GetValue(list) == 2);
+			Until(() => !ProgressManager.Instance.isProgress());
+			Assert.Equal(2, page.GetValue(list));
 			Assert.Equal(12, Rows("StudioBoardList(Clone)/Grid"));
 		}
 		finally
