@@ -41,13 +41,13 @@ public class StudioTests
 		Until(() => GameObject.Find("StudioBoardList(Clone)/Grid/0000000000") != null || Text("StudioBoardList(Clone)/Error") != "");
 	}
 
-	/// <summary>Clicks a row of the board's list and waits for the post's text.</summary>
 	static void ToBoard(string id)
 	{
 		ToStudio(id);
 		Board();
 	}
 
+	/// <summary>Clicks a row of the board's list and waits for the post's text.</summary>
 	static void OpenPost(int number)
 	{
 		Do("click StudioBoardList(Clone)/Grid/" + number.ToString("0000000000"));
@@ -57,9 +57,7 @@ public class StudioTests
 	[Fact]
 	public void InfoShowsTheClubAndItsEmblemAndClosesOnAnError()
 	{
-		ToMainScreen("tester");
-		Do("click BottmMenu/Studio");
-		Until(() => Text("Studio(Clone)/Name") != "");
+		ToStudio("tester");
 		Assert.Equal("Tester", Text("Studio(Clone)/Master"));
 		Assert.Equal("2013-01-05", Text("Studio(Clone)/Date"));
 		Assert.Equal("2 / 30", Text("Studio(Clone)/Members"));
