@@ -7,16 +7,6 @@ using static Harness;
 
 public class StudioTests
 {
-	/// <summary>Logs in and goes on to the main screen as the home screen's buttons do.</summary>
-	static void ToMainScreen(string id)
-	{
-		ToLogin();
-		LogIn(id);
-		Application.LoadLevel("message");
-		Until(() => Application.loadedLevelName == "message");
-		Engine.Frame();
-	}
-
 	static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 
 	/// <summary>Waits for the object, then one more frame, as a user would not tap before it has started.</summary>
