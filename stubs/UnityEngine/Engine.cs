@@ -295,12 +295,13 @@ namespace UnityEngine
 			FrameCount++;
 
 			List<Behaviour> live = LiveBehaviours();
+			List<Routine> due = routines.ToList(); // a coroutine started during this frame first resumes in the next
 			foreach (Behaviour b in live)
 				if (!b.started && !b.destroyed && b.enabled && b.gameObject.activeInHierarchy) { b.started = true; Call(b, "Start"); }
 			foreach (string step in new[] { "FixedUpdate", "Update" })
 				foreach (Behaviour b in live)
 					if (b.started && !b.destroyed && b.enabled && b.gameObject.activeInHierarchy) Call(b, step);
-			foreach (Routine r in routines.ToList())
+			foreach (Routine r in due)
 			{
 				if (r.handle.done || !routines.Contains(r)) continue;
 				if (r.owner.destroyed) { routines.Remove(r); continue; }
