@@ -108,7 +108,10 @@ public class NetTests
 		AsyncSocketSendEventHandler send = size => sent = size;
 		AsyncSocketCloseEventHandler close = c => closed++;
 		agent.setCallBack(receive, connect, null, send, close);
-		Until(() => connected == 1);
+		// The connection completes on a socket thread, possibly before setCallBack (which needs the
+		// client that Connect makes) has added the handler.
+		var client = (AsyncSocketClient)typeof(AgentClient).GetField("client_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(agent);
+		Until(() => client.IsConnected);
 
 		Packet packet = new Packet(Packet.MakeWord(3, 7));
 		packet.Prepare();

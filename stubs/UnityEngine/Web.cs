@@ -69,7 +69,9 @@ namespace UnityEngine
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 
 		public string url { get; private set; }
-		public bool isDone { get { return task.IsCompleted; } }
+		// As in the engine, a request is never done in the frame that made it.
+		readonly int frame = Engine.FrameCount;
+		public bool isDone { get { return task.IsCompleted && Engine.FrameCount > frame; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public float uploadProgress { get { return isDone ? 1f : 0f; } }
 		public string error { get { return isDone ? mError : null; } }
