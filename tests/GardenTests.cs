@@ -81,6 +81,8 @@ public class GardenTests
 		Touch(0);
 		Assert.NotNull(GameObject.Find("Gage(Clone)"));
 		Assert.Equal("X4", Label("01/Count"));
+		Until(() => GameObject.Find("Flower00/Flower Effect05(Clone)") != null);
+		Until(() => GameObject.Find("Flower00/Flower Effect05(Clone)") == null, 8);
 		Until(() => GameObject.Find("Gage(Clone)") == null, 8);
 		Assert.Equal("1,205", Label("TopInfo/Point"));
 		Assert.False(GameObject.Find("Floor00/Action").GetComponent<UISprite>().enabled);
