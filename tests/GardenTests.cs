@@ -44,6 +44,24 @@ public class GardenTests
 	}
 
 	[Fact]
+	public void LeavingDuringLoadingStaysOnTheMainScreen()
+	{
+		ToLogin();
+		LogIn("tester");
+		Application.LoadLevel("FairyLoad");
+		Until(() => Application.loadedLevelName == "FairyLoad");
+		Do("key Escape");
+		Until(() => GameObject.Find("FariyPopupLoding(Clone)/Message") != null && Label("FariyPopupLoding(Clone)/Message") != "");
+		Do("click FariyPopupLoding(Clone)/Submit");
+		Until(() => Application.loadedLevelName == "message");
+		// The downloads outlive the level: their late callback on the destroyed loader stops at its first use.
+		Do("wait 2");
+		Assert.Equal("message", Application.loadedLevelName);
+		Assert.IsType<MissingReferenceException>(Assert.Single(Engine.Errors));
+		Engine.Errors.Clear();
+	}
+
+	[Fact]
 	public void LoadingWithoutAGardenOrLoginGivesItsPopup()
 	{
 		ToLogin();

@@ -231,6 +231,7 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator e, string name)
 		{
+			if (owner.destroyed) throw new MissingReferenceException(owner.GetType().Name);
 			Routine r = new Routine { owner = owner, name = name };
 			r.stack.Push(e);
 			Advance(r);

@@ -49,6 +49,12 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>Thrown, as by the engine, when a destroyed object is still used.</summary>
+	public class MissingReferenceException : Exception
+	{
+		public MissingReferenceException(string name) : base("The object " + name + " has been destroyed but you are still trying to access it.") { }
+	}
+
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
@@ -104,6 +110,7 @@ namespace UnityEngine
 		public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
 		public Component AddComponent(Type t)
 		{
+			if (destroyed) throw new MissingReferenceException(name);
 			Component c = (Component)Activator.CreateInstance(t, true);
 			c.gameObjectRef = this;
 			components.Add(c);
