@@ -60,5 +60,14 @@ public class MainScreenTests
 		Do("wait 0.5");
 		Do("click btnUserInfo/Button");
 		Until(() => GameObject.Find("UserInfo(Clone)") == null);
+
+		// The alert text scrolls again after its first pass (one second here instead of twenty).
+		GameObject marquee = GameObject.Find("TopBar/Marquee");
+		Until(() => marquee.GetComponent<TweenPosition>() != null);
+		TweenPosition tween = marquee.GetComponent<TweenPosition>();
+		tween.duration = 1f;
+		Do("wait 1.2");
+		Assert.True(tween.enabled);
+		Assert.InRange(marquee.transform.localPosition.x, -1000f, 330.1f);
 	}
 }

@@ -177,10 +177,10 @@ public abstract class UITweener : MonoBehaviour
 		mFactor = Mathf.Clamp01(mFactor);
 		Sample(mFactor, done);
 		if (!done) return;
-		enabled = false;
 		if (onFinished != null) onFinished(this);
 		if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
 			eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
+		if (mFactor == (mDirection > 0f ? 1f : 0f)) enabled = false; // a Reset or Play in those calls keeps it going
 	}
 
 	public void Sample(float f, bool isFinished)
