@@ -100,6 +100,14 @@ public class FriendTests
 	}
 
 	[Fact]
+	public void NoGroupsShowOnlyTheNoFriendsText()
+	{
+		ToFriendPage("sweet");
+		Assert.True(GameObject.Find("Friend(Clone)/ErrorText").GetComponent<UILabel>().enabled);
+		Assert.Null(GameObject.Find("Friend(Clone)/Table/Couple"));
+	}
+
+	[Fact]
 	public void TypedMessageNeedsTextAndMasksSlang()
 	{
 		ToFriendPage("tester");
