@@ -151,7 +151,7 @@ public class StudioBoardModify : StudioParent{
             }
             else
             {
-                UIPopup.makeOneMessagePopup(errortype);
+                UIPopup.makeOneMessagePopup(Convert.ToInt32(result));
             }
         }
         else

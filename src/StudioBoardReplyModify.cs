@@ -70,7 +70,7 @@ public class StudioBoardReplyModify : StudioParent{
             }
             else
             {
-                UIPopup.makeOneMessagePopup(errortype); ;
+                UIPopup.makeOneMessagePopup(Convert.ToInt32(result)); ;
             }
         }
         else

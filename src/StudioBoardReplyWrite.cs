@@ -34,6 +34,7 @@ public class StudioBoardReplyWrite : StudioParent{
 
     void ToastFinished(UITweener tweener)
     {
+        mlbRecount.text = (Convert.ToInt32(mlbRecount.text) + 1).ToString();
         goToReplyList();
     }
 
@@ -79,8 +80,6 @@ public class StudioBoardReplyWrite : StudioParent{
 
     void goToReplyList()
     {
-        int num = Convert.ToInt32(mlbRecount.text);
-        mlbRecount.text = (++num).ToString();
         StudioBoardReply replyList = moveStudioBoardReply().GetComponent<StudioBoardReply>();
         replyList.setReply(mstrMsgSN, mspIcon.spriteName, mlbTitle.text, mlbNick.text, mlbDate.text, mlbViewcount.text, mlbRecount.text);
         NGUITools.Destroy(this.gameObject);

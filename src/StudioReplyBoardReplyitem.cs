@@ -90,12 +90,12 @@ public class StudioReplyBoardReplyitem : MonoBehaviour {
 
     void goToReplyList()
     {
-        int count = System.Convert.ToInt32(mstrRecount);
+        int count = System.Convert.ToInt32(mstrRecount) - 1;
         if (count > 0)
         {
             StudioBoardReply a=NGUITools.AddChild(mParentPanel, mPrefabStudioReply).GetComponent<StudioBoardReply>();
-            a.setReply(mstrMessageID, mstrIcon, mstrTitle, mstrContentNick, mstrContentdate, mstrViewCount, mstrRecount);
-            NGUITools.Destroy(GameObject.Find("StudioBoardReply(Clone)"));
+            a.setReply(mstrMessageID, mstrIcon, mstrTitle, mstrContentNick, mstrContentdate, mstrViewCount, count.ToString());
+            NGUITools.Destroy(mInsReplyBoardReply);
         }
         else
         {
@@ -130,7 +130,7 @@ public class StudioReplyBoardReplyitem : MonoBehaviour {
                 }
                 else
                 {
-                    UIPopup.makeOneMessagePopup(errortype);
+                    UIPopup.makeOneMessagePopup(System.Convert.ToInt32(fstr));
                 }
             }
             else

@@ -34,7 +34,7 @@ public class StudioView : StudioParent {
                 }
                 else
                 {
-                    UIPopup.makeOneMessagePopup(errortype);
+                    UIPopup.makeOneMessagePopup(System.Convert.ToInt32(fstr));
                 }
 
             }
@@ -128,9 +128,9 @@ public class StudioView : StudioParent {
         mIconSprtie.spriteName = icon;
         mnPage = page;
         mnNotice = notice;
+        mstrWriteUser = writesn;
         if (!PrefsManager.Instance.getUserSN().Equals(writesn))
         {
-            mstrWriteUser = writesn;
             mBtnModify.gameObject.SetActive(false);
             if(System.Convert.ToInt32(PrefsManager.Instance.getFamMemberGrade())==0){
                 mBtnDelete.gameObject.SetActive(false);

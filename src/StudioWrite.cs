@@ -100,7 +100,7 @@ public class StudioWrite : StudioParent {
             }
             else
             {
-                UIPopup.makeOneMessagePopup(errortype);
+                UIPopup.makeOneMessagePopup(System.Convert.ToInt32(fstr));
             }
         }
         else

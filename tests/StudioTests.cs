@@ -228,6 +228,8 @@ public class StudioTests
 			OpenPost(3);
 			Do("click StudioBoardView(Clone)/btnEdit");
 			Until(() => GameObject.Find("StudioBoardModify(Clone)").transform.Find("Icons/Table").childCount == 24);
+			var writer = typeof(StudioBoardModify).GetField("mstrUserSN", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			Assert.Equal(PrefsManager.Instance.getUserSN(), writer.GetValue(GameObject.Find("StudioBoardModify(Clone)").GetComponent<StudioBoardModify>()));
 			Assert.Equal("You are ♡♡♡♡♡♡", GameObject.Find("StudioBoardModify(Clone)/Content").GetComponent<UIInput>().text);
 			Assert.True(GameObject.Find("StudioBoardModify(Clone)/Notice").GetComponent<UICheckbox>().isChecked);
 			Do("type StudioBoardModify(Clone)/Title  again");
@@ -292,6 +294,14 @@ public class StudioTests
 			OpenPost(2);
 			Do("click StudioBoardView(Clone)/btnReply");
 			Wait("StudioBoardReply(Clone)/Table/NextBar");
+			foreach (string leave in new[] { "click StudioBoardReplyWrite(Clone)/btnCancel", "key Escape" })
+			{
+				Do("click StudioBoardReply(Clone)/btnReplyWrite");
+				Wait("StudioBoardReplyWrite(Clone)");
+				Do(leave);
+				Wait("StudioBoardReply(Clone)/Table/NextBar");
+				Assert.Equal("2", Text("StudioBoardReply(Clone)/ReplyCount"));
+			}
 			Do("click StudioBoardReply(Clone)/btnReplyWrite");
 			Wait("StudioBoardReplyWrite(Clone)");
 			Do("type StudioBoardReplyWrite(Clone)/Content " + new string('x', 100));
