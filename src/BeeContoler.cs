@@ -59,11 +59,11 @@ public class BeeContoler : MonoBehaviour {
 			
 			foreach (int count in indexs) {
 				GameObject chou = NGUITools.AddChild(gameObject, _beePrefab);
-				chou.name = "Bee" + string.Format ("{0:00}",randomPostionIdx);
+				chou.name = "Bee" + string.Format ("{0:00}",count);
 				Bee script = chou.GetComponent<Bee>();
 				script.setContoler(this);
 				script.setPostion( ((PositionContainer.FloorPostion)floors[count]).Postion);
-				script.Index = randomPostionIdx;
+				script.Index = count;
 				_bees.Add(chou);
 				randomPostionIdx ++;
 			}
@@ -82,6 +82,10 @@ public class BeeContoler : MonoBehaviour {
 	
 	private void initTouch () {
 		EasyTouch.On_TouchUp += On_TouchUp;
+	}
+	
+	void OnDestroy () {
+		EasyTouch.On_TouchUp -= On_TouchUp;
 	}
 	
 	private void On_TouchDown(Gesture gesture){
@@ -124,11 +128,11 @@ public class BeeContoler : MonoBehaviour {
 		
 		foreach (int count in indexs) {
 			GameObject chou = NGUITools.AddChild(gameObject, _beePrefab);
-			chou.name = "Bee" + string.Format ("{0:00}",randomPostionIdx);
+			chou.name = "Bee" + string.Format ("{0:00}",count);
 			Bee script = chou.GetComponent<Bee>();
 			script.setContoler(this);
 			script.setPostion( ((PositionContainer.FloorPostion)floors[count]).Postion);
-			script.Index = randomPostionIdx;
+			script.Index = count;
 			_bees.Add(chou);
 			randomPostionIdx ++;
 		}

@@ -68,6 +68,7 @@ public class EraserTexture : MonoBehaviour {
 				dragEnd.y = mCanvas.height - Mathf.Clamp(dragEnd.y, 0, mCanvas.height);
 				dragEnd.x = Mathf.Round(dragEnd.x);
 				dragEnd.y = Mathf.Round(dragEnd.y);
+				preDrag = dragEnd;
 			}			
 			else
 			{
@@ -88,8 +89,8 @@ public class EraserTexture : MonoBehaviour {
 			dragEnd.x = Mathf.Round(dragEnd.x);
 			dragEnd.y = Mathf.Round(dragEnd.y);
 			
-			// preDrag still holds the previous frame's end point here, so each frame paints the
-			// segment joining the two positions.
+			// preDrag still holds the previous frame's end point here (the press point itself on the
+			// press frame), so each frame paints the segment joining the two positions.
 			Eraser( dragEnd , preDrag );
 			
 		}
@@ -170,11 +171,13 @@ public class EraserTexture : MonoBehaviour {
 	
 	/// <summary>
 	/// Projects point onto the line through the two ends and clamps the result between them, giving
-	/// the nearest point on the segment.
+	/// the nearest point on the segment; when the two ends coincide, that point is the start.
 	/// </summary>
 	public Vector3  NearestPointStrict(  Vector3 lineStart,  Vector3 lineEnd,  Vector3 point)
 	{
 	  Vector3 fullDirection = lineEnd - lineStart;
+	  if (fullDirection == Vector3.zero)
+	    return lineStart;
 	  Vector3 lineDirection = Vector3.Normalize(fullDirection);
 	    float closestPoint = Vector3.Dot((point - lineStart), lineDirection) / Vector3.Dot(lineDirection,lineDirection);
 	   return lineStart + Mathf.Clamp(closestPoint, 0.0f, Vector3.Magnitude(fullDirection)) * lineDirection;

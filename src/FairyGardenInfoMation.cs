@@ -150,7 +150,7 @@ public class FairyGardenInfoMation : MonoBehaviour {
 		int present = Convert.ToInt32(_lbPoint.text.Replace (",",string.Empty));
 		present += toAdd;
 		UDebug.Log (present);
-		_lbPoint.text = present.ToString("#,#");
+		_lbPoint.text = present.ToString("#,0");
 	}
 	
 }

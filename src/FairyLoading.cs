@@ -79,7 +79,7 @@ public class FairyLoading : MonoBehaviour {
 
 	private void OnUpdateFileDownload (WWW www, AssetUpdateManager.UpdateFile file) {
 		if (file.FileName.Contains("ItemContainer")) {
-			StartCoroutine(TimeOut());
+			StartCoroutine("TimeOut");
 			AssetBundle bundle = www.assetBundle; 
 			TextAsset buffer = bundle.Load("fairy_garden_Item_mobile") as TextAsset;
 			string itemInfo = Encoding.UTF8.GetString(buffer.bytes);
@@ -145,6 +145,7 @@ public class FairyLoading : MonoBehaviour {
 
 	private void HandleProxyChatSendOnCompleted (object sender, WebServiceProxyResponseArgs e) {
 		if (e.State == EnumWebServiceProxyState.COMPLETED) {
+			StopCoroutine ("TimeOut");
 			Toast toast = new Toast ();
 			
 			char ResultCode = e.Response.text [0];

@@ -32,6 +32,12 @@ public class FloorControler : MonoBehaviour
         initFloor();
         initTouch();
     }
+
+    private void OnDestroy()
+    {
+        EasyTouch.On_TouchStart -= On_TouchDown;
+        EasyTouch.On_TouchUp -= On_TouchUp;
+    }
    #endregion
 
 

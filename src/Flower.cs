@@ -142,7 +142,7 @@ public class Flower : MonoBehaviour
         
         UIAtlas atlas = Resources.Load(FairyContext.RESOURCES_FLOWER_DIR + _atlastName, typeof(UIAtlas)) as UIAtlas;
         
-        if (atlas == null)
+        if (atlas == null && _assetBundle != null)
         {
             atlas = _assetBundle.Load(_atlastName, typeof(UIAtlas)) as UIAtlas;
         }
@@ -187,6 +187,7 @@ public class Flower : MonoBehaviour
         {
             GameObject _flowerEff = Resources.Load(FairyContext.RESOURCES_EFFECT_DIR + "Flower Effect05") as GameObject;
             _flowerEff.layer = LayerMask.NameToLayer("2DUI");
+            Destroy(_waterEffect);
             _waterEffect = NGUITools.AddChild(this.gameObject, _flowerEff);
             _waterEffect.transform.localPosition = _flowerSprtie.transform.localPosition + new Vector3(0, _flowerSprtie.transform.localScale.y, -7f);
         }
@@ -194,6 +195,7 @@ public class Flower : MonoBehaviour
         {
             GameObject _flowerEff = Resources.Load(FairyContext.RESOURCES_EFFECT_DIR + "Flower Effect04") as GameObject;
             _flowerEff.layer = LayerMask.NameToLayer("2DUI");
+            Destroy(_compostEffect);
             _compostEffect = NGUITools.AddChild(this.gameObject, _flowerEff);
             _compostEffect.transform.localPosition = _flowerSprtie.transform.localPosition + new Vector3(0, _flowerSprtie.transform.localScale.y, -7f);
         }

@@ -82,7 +82,7 @@ public class TouchControler : MonoBehaviour
 			var nxtPos = -(v*0.8f) - _deltaPosition;
 			// Out-of-bounds moves are skipped, not clamped, so the camera stops short of the edge
 			// by the last accepted step.
-			if(!isWithOutBound(nxtPos)){
+			if(_newPivot || !isWithOutBound(nxtPos)){
 				if(_newPivot){
 				   _deltaPosition = -(v*0.8f) - _mainCamera.transform.position;
 				  _mainCamera.transform.position = -(v*0.8f) - _deltaPosition;

@@ -79,6 +79,8 @@ public class onClickTest : MonoBehaviour {
                     RenderTextureFormat.ARGB32);
         Graphics.Blit(stencil, renderTex);
         RenderTexture.active = renderTex;
+        GL.PushMatrix();
+        GL.LoadPixelMatrix(0, baseWidth, 0, baseHeight);
         float brushOffset = (float)brushSizePixels / 2;
 
         Graphics.DrawTexture(new Rect(brushPosition.x - brushOffset,
@@ -86,8 +88,9 @@ public class onClickTest : MonoBehaviour {
                               brushSizePixels, brushSizePixels), brush);
         stencil.ReadPixels(new Rect(0, 0, baseWidth, baseHeight), 0, 0, true);
         stencil.Apply();
+        GL.PopMatrix();
         RenderTexture.active = null;
-        renderTex.Release();
+        RenderTexture.ReleaseTemporary(renderTex);
     }
 
 

@@ -68,6 +68,12 @@ public class GardenTests
 		LogIn("noisy");
 		Application.LoadLevel("FairyLoad");
 		Assert.Equal(UError.getEMessage(UError.FAIIRY_INFO_PC_LOGIN), PopupText());
+		// The answer came in time: no time-out toast 10 s later.
+		Time.timeScale = 20f;
+		Do("wait 0.8");
+		Time.timeScale = 1f;
+		Assert.Equal("FairyLoad", Application.loadedLevelName);
+		Assert.Null(GameObject.Find("Toast_02(Clone)"));
 		ClosePopup();
 		Until(() => Application.loadedLevelName == "message");
 
@@ -104,6 +110,19 @@ public class GardenTests
 		Until(() => GameObject.Find("Gage(Clone)") == null, 8);
 		Assert.Equal("1,205", Label("TopInfo/Point"));
 		Assert.False(GameObject.Find("Floor00/Action").GetComponent<UISprite>().enabled);
+
+		// A flower's renewal asks for that flower alone; with its atlas neither here nor downloaded, it shows the placeholder.
+		FlowerContoler flowers = GameObject.Find("Flowers").GetComponent<FlowerContoler>();
+		flowers.OnFlowerRenewal(0);
+		string answer = null;
+		flowers.GetComponents<WebServiceProxy>().Last().OnCompleted += (s, e) => answer = e.Response.text;
+		Until(() => answer != null);
+		Assert.Single((System.Collections.ArrayList)((System.Collections.Hashtable)JSON.JsonDecode(answer.Substring(1)))["FlowerInfo"]);
+		ItemContainer.Instance.Items.Add(new ItemContainer.GardenItem("9", "999", "Lily", "Lily", "1", "1", "1", "1", "0", "1", "LilyAtlas"));
+		flowers.getFlower(0).setAsset(null);
+		flowers.getFlower(0).setItemID(999);
+		flowers.getFlower(0).initFlower();
+		Assert.Equal("Nonexistent_Flower", GameObject.Find("Flower00/Sprite").GetComponent<UISprite>().spriteName);
 
 		Do("click BtnGardenManage");
 		Until(() => GameObject.Find("ItemPanel").transform.localPosition == new Vector3(308, -354, 0));
@@ -174,5 +193,22 @@ public class GardenTests
 		Until(() => GameObject.Find(bee) == null);
 		GameObject.Find("TopInfo").GetComponent<FairyGardenInfoMation>().RenewGarden();
 		Until(() => PrefsManager.Instance.getFiaryInfo().Contains("\"BugCount\":" + (bees.Length - 1) + ","));
+
+		// More bees at a renewal take free cells and names of their own.
+		PrefsManager.Instance.setFiaryInfo(PrefsManager.Instance.getFiaryInfo().Replace("\"BugCount\":" + (bees.Length - 1) + ",", "\"BugCount\":5,"));
+		GameObject.Find("Bees").SendMessage("OnFairyGardenRenewal");
+		bees = GameObject.Find("Bees").GetComponentsInChildren<Bee>();
+		Assert.Equal(5, bees.Select(b => b.name).Distinct().Count());
+		Assert.Equal(5, bees.Select(b => b.transform.localPosition).Distinct().Count());
+
+		// Back in the garden after leaving it with the hammer, a touch without it leaves a bee be.
+		Do("click BtnExit");
+		Until(() => Application.loadedLevelName == "message");
+		Application.LoadLevel("FairyLoad");
+		Until(() => Application.loadedLevelName == "FairyGarden" && GameObject.Find("Bees").transform.childCount > 0);
+		Engine.Frame();
+		bee = GameObject.Find("Bees").GetComponentInChildren<Bee>().name;
+		Do("touch " + bee);
+		Assert.Null(GameObject.Find(bee).GetComponent<TweenPosition>());
 	}
 }

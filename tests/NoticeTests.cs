@@ -76,6 +76,13 @@ public class NoticeTests
 		Texture2D scratch = (Texture2D)GameObject.Find("FingerEraser").renderer.material.GetTexture("_AlphaTex");
 		Assert.Equal(1f, scratch.GetPixels(180, 520, 1, 1, 0)[0].a);
 		Assert.Equal(0f, scratch.GetPixels(180, 560, 1, 1, 0)[0].a);
+		// A tap elsewhere then scratches a dot there (266, 590), not a line from the last stroke.
+		Input.SetMouse(new Vector3(100, 300, 0), true);
+		Engine.Frame();
+		Input.SetMouse(new Vector3(100, 300, 0), false);
+		Engine.Frame();
+		Assert.Equal(1f, scratch.GetPixels(266, 590, 1, 1, 0)[0].a);
+		Assert.Equal(0f, scratch.GetPixels(231, 555, 1, 1, 0)[0].a);
 
 		Do("send Notice OnMiniGame");
 		Do("click Notice/Timer(Clone)/time2");

@@ -231,6 +231,7 @@ namespace UnityEngine
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 		public static RenderTexture active { get; set; }
 		public static RenderTexture GetTemporary(int width, int height, int depth, RenderTextureFormat format) { return new RenderTexture(width, height, depth); }
+		public static void ReleaseTemporary(RenderTexture temp) { }
 		public void Release() { }
 	}
 
@@ -276,6 +277,14 @@ namespace UnityEngine
 		public Texture mainTexture { get; set; }
 		public void SetTexture(string property, Texture t) { textures[property] = t; }
 		public Texture GetTexture(string property) { return textures.TryGetValue(property, out Texture t) ? t : null; }
+	}
+
+	/// <summary>The low-level drawing matrices: nothing is drawn, so these keep no state.</summary>
+	public static class GL
+	{
+		public static void PushMatrix() { }
+		public static void PopMatrix() { }
+		public static void LoadPixelMatrix(float left, float right, float bottom, float top) { }
 	}
 
 	public static class Graphics
