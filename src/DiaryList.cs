@@ -232,6 +232,7 @@ public class DiaryList : MonoBehaviour {
 						}
 						catch
 						{
+							DownloadManager.instance.OnError -= OnError;
 							DownloadManager.instance.OnError += OnError;
 							DownloadManager.instance.Push(new DownloadManager.Request(DownloadManager.XML, OnFileDownloadFinish));
 							DownloadManager.instance.Excute();
@@ -310,6 +311,7 @@ public class DiaryList : MonoBehaviour {
 
 	private void OnFileDownloadFinish(WWW www)
 	{
+		DownloadManager.instance.OnError -= OnError;
 		if(string.IsNullOrEmpty(www.error))
 		{		
 			FileStream file =new  FileStream( Application.dataPath + "/resources/Doc/FeedList.xml", FileMode.Create );
@@ -324,6 +326,7 @@ public class DiaryList : MonoBehaviour {
 		}
 	}
 	private void OnError(string error){
+		DownloadManager.instance.OnError -= OnError;
 	}
 
 	void Update()

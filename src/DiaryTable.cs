@@ -166,7 +166,7 @@ public class DiaryTable : MonoBehaviour {
 				
 				ChangeDateView();
 
-				if(mNowTime.Month-1-(DateTime.Now.Month -4)  ==0)
+				if((mNowTime.Year-DateTime.Now.Year)*12+mNowTime.Month-1-(DateTime.Now.Month -4)  ==0)
 				{
 					TweenAlpha.Begin(go,0.1f,0.5f);
 				}
@@ -190,7 +190,7 @@ public class DiaryTable : MonoBehaviour {
 
 				TweenAlpha.Begin(go,0.1f,1f);
 
-				if(mNowTime.Month+1-(DateTime.Now.Month +4)  ==0)
+				if((mNowTime.Year-DateTime.Now.Year)*12+mNowTime.Month+1-(DateTime.Now.Month +4)  ==0)
 				{
 					TweenAlpha.Begin(go,0.1f,0.5f);
 				}

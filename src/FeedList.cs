@@ -65,6 +65,11 @@ public class FeedList : MonoBehaviour {
 	
 	private void OnClick(GameObject go)
 	{
+		mHttpcon.OnResponse -=new WebAdvanced.OnResponseListener(OnResponse);
+		if(ProgressManager.Instance.isProgress())
+		{
+			ProgressManager.Instance.StopAllprogress();
+		}
 		GameObject.DestroyImmediate(this.gameObject);
 	}
 	

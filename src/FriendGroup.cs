@@ -105,6 +105,7 @@ public class FriendGroup : MonoBehaviour {
 
         } else {
             strFriendSN = dic["FriendSN"];
+            friendItem.mstrGropuNumber = strGroupNum;
             friendItem.Location = dic["Location"];
             friendItem.mstrStarRank = dic["StarRank"];
         }
@@ -164,9 +165,9 @@ public class FriendGroup : MonoBehaviour {
         if (marFriend.ContainsKey( userSN )) {
             FriendItem friendItem = marFriend[userSN];
             friendItem.FeedCount = count;
-            // Convert.ToInt32 throws FormatException on a non-numeric count, and the field keeps
-            // the count of the last matching user.
-            mnTotalFeedCount = System.Convert.ToInt32( count );
+            // Convert.ToInt32 throws FormatException on a non-numeric count; the field sums the
+            // counts of the group's users.
+            mnTotalFeedCount += System.Convert.ToInt32( count );
         }
     }
 }

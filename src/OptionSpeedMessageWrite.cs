@@ -77,7 +77,7 @@ public class OptionSpeedMessageWrite : MonoBehaviour {
 
     void OnPopClick(UIPopupState state)
     {
-        DestroyImmediate(gameObject);
         mModifyListener(mstrKey, mUserInput.text);
+        DestroyImmediate(gameObject);
     }
 }

@@ -117,7 +117,7 @@ public class SpeedMessageChat : MonoBehaviour {
 		textpos.y -= 15;
 		tMsg.localPosition = textpos;
 		
-		chatitm.Date = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm-ss");
+		chatitm.Date = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 		
 		BoxCollider btcoll = chatitm.GetComponent<BoxCollider>();
 		btcoll.size = new Vector3(450, t.localScale.y, t.localScale.z);
@@ -255,7 +255,7 @@ public class SpeedMessageChat : MonoBehaviour {
 		textpos.y -= 15;
 		tMsg.localPosition = textpos;
 		
-		chatitm.Date = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm-ss");
+		chatitm.Date = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 		
 		BoxCollider btcoll = chatitm.GetComponent<BoxCollider>();
 		btcoll.size = new Vector3(450, t.localScale.y, t.localScale.z);
@@ -425,7 +425,7 @@ public class SpeedMessageChat : MonoBehaviour {
 			if(item != null){
 				item.Press = true;	
 			}
-			StartCoroutine(OnPressCoroutine(item));	
+			StartCoroutine("OnPressCoroutine", item);	
 		}else{
 			if(item != null){
 				item.Press = false;

@@ -98,7 +98,7 @@ public class SpeedMessageGroupItem : MonoBehaviour {
 		{
 			mstrContent = value;
 			mlbContent.text = value.Replace('\n', ' ');
-			if(!value.Equals(mlbContent.processedText))
+			if(!mlbContent.text.Equals(mlbContent.processedText))
 			{
 				string tempt = mlbContent.processedText;
 				tempt = tempt.Remove(tempt.Length -1);

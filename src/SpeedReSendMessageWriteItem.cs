@@ -154,7 +154,7 @@ public class SpeedReSendMessageWriteItem : MessageItem{
         {
             list.Add("   " + pair.Value);
         }
-        mPopList.items = list;
+        mPopList.items.AddRange(list);
 		
 		mHttpcon = GetComponent("UPost") as WebAdvanced;
 		mHttpcon.OnResponse += OnResponse;

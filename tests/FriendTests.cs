@@ -100,6 +100,33 @@ public class FriendTests
 	}
 
 	[Fact]
+	public void ARowInTheCoupleGroupNumberGetsTheCoupleIcon()
+	{
+		Start();
+		var link = new GameState.Link { Owner = 2, Sn = 4, Group = int.Parse(FriendGroup.COUPLE) };
+		State.Friends.Add(link);
+		try { ToFriendPage("friend"); }
+		finally { State.Friends.Remove(link); }
+		FriendItem noisy = Groups().SelectMany(g => g.GetComponentsInChildren<FriendItem>(true)).Single(i => i.NickName == "Noisy");
+		Assert.Equal("Icon_Gender_Couple", noisy.mspGender.spriteName);
+	}
+
+	[Fact]
+	public void ClosingTheFeedListBeforeItsAnswerLeavesNoRowsNorProgress()
+	{
+		ToFriendPage("tester");
+		Do("click Friend(Clone)/Table/FriendGroup(Clone)/Bar");
+		Do("click Friend(Clone)/Table/FriendGroup(Clone)/Items/Table/FriendItem(Clone)");
+		Do("click FriendMenu(Clone)/BtnInfo");
+		Until(() => Text("Info(Clone)/Level") != "" && GameObject.Find("ProgressPhoto(Clone)") == null);
+		Do("click Info(Clone)/BtnFeed");
+		Do("click FeedList(Clone)/BtnClose");
+		Until(() => GameObject.Find("WWWRequest") == null);
+		Assert.Null(GameObject.Find("FeedItem(Clone)"));
+		Assert.False(ProgressManager.Instance.isProgress());
+	}
+
+	[Fact]
 	public void NoGroupsShowOnlyTheNoFriendsText()
 	{
 		ToFriendPage("sweet");
