@@ -2,7 +2,7 @@
  * Keeps one object that survives scene loads, spawns loading indicators from a prefab under a
  * given parent, caches them in a list and removes them by list index or all at once. Callers keep
  * the index returned when an indicator is made and pass it back to stop that one. isProgress
- * reports whether any cached indicator remains.
+ * reports whether any indicator is still running.
  */
 using System;
 using System.Collections;
@@ -46,7 +46,7 @@ public class ProgressManager : MonoBehaviour {
 	/// <returns><c>true</c> if this instance is progress; otherwise, <c>false</c>.</returns>
 	public bool isProgress()
 	{	
-		if (mCashProgress.Count > 0)
+		if (progresscount > 0)
 			return true;
 		
 		return false;
@@ -59,7 +59,8 @@ public class ProgressManager : MonoBehaviour {
 	{	
 		foreach (UIProgress progress in mCashProgress)
 		{
-			progress.animateDestroy();
+			if (progress != null)
+				progress.animateDestroy();
 		}
 		mCashProgress.Clear();
 		progresscount = 0;
@@ -74,9 +75,9 @@ public class ProgressManager : MonoBehaviour {
 		UIProgress progress = mCashProgress[seq] as UIProgress;
 		progress.animateDestroy();
 		progresscount--;
-		// RemoveAt shifts every later entry down one place, so indices held for those entries drop
-		// by one.
-		mCashProgress.RemoveAt(seq);
+		// The slot is emptied, not removed, so the indices held for later entries stay valid;
+		// StopAllprogress clears the list.
+		mCashProgress[seq] = null;
 	}
 
 	/// <summary>
@@ -88,8 +89,8 @@ public class ProgressManager : MonoBehaviour {
 	{
 		progresscount++;
 		GameObject goProgress = NGUITools.AddChild(parent, Resources.Load("prefab/Progress") as GameObject);
-		// ArrayList.Add returns the new entry's index; for example, with two indicators already
-		// cached it returns 2.
+		// ArrayList.Add returns the new entry's index; for example, with two entries (running or
+		// stopped) in the list it returns 2.
 		return mCashProgress.Add(goProgress.GetComponent<UIProgress>());
 	}
 }

@@ -105,7 +105,7 @@ public class UIPopup : MonoBehaviour
         if (enableCoverCancel)
         {
             animateDestroy();
-            callDelegte(UIPopupState.SUBMIT);
+            callDelegte(UIPopupState.CANCEL);
         }
     }
 

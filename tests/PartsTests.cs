@@ -175,13 +175,15 @@ public class PartsTests
 		Answer(UIPopup.makeTwoMessagePopup("leave?"), "Popup2Button(Clone)", "click %/Cover");
 		Answer(UIPopup.makeTwoMessagePopup("leave?"), "Popup2Button(Clone)", "key Escape");
 		Answer(UIPopup.makeOneMessagePopup(UError.NOT_IPT_PASS), "PopupM1(Clone)", "key Escape");
-		Assert.Equal(new[] { UIPopupState.SUBMIT, UIPopupState.CANCEL, UIPopupState.SUBMIT, UIPopupState.CANCEL, UIPopupState.SUBMIT }, answers);
+		Assert.Equal(new[] { UIPopupState.SUBMIT, UIPopupState.CANCEL, UIPopupState.CANCEL, UIPopupState.CANCEL, UIPopupState.SUBMIT }, answers);
 
 		ProgressManager progress = ProgressManager.Instance;
 		progress.StopAllprogress();
 		Assert.Equal((0, 1, 2), (progress.MakeProgress(panel), progress.MakeProgress(panel), progress.MakeProgress(panel)));
 		progress.StopProgress(1);
 		Until(() => panel.GetComponentsInChildren<UIProgress>().Length == 2);
+		progress.StopProgress(2);
+		Until(() => panel.GetComponentsInChildren<UIProgress>().Length == 1);
 		Assert.True(progress.isProgress());
 		progress.StopAllprogress();
 		Until(() => panel.GetComponentsInChildren<UIProgress>().Length == 0);
