@@ -220,7 +220,7 @@ public class ButtomMenu : MonoBehaviour {
 
 	public void OffBottomMenu ()
 	{
-		isActive = true;
+		isActive = false;
 	    
 		// Slides from the open position at -282 down to -530.
 		transform.localPosition = new Vector3(0.0f,-282.0f,-10.0f);	

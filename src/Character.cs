@@ -33,7 +33,7 @@ public class Character : MonoBehaviour {
 			mDownLoadmgr.OnFinish += new DownloadManager.DownloadFinishDelegate(OnAllFinish);
 			mDownLoadmgr.Push(new DownloadManager.Request( path, new DownloadManager.DownloadDelegate(OnFinishCharcter)) );		
 			mDownLoadmgr.Excute();
-			StartCoroutine(DownLoding());		
+			StartCoroutine("DownLoding");		
 		}
 	}
 	
@@ -82,7 +82,7 @@ public class Character : MonoBehaviour {
 	
 	IEnumerator DownLoding()
 	{
-		if (isDownLoding) 
+		while (isDownLoding) 
 		{
 			mlbMaintext.text = UError.getEMessage(UError.DOWNLODING0 + mnidx);
 			mnidx++;
@@ -90,8 +90,8 @@ public class Character : MonoBehaviour {
 			{
 				mnidx = 0;
 			}
+			yield return new WaitForSeconds(1.0f);
 		}
-		yield return new WaitForSeconds(1.0f);
 	}
 	
 	void Update () 

@@ -36,6 +36,7 @@ public class EventPage : MonoBehaviour {
 
 	private void OnFinishDownload(WWW www)
 	{
+		mDownLoadmgr.OnError -= new DownloadManager.DownloadErrorDelegate(OnError);
 		if(www.texture != null && mEventPost != null)
 		{
 			mEventPost.material.mainTexture	 = www.texture;
@@ -48,7 +49,14 @@ public class EventPage : MonoBehaviour {
 
 	private void OnError(string error)
 	{
-			
+		mDownLoadmgr.OnError -= new DownloadManager.DownloadErrorDelegate(OnError);
+		if(mProgress != null)
+		{
+			mProgress.SetActive(false);
+			Toast toast	 = new Toast();
+			toast.init ();
+			toast.MakeToast02(this.transform.parent.gameObject, UError.getEMessage(UError.HTTP_PAGE_ERROR), null);
+		}
 	}
 	
 	public void OnResponse(WWW www, int errortype)
@@ -98,6 +106,7 @@ public class EventPage : MonoBehaviour {
                     mProgress.SetActive (false);
                 }
             }else{
+                mDownLoadmgr.OnError -= new DownloadManager.DownloadErrorDelegate(OnError);
                 mDownLoadmgr.OnError += new DownloadManager.DownloadErrorDelegate(OnError);
                 mDownLoadmgr.Push( new DownloadManager.Request( DownloadManager.NOTICE_IMAGE, new DownloadManager.DownloadDelegate(OnFinishDownload)));
                 mDownLoadmgr.Excute();

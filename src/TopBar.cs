@@ -84,7 +84,8 @@ public class TopBar : MonoBehaviour
 			mAudio.Play();
 		
 		mEffectEnable = true;
-		StartCoroutine(WaitEventEffect());
+		StopCoroutine("WaitEventEffect");
+		StartCoroutine("WaitEventEffect");
 	}
 	
 	public void OffEvet()

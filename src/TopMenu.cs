@@ -119,6 +119,7 @@ public class TopMenu : MonoBehaviour
         if (enumWebServiceProxyState != EnumWebServiceProxyState.STARTED)
         {
             UDebug.LogError("EnumWebServiceProxyState" + "ERROR" + enumWebServiceProxyState);
+            proxy.Dispose();
         }
     }
 

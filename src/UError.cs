@@ -198,7 +198,7 @@ public class UError
         { DAY_OF_WEEK_SATURDAY            , "SATURDAY"},
         { BEFORE_NOON                     , "AM"},
         { AFTER_NOON                      , "PM"},
-        { ERROR_DIARY_RESOURCE            , "[D40101Game menginstall update terbaru.\n Akan diapply setelah applikasi ditutup.[-]"},
+        { ERROR_DIARY_RESOURCE            , "[D40101]Game menginstall update terbaru.\n Akan diapply setelah applikasi ditutup.[-]"},
         { COUPLE                          , "Couple"},
         { FAM                             , "CLUB"},
         { FRIEND                          , "Friend"},
