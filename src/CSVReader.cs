@@ -46,7 +46,7 @@ public class CSVReader {
 				Debug.LogException(new System.NullReferenceException());
 			}
 	
-			for (int lcv = 0, len = fields.Length; lcv < len; lcv++)
+			for (int lcv = 0, len = System.Math.Min(fields.Length, row_fields.Length); lcv < len; lcv++)
 			{
 				dict.Add(row_fields[lcv].Trim(), fields[lcv]);
 			}

@@ -241,7 +241,7 @@ public class FlowerContoler : MonoBehaviour {
         Parser parser = new Parser();
         Dictionary<string, string> jsonTable = parser.ReqFlowerInfo(PrefsManager.Instance.getFiarySN(), flower.getSN());
 
-        EnumWebServiceProxyState state = proxy.POST(Parser.WEB_URL+"FairyGarden/WMobileFlowerInfo.aspx", string.Empty, PrefsManager.Instance.SessionCookietable(), 10f, false);
+        EnumWebServiceProxyState state = proxy.POST(Parser.WEB_URL+"FairyGarden/WMobileFlowerInfo.aspx", jsonTable, PrefsManager.Instance.SessionCookietable(), 10f, false);
         if (state != EnumWebServiceProxyState.STARTED) {
             UDebug.LogError("EnumWebServiceProxyStateERROR" + state);
         }

@@ -64,7 +64,7 @@ public class LOGIN_OnTextChanged : MonoBehaviour
 		}
 		if (string.IsNullOrEmpty(text) || string.IsNullOrEmpty(text2))
 		{
-			this.mbtnClose.transform.GetComponentInChildren<UILabel>().text = text2;
+			this.mbtnClose.transform.GetComponentInChildren<UILabel>().text = new string('*', text2.Length);
 		}
 		return nextchar;
 	}

@@ -64,10 +64,9 @@ public class Option : MonoBehaviour
 
 	void OnPopOnConfirm(UIPopupState state){
 		
-		PrefsManager.Instance.clearAutoLogin();
-		
 		if(UIPopupState.SUBMIT == state)
 		{			
+			PrefsManager.Instance.clearAutoLogin();
 			Application.LoadLevel(0);			
 			PrefsManager.Instance.clearUserLoginInfo();
 			PrefsManager.Instance.clearSessionCookie();	

@@ -264,7 +264,7 @@ public class Parser {
 		return new Dictionary<string,string>
 		{
 			{"GardenSN", gardensn},
-			{"FlowerSN ", flowersn.ToString()}
+			{"FlowerSN", flowersn.ToString()}
 		};
 	} 
 

@@ -35,7 +35,7 @@ public class LoginTests
 		Assert.Equal("Masukkan ID dan password", PopupText());
 		ClosePopup();
 		Do("type Password ab");
-		Assert.Equal("ab", GameObject.Find("BtnClose/Label").GetComponent<UILabel>().text);
+		Assert.Equal("**", GameObject.Find("BtnClose/Label").GetComponent<UILabel>().text);
 		Do("key Backspace");
 		Do("key Backspace");
 		Do("type ID tester");

@@ -53,6 +53,7 @@ public class NetTests
 		string url = Echo() + "/echo";
 		Assert.Equal("COMPLETED a=1&b=x%20y", Post(p => p.POST(url, new Dictionary<string, string> { { "a", "1" }, { "b", "x y" } })));
 		Assert.Equal("COMPLETED =", Post(p => p.POST(url, new Dictionary<string, string>())));
+		Assert.Equal("COMPLETED GardenSN=3&FlowerSN=7", Post(p => p.POST(url, new Parser().ReqFlowerInfo("3", 7))));
 		Assert.Equal("COMPLETED 0", Post(p => p.POST(url, string.Empty)));
 		Assert.Equal("COMPLETED hi", Post(p => p.POST(url, Encoding.UTF8.GetBytes("hi"))));
 		WebServiceProxy done = null;

@@ -42,6 +42,10 @@ public class OptionTests
 		Do("click BottmMenu(Clone)/SystemOption");
 		Do("click Option(Clone)/BtnAutoLogin");
 		Assert.Equal(UError.getEMessage(UError.ALRAM_OPTION_DISABLE_AUTO_LOGIN), Text("Popup2Button(Clone)/Message"));
+		Do("click Popup2Button(Clone)/Cancel");
+		Assert.Equal("sweet", PrefsManager.Instance.getUserID());
+		Do("wait 0.1");
+		Do("click Option(Clone)/BtnAutoLogin");
 		Do("click Popup2Button(Clone)/Submit");
 		Until(() => Application.loadedLevelName == "intro");
 		Assert.Equal("", PrefsManager.Instance.getUserID());

@@ -90,6 +90,7 @@ public class PartsTests
 		Assert.Equal("lily", ((IDictionary)rows[1])["name"]);
 		Assert.Equal("2", ((IDictionary)rows[1])["kind"]);
 		Assert.Equal("b", ((IDictionary)CSVReader.parsingCSV("x;y\na;b\n", ';')[0])["y"]);
+		Assert.Equal("2", ((IDictionary)CSVReader.parsingCSV("x,y\n1,2,3\n")[0])["y"]);
 
 		string root = Resources.Root, dir = Path.Combine(Path.GetTempPath(), "csv-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Path.Combine(dir, FairyContext.RESOURCES_DIR));
