@@ -185,7 +185,7 @@ public class AssetUpdateManager : MonoBehaviour {
 			yield return null;
 		
 		if(requests.Count == 0)
-			yield return null;
+			yield break;
 		
 		isDownloading = true;
 		enabled = true;
@@ -224,6 +224,7 @@ public class AssetUpdateManager : MonoBehaviour {
 				{
 					OnError(req.www.error , req.file);
 				}
+				req.www.Dispose();
 					
 			}
 			else

@@ -27,7 +27,7 @@ public class CSVReader {
 			if (count == 0) {
 				row_fields = records [0].Split (Separator);
 			} else {
-				fields = records [count].Split (Separator);
+				fields = records [count].TrimEnd ('\r').Split (Separator);
 			}
 
 			if (row_fields == null)

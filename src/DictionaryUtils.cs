@@ -20,12 +20,12 @@ public class DictionaryUtils : MonoBehaviour {
 	        throw new ArgumentNullException("Destination Dictionary cannot be null.");
 	    }
 	
+	    destDict.Clear();
+	
 	    if (srcDict.Count == 0)
 	    {
 	        return;
 	    }
-	
-	    destDict.Clear();
 	
 	    foreach (object key in srcDict.Keys)
 	    {

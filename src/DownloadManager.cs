@@ -219,7 +219,7 @@ public class DownloadManager : MonoBehaviour , System.IDisposable
     {
         if(requests.Count == 0)
         {
-            yield return null;
+            yield break;
         }
         isDownloading = true;
         enabled = true;
@@ -262,6 +262,7 @@ public class DownloadManager : MonoBehaviour , System.IDisposable
                 {
                     OnError(req.www.error);
                 }
+                req.www.Dispose();
             }
             else
             {

@@ -50,8 +50,8 @@ public class OptionRank : MonoBehaviour {
 
             if(rankInfo != null){
                 int idx = 0;
-                if(idx> 7) return;
                 foreach (Dictionary<string, string> rankDic in rankInfo) {
+                    if(idx> 7) break;
                     OptionRankItem itemData = (NGUITools.AddChild(mGrid.gameObject, mRankItem) as GameObject).GetComponent<OptionRankItem>();
                     itemData.mstrNick = rankDic["Nick"];
                     itemData.mstrSecond = rankDic["Second"];

@@ -594,7 +594,7 @@ public class Parser {
 			{
 				string hex = node.OuterXml;
 				int szero = hex.IndexOf('#')+1;
-				int ezero = hex.LastIndexOf('"')-szero;
+				int ezero = hex.IndexOf('"', szero)-szero;
 				hex = hex.Substring(szero, ezero);
 				hex = "[" + hex + "]";
 				getlist  += hex + node.InnerText + "[-]";
@@ -712,7 +712,7 @@ public class Parser {
 			XmlNodeList rootlist = root.ChildNodes;
 			foreach(XmlElement node in rootlist)
 			{
-				if(node.ChildNodes.Count>1)
+				if(node.ChildNodes.Count>1 || node.FirstChild is XmlElement)
 				{
 					dic.Add(node.Name, node.ChildNodes);
 				}

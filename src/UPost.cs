@@ -33,10 +33,10 @@ public class UPost : WebAdvanced {
 				wwwform.AddField(pair.Key, pair.Value);
 				rawUrl += pair.Key + "="+ (pair.Key == Parser.UPW ? "****" : pair.Value) + "&";
 			}
+		}
 			
-			if(wwwform.data.Length == 0){
-				wwwform.AddField(string.Empty , string.Empty);
-			}
+		if(wwwform.data.Length == 0){
+			wwwform.AddField(string.Empty , string.Empty);
 		}
 		
 		

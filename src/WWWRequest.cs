@@ -70,10 +70,10 @@ public class WWWRequest : MonoBehaviour {
 					OnResponse(mHttp, UError.NOT_ERROR);
 				}
 			}
+		}
 			
-			if(isAutoDestroy){
-				Destroy(this.gameObject);
-			}
+		if(isAutoDestroy){
+			Destroy(this.gameObject);
 		}
 	}
 
