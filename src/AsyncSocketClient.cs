@@ -204,6 +204,9 @@ public class AsyncSocketClient : IAsyncSocketClient
         Sent( sendSize );
     }
 
+    // The receive callback closes too when a shutdown ends its read; one close at a time, so the
+    // second finds the socket disconnected and OnClose is raised once.
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
     public void Close()
     {
         if ( ClientSocket == null ) return;

@@ -90,6 +90,7 @@ public class FriendTests
 	[Fact]
 	public void UnknownGroupGetsTheFreeGroupAndEmptyGroupsHide()
 	{
+		Start();
 		var link = new GameState.Link { Owner = 2, Sn = 4, Group = 9 };
 		State.Friends.Add(link);
 		try { ToFriendPage("friend"); }
