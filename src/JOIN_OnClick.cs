@@ -8,11 +8,11 @@ public class JOIN_OnClick : MonoBehaviour
 
 	private void Start()
 	{
-		UIEventListener[] array = this.eventlistener;
-		for (int i = 0; i < array.Length; i++)
+		UIEventListener[] listeners = this.eventlistener;
+		for (int i = 0; i < listeners.Length; i++)
 		{
-			UIEventListener uIEventListener = array[i];
-			uIEventListener.onClick += new UIEventListener.VoidDelegate(this.OnClick);
+			UIEventListener listener = listeners[i];
+			listener.onClick += new UIEventListener.VoidDelegate(this.OnClick);
 		}
 	}
 

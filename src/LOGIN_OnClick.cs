@@ -53,11 +53,11 @@ public class LOGIN_OnClick : MonoBehaviour
 		{
 			this.doVersionCheck();
 		}
-		UIEventListener[] array = this.eventlistener;
-		for (int i = 0; i < array.Length; i++)
+		UIEventListener[] listeners = this.eventlistener;
+		for (int i = 0; i < listeners.Length; i++)
 		{
-			UIEventListener uIEventListener = array[i];
-			uIEventListener.onClick += new UIEventListener.VoidDelegate(this.OnClick);
+			UIEventListener listener = listeners[i];
+			listener.onClick += new UIEventListener.VoidDelegate(this.OnClick);
 		}
 	}
 
@@ -101,22 +101,22 @@ public class LOGIN_OnClick : MonoBehaviour
 
 	private bool VersionCheck(string ver, int resversion)
 	{
-		string text = ver;
-		text = text.Replace(".", string.Empty);
-		string text2 = string.Empty;
+		string webVersion = ver;
+		webVersion = webVersion.Replace(".", string.Empty);
+		string appVersion = string.Empty;
 		if (this.mPrefManager.getRunOS().Equals("0"))
 		{
-			text2 = UContext.ANDROID_VERSION;
+			appVersion = UContext.ANDROID_VERSION;
 		}
 		else
 		{
-			text2 = UContext.IOS_VERSION;
+			appVersion = UContext.IOS_VERSION;
 		}
-		text2 = text2.Replace(".", string.Empty);
-		if (int.Parse(text2) < int.Parse(text))
+		appVersion = appVersion.Replace(".", string.Empty);
+		if (int.Parse(appVersion) < int.Parse(webVersion))
 		{
-			UIPopup uIPopup = UIPopup.makeOneMessagePopup(UError.APP_UPDATE);
-			uIPopup.SetClickDelegate(new ClickDelegate(this.OnUpdatePopUp));
+			UIPopup updatePopup = UIPopup.makeOneMessagePopup(UError.APP_UPDATE);
+			updatePopup.SetClickDelegate(new ClickDelegate(this.OnUpdatePopUp));
 			return true;
 		}
 		UDebug.Log(string.Concat(new object[]
@@ -138,29 +138,29 @@ public class LOGIN_OnClick : MonoBehaviour
 	{
 		if (errortype == 0)
 		{
-			string text = www.text;
+			string responseText = www.text;
 			if (www.url.Contains("WMobileAppVersion.aspx"))
 			{
-				Dictionary<object, object> dictionary = this.mHttpcon.Parser.PassingOneNodeXmlReading(text);
-				string ver = dictionary["Version"].ToString();
-				int resversion = Convert.ToInt32(dictionary["RVersion"]);
+				Dictionary<object, object> versionInfo = this.mHttpcon.Parser.PassingOneNodeXmlReading(responseText);
+				string ver = versionInfo["Version"].ToString();
+				int resversion = Convert.ToInt32(versionInfo["RVersion"]);
 				this.VersionCheck(ver, resversion);
 			}
 			else
 			{
 				UDebug.Log(www.text);
-				Dictionary<object, object> dictionary2 = this.mHttpcon.Parser.PassingOneNodeXmlReading(text);
-				PrefsManager.Instance.setUserInfo(dictionary2["Nick"].ToString(), dictionary2["Gender"].ToString(), dictionary2["UserSN"].ToString(), dictionary2["Level"].ToString(), dictionary2["Exp"].ToString(), dictionary2["StarRank"].ToString(), dictionary2["DEN"].ToString(), dictionary2["Cash"].ToString(), dictionary2["StudioSN"].ToString(), dictionary2["ChatColor"].ToString(), dictionary2["FamSN"].ToString());
-				PrefsManager.Instance.setWallPaperSeq(Convert.ToInt32(dictionary2["BackImg"]));
-				PrefsManager.Instance.setAlram(Convert.ToInt32(dictionary2["Alram"]));
-				string ver2 = dictionary2["Version"].ToString();
-				int resversion2 = Convert.ToInt32(dictionary2["RVersion"]);
-				if (!this.VersionCheck(ver2, resversion2))
+				Dictionary<object, object> userInfo = this.mHttpcon.Parser.PassingOneNodeXmlReading(responseText);
+				PrefsManager.Instance.setUserInfo(userInfo["Nick"].ToString(), userInfo["Gender"].ToString(), userInfo["UserSN"].ToString(), userInfo["Level"].ToString(), userInfo["Exp"].ToString(), userInfo["StarRank"].ToString(), userInfo["DEN"].ToString(), userInfo["Cash"].ToString(), userInfo["StudioSN"].ToString(), userInfo["ChatColor"].ToString(), userInfo["FamSN"].ToString());
+				PrefsManager.Instance.setWallPaperSeq(Convert.ToInt32(userInfo["BackImg"]));
+				PrefsManager.Instance.setAlram(Convert.ToInt32(userInfo["Alram"]));
+				string ver = userInfo["Version"].ToString();
+				int resversion = Convert.ToInt32(userInfo["RVersion"]);
+				if (!this.VersionCheck(ver, resversion))
 				{
 					UDebug.Log("UserSN546456456");
 					DataManager.Instance.addCashData(www.text);
-					GameObject gameObject = new GameObject("NextScent");
-					NextScene nextScene = gameObject.AddComponent<NextScene>();
+					GameObject nextSceneObject = new GameObject("NextScent");
+					NextScene nextScene = nextSceneObject.AddComponent<NextScene>();
 					nextScene.mSceneName = "notice";
 				}
 			}
@@ -210,14 +210,14 @@ public class LOGIN_OnClick : MonoBehaviour
 	{
 		if (this.mBtnLogin.enabled)
 		{
-			string text = NGUITools.StripSymbols(this.mUserid.text);
-			string text2 = NGUITools.StripSymbols(this.mUserPw.text);
+			string userId = NGUITools.StripSymbols(this.mUserid.text);
+			string password = NGUITools.StripSymbols(this.mUserPw.text);
 			if (this.mAutoLoginbox.isChecked)
 			{
 				if (!this.isAutoLgoin)
 				{
-					this.mPrefManager.setUserID(text);
-					this.mPrefManager.setUserPassWord(text2);
+					this.mPrefManager.setUserID(userId);
+					this.mPrefManager.setUserPassWord(password);
 					string publisher = "0";
 					if (this.mPublisher.selection.Contains("다음"))
 					{
@@ -234,24 +234,24 @@ public class LOGIN_OnClick : MonoBehaviour
 			}
 			if (this.isAutoLgoin)
 			{
-				text = this.mPrefManager.getUserID();
-				text2 = this.mPrefManager.getUserPass();
+				userId = this.mPrefManager.getUserID();
+				password = this.mPrefManager.getUserPass();
 			}
-			string text3 = this.mPrefManager.getRunOS();
+			string runOS = this.mPrefManager.getRunOS();
 			string pushToken = string.Empty;
-			UDebug.Log("ostype : " + text3);
+			UDebug.Log("ostype : " + runOS);
 			UDebug.Log("Application.platform : " + Application.platform);
 			UDebug.Log("RuntimePlatform.Android : " + RuntimePlatform.Android);
 			if (Application.platform.Equals(RuntimePlatform.Android))
 			{
 				try
 				{
-					using (AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+					using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 					{
-						using (androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity"))
+						using (unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
 						{
-							AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("com.lorbevel.wia.AndroidLibActivity");
-							pushToken = androidJavaClass2.CallStatic<string>("getGCMRegisterId", new object[0]);
+							AndroidJavaClass libActivity = new AndroidJavaClass("com.lorbevel.wia.AndroidLibActivity");
+							pushToken = libActivity.CallStatic<string>("getGCMRegisterId", new object[0]);
 						}
 					}
 				}
@@ -265,7 +265,7 @@ public class LOGIN_OnClick : MonoBehaviour
 			{
 				publisher2 = "1";
 			}
-			Dictionary<string, string> content = this.mHttpcon.Parser.ReqLogin(text, text2, text3, pushToken, publisher2);
+			Dictionary<string, string> content = this.mHttpcon.Parser.ReqLogin(userId, password, runOS, pushToken, publisher2);
 			this.mHttpcon.onConnection(content);
 		}
 		else if (string.IsNullOrEmpty(this.mUserid.text) && string.IsNullOrEmpty(this.mUserPw.text))

@@ -9,9 +9,8 @@ public class LOGIN_OnTest : MonoBehaviour
 
 	private void Awake()
 	{
-		GameObject gameObject = new GameObject("UPost");
-		Component component = gameObject.AddComponent("UPost");
-		this.mHttpcon = (component as WebAdvanced);
+		GameObject postObject = new GameObject("UPost");
+		this.mHttpcon = (postObject.AddComponent("UPost") as WebAdvanced);
 		this.mHttpcon.OnResponse += new WebAdvanced.OnResponseListener(this.OnResponse);
 	}
 

@@ -41,30 +41,30 @@ public class LOGIN_OnTextChanged : MonoBehaviour
 
 	private char TextChangeListener(string currentText, char nextchar, LOGIN_OnTextChanged.INPUT callInput)
 	{
-		string text = NGUITools.StripSymbols(this.miptId.text);
-		string text2 = NGUITools.StripSymbols(this.miptPw.text);
+		string id = NGUITools.StripSymbols(this.miptId.text);
+		string password = NGUITools.StripSymbols(this.miptPw.text);
 		if (callInput == LOGIN_OnTextChanged.INPUT.ID)
 		{
-			text += nextchar;
+			id += nextchar;
 		}
 		else if (callInput == LOGIN_OnTextChanged.INPUT.PASSWORD)
 		{
-			text2 += nextchar;
+			password += nextchar;
 		}
 		else if (callInput == LOGIN_OnTextChanged.INPUT.ID_BACKSPACE)
 		{
-			if (text.Length > 0)
+			if (id.Length > 0)
 			{
-				text = text.Substring(0, text.Length - 1);
+				id = id.Substring(0, id.Length - 1);
 			}
 		}
-		else if (callInput == LOGIN_OnTextChanged.INPUT.PASS_BACKSPACE && text2.Length > 0)
+		else if (callInput == LOGIN_OnTextChanged.INPUT.PASS_BACKSPACE && password.Length > 0)
 		{
-			text2 = text2.Substring(0, text2.Length - 1);
+			password = password.Substring(0, password.Length - 1);
 		}
-		if (string.IsNullOrEmpty(text) || string.IsNullOrEmpty(text2))
+		if (string.IsNullOrEmpty(id) || string.IsNullOrEmpty(password))
 		{
-			this.mbtnClose.transform.GetComponentInChildren<UILabel>().text = new string('*', text2.Length);
+			this.mbtnClose.transform.GetComponentInChildren<UILabel>().text = new string('*', password.Length);
 		}
 		return nextchar;
 	}
