@@ -52,7 +52,7 @@ public class OptionRank : MonoBehaviour {
                 int idx = 0;
                 foreach (Dictionary<string, string> rankDic in rankInfo) {
                     if(idx> 7) break;
-                    OptionRankItem itemData = (NGUITools.AddChild(mGrid.gameObject, mRankItem) as GameObject).GetComponent<OptionRankItem>();
+                    OptionRankItem itemData = NGUITools.AddChild(mGrid.gameObject, mRankItem).GetComponent<OptionRankItem>();
                     itemData.mstrNick = rankDic["Nick"];
                     itemData.mstrSecond = rankDic["Second"];
                     itemData.mstrMillisecond = rankDic["MilliSecond"];
@@ -79,7 +79,7 @@ public class OptionRank : MonoBehaviour {
 
     void OnClick(GameObject go){
         if(go.name.Equals("BtnConfirm")){
-            ButtomMenu mButtonMenu = (NGUITools.AddChild(transform.parent.gameObject, mBottomMenu) as GameObject).GetComponent<ButtomMenu>();
+            ButtomMenu mButtonMenu = NGUITools.AddChild(transform.parent.gameObject, mBottomMenu).GetComponent<ButtomMenu>();
             mButtonMenu.OnBottomMenu();
             DestroyImmediate(gameObject);
         }
@@ -100,7 +100,7 @@ public class OptionRank : MonoBehaviour {
         {
             if(!GameObject.Find("PopupM1(Clone)"))
             {
-                ButtomMenu mButtonMenu = (NGUITools.AddChild(transform.parent.gameObject, mBottomMenu) as GameObject).GetComponent<ButtomMenu>();
+                ButtomMenu mButtonMenu = NGUITools.AddChild(transform.parent.gameObject, mBottomMenu).GetComponent<ButtomMenu>();
                 mButtonMenu.OnBottomMenu();
                 if( ProgressManager.Instance.isProgress()){
                     ProgressManager.Instance.StopAllprogress();
