@@ -56,12 +56,12 @@ public class AsyncSocketClient : IAsyncSocketClient
     {
         IPAddress[] IpAry = Dns.GetHostAddresses( hostIpAddress );
 
-        IPEndPoint localEndPoint = new IPEndPoint( IpAry[0] , port );
+        IPEndPoint remoteEndPoint = new IPEndPoint( IpAry[0] , port );
 
         ClientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 
         try{
-            ClientSocket.BeginConnect( localEndPoint , 
+            ClientSocket.BeginConnect( remoteEndPoint , 
                        new AsyncCallback( OnConnectCallback ) , 
                        ClientSocket );
         }catch(SocketException ce)

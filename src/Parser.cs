@@ -593,9 +593,9 @@ public class Parser {
 			if(node.Name.Equals("font"))
 			{
 				string hex = node.OuterXml;
-				int szero = hex.IndexOf('#')+1;
-				int ezero = hex.IndexOf('"', szero)-szero;
-				hex = hex.Substring(szero, ezero);
+				int colorStart = hex.IndexOf('#')+1;
+				int colorLength = hex.IndexOf('"', colorStart)-colorStart;
+				hex = hex.Substring(colorStart, colorLength);
 				hex = "[" + hex + "]";
 				getlist  += hex + node.InnerText + "[-]";
 			}
@@ -666,8 +666,8 @@ public class Parser {
 		}
 
 		string[] buflist = buf.ToString().Split('ㆌ');
-		ArrayList einfont = new ArrayList() ;
-		einfont.AddRange(buflist);
+		ArrayList entries = new ArrayList() ;
+		entries.AddRange(buflist);
 		
 		int j = 0;
 		int endViewerCount = buflist.Length / childnode;
@@ -676,12 +676,12 @@ public class Parser {
 			Dictionary<string,string> childdic = new Dictionary<string, string>();
 			for(j=0; j<childnode; j++)
 			{
-				string key = einfont[j].ToString().Split('ㆎ')[0];
-				string val =  einfont[j].ToString().Split('ㆎ')[1];
+				string key = entries[j].ToString().Split('ㆎ')[0];
+				string val =  entries[j].ToString().Split('ㆎ')[1];
 				childdic.Add(key, val); 
 			}
 			param.Add(childdic);
-			einfont.RemoveRange(0, childnode);
+			entries.RemoveRange(0, childnode);
 		}
 		
 		return param ;

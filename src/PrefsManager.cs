@@ -295,12 +295,12 @@ public class PrefsManager : MonoBehaviour {
 
     public string getPublisher() 
     {
-        string gcm = getString( KEY.SITE.ToString());
-        if( string.IsNullOrEmpty(gcm) )
+        string publisher = getString( KEY.SITE.ToString());
+        if( string.IsNullOrEmpty(publisher) )
         {
-            gcm = "0";
+            publisher = "0";
         }
-        return gcm;
+        return publisher;
     }
 
     //apns id
