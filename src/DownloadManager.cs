@@ -153,7 +153,7 @@ public class DownloadManager : MonoBehaviour , System.IDisposable
             {
                 GameObject go = new GameObject();
                 go.name = "DownloadManager";
-                _instance = go.AddComponent<DownloadManager>(); ;
+                _instance = go.AddComponent<DownloadManager>();
                 DontDestroyOnLoad(go);
             }
             return _instance;

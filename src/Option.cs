@@ -121,7 +121,7 @@ public class Option : MonoBehaviour
 			
 		}else if(go.name.Equals("BtnWallpaper"))
 		{
-			NGUITools.AddChild(transform.parent.gameObject.gameObject , mWallPaperPrefab);
+			NGUITools.AddChild(transform.parent.gameObject , mWallPaperPrefab);
 			NGUITools.Destroy(gameObject);
 		}
 		else

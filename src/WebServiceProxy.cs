@@ -153,9 +153,7 @@ public class WebServiceProxy : MonoBehaviour
         // encoding, so the body is never empty.
         if (data == default(Byte[]))
         {
-            string str = "\0";
-            data = new byte[0];
-            data = System.Text.Encoding.Default.GetBytes(str);
+            data = System.Text.Encoding.Default.GetBytes("\0");
         }
 
         return ProcessAction(EnumWebServiceProxyAction.POST, url, data, headers, requestTimeOut, blockingCall);
