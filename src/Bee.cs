@@ -56,13 +56,13 @@ public class Bee : MonoBehaviour {
 	/// from 0 to 399 at y 530. doSpringPositionFinished is invoked by name when the move ends.
 	/// </summary>
 	void doArrestedBug(){
-		TweenRotationAngle glan = gameObject.AddComponent<TweenRotationAngle>();
-		glan.from	 = new Vector3(0f,0f,361f);
-		glan.to	     = new Vector3(0f,0f,0f);
-		glan.duration = 0.3f;
-		glan.style = UITweener.Style.PingPong;
-		int randam=UnityEngine.Random.Range(0,400);
-		TweenPosition tp =  TweenPosition.Begin(gameObject,0.6f, new Vector3(randam,530,-9));
+		TweenRotationAngle spin = gameObject.AddComponent<TweenRotationAngle>();
+		spin.from	 = new Vector3(0f,0f,361f);
+		spin.to	     = new Vector3(0f,0f,0f);
+		spin.duration = 0.3f;
+		spin.style = UITweener.Style.PingPong;
+		int randomX=UnityEngine.Random.Range(0,400);
+		TweenPosition tp =  TweenPosition.Begin(gameObject,0.6f, new Vector3(randomX,530,-9));
 		tp.eventReceiver = gameObject;
 		tp.callWhenFinished = "doSpringPositionFinished";
 	}
@@ -85,8 +85,7 @@ public class Bee : MonoBehaviour {
 	/// </summary>
 	private  WebServiceProxy CreateProxy()
 	{
-		WebServiceProxy service = (WebServiceProxy)this.gameObject.transform.parent.gameObject.AddComponent<WebServiceProxy>();
-		return service;
+		return this.gameObject.transform.parent.gameObject.AddComponent<WebServiceProxy>();
 	}
 
 	/// <summary>
@@ -97,18 +96,18 @@ public class Bee : MonoBehaviour {
 	{
 		if(e.State == EnumWebServiceProxyState.COMPLETED)
 		{
-			char p1 = e.Response.text[0];
+			char resultCode = e.Response.text[0];
 			
-			if(p1=='0'){
+			if(resultCode=='0'){
 				
 				_beeContoler.DistroyBee(gameObject);
 				NGUITools.DestroyImmediate(gameObject);
 				
-			}else if(p1=='9'){
+			}else if(resultCode=='9'){
 				
 				UIPopup popup	= UIPopup.makeOneMessagePopupFairy(UError.FAIIRY_INFO_PC_LOGIN);
 				popup.SetClickDelegate(onPopFinished);
-			}else if(p1=='2'){
+			}else if(resultCode=='2'){
 				UIPopup popup	= UIPopup.makeOneMessagePopupFairy(UError.NOT_LOGIN_ERROR);
 				popup.SetClickDelegate(onPopFinishedLogin);
 			}
@@ -139,10 +138,10 @@ public class Bee : MonoBehaviour {
 	}
 	
 	public void OnTouchUp(){
-		GameObject chr = NGUITools.AddChild(gameObject, _beeEffect);
+		GameObject effect = NGUITools.AddChild(gameObject, _beeEffect);
 		// Subtracting -6 in z places the effect 6 units further along z than the bee.
-		chr.transform.localPosition -= new Vector3(0,0,-6);
-		ParticleAnimator pa  = chr.GetComponent<ParticleAnimator>();
+		effect.transform.localPosition -= new Vector3(0,0,-6);
+		ParticleAnimator pa  = effect.GetComponent<ParticleAnimator>();
 		StartCoroutine(OnParticle(pa));
 		doArrestedBug();
 	}
