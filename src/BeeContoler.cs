@@ -41,9 +41,8 @@ public class BeeContoler : MonoBehaviour {
 		if (gapOfBugCount > 0){
 			ArrayList indexs = new ArrayList ();
 			ArrayList floors = _positionMgr.FloorPostions;
-			foreach (GameObject chou in _bees) {
-				Bee temp = chou.GetComponent<Bee>();
-				indexs.Add(temp.Index);
+			foreach (GameObject bee in _bees) {
+				indexs.Add(bee.GetComponent<Bee>().Index);
 			}
 			int randomPostionIdx = 0;
 			while (indexs.Count < BugCount ) {
@@ -57,14 +56,14 @@ public class BeeContoler : MonoBehaviour {
 			
 			randomPostionIdx = 1;
 			
-			foreach (int count in indexs) {
-				GameObject chou = NGUITools.AddChild(gameObject, _beePrefab);
-				chou.name = "Bee" + string.Format ("{0:00}",count);
-				Bee script = chou.GetComponent<Bee>();
+			foreach (int cell in indexs) {
+				GameObject bee = NGUITools.AddChild(gameObject, _beePrefab);
+				bee.name = "Bee" + string.Format ("{0:00}",cell);
+				Bee script = bee.GetComponent<Bee>();
 				script.setContoler(this);
-				script.setPostion( ((PositionContainer.FloorPostion)floors[count]).Postion);
-				script.Index = count;
-				_bees.Add(chou);
+				script.setPostion( ((PositionContainer.FloorPostion)floors[cell]).Postion);
+				script.Index = cell;
+				_bees.Add(bee);
 				randomPostionIdx ++;
 			}
 		}
@@ -126,14 +125,14 @@ public class BeeContoler : MonoBehaviour {
 		}
 		randomPostionIdx = 1;
 		
-		foreach (int count in indexs) {
-			GameObject chou = NGUITools.AddChild(gameObject, _beePrefab);
-			chou.name = "Bee" + string.Format ("{0:00}",count);
-			Bee script = chou.GetComponent<Bee>();
+		foreach (int cell in indexs) {
+			GameObject bee = NGUITools.AddChild(gameObject, _beePrefab);
+			bee.name = "Bee" + string.Format ("{0:00}",cell);
+			Bee script = bee.GetComponent<Bee>();
 			script.setContoler(this);
-			script.setPostion( ((PositionContainer.FloorPostion)floors[count]).Postion);
-			script.Index = count;
-			_bees.Add(chou);
+			script.setPostion( ((PositionContainer.FloorPostion)floors[cell]).Postion);
+			script.Index = cell;
+			_bees.Add(bee);
 			randomPostionIdx ++;
 		}
 	}
