@@ -111,27 +111,26 @@ public class EraserTexture : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Reads and writes only the segment's bounding box, grown by rad and clamped to the texture
-	/// (left and right are y bounds, left1 and right1 are x bounds). Example: from (100,100) to
-	/// (120,100) with rad 10 gives x 90..130, y 90..110, a 40x20 block.
+	/// Reads and writes only the segment's bounding box, grown by rad and clamped to the texture.
+	/// Example: from (100,100) to (120,100) with rad 10 gives x 90..130, y 90..110, a 40x20 block.
 	/// </summary>
 	public  Texture2D PaintLine( Vector2 from, Vector2 to, float rad, Color col, float hardness, Texture2D tex  )
 	{
 		float blurRadius = rad;
 		
-		float left = Mathf.Clamp( Mathf.Min( from.y , to.y) - blurRadius , 0, tex.height );
-		float left1 = Mathf.Clamp( Mathf.Min( from.x , to.x) - blurRadius , 0, tex.width );
+		float bottom = Mathf.Clamp( Mathf.Min( from.y , to.y) - blurRadius , 0, tex.height );
+		float left = Mathf.Clamp( Mathf.Min( from.x , to.x) - blurRadius , 0, tex.width );
 		
-		float right = Mathf.Clamp( Mathf.Max(from.y, to.y) + blurRadius , 0, tex.height );
-		float right1 = Mathf.Clamp( Mathf.Max(from.x, to.x) + blurRadius , 0, tex.width );
-		float width = right1 - left1;
-		float height = right - left;
+		float top = Mathf.Clamp( Mathf.Max(from.y, to.y) + blurRadius , 0, tex.height );
+		float right = Mathf.Clamp( Mathf.Max(from.x, to.x) + blurRadius , 0, tex.width );
+		float width = right - left;
+		float height = top - bottom;
 		
 		float blurRadiusSqr = (rad+1) * (rad+1);
 		
-		Color[] cols = tex.GetPixels( (int)left1,(int) left, (int)width, (int)height, 0 );
+		Color[] cols = tex.GetPixels( (int)left,(int) bottom, (int)width, (int)height, 0 );
 		
-		Vector2 start = new Vector2( left1, left);
+		Vector2 start = new Vector2( left, bottom);
 		
 		for( int y=0; y<(int)height; y++ )
 		{
@@ -140,7 +139,7 @@ public class EraserTexture : MonoBehaviour {
 			
 			// Measures from the pixel centre in texture coordinates.
 			Vector2 pixelPos =  new Vector2((x +0.5f),  (y+0.5f)) + start;
-			Vector2 p =  (Vector2)NearestPointStrict( (Vector3)from, (Vector3)to, (Vector3)pixelPos );
+			Vector2 p =  NearestPointStrict( from, to, pixelPos );
 			float d = (pixelPos - p).sqrMagnitude;
 			
 			if(  d > blurRadiusSqr  )
