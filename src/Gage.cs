@@ -24,7 +24,7 @@ public class Gage : MonoBehaviour {
 		PositionContainer.FloorPostion pos = PositionContainer.Instance.getPosition(idx);	
 		_slider.transform.localPosition = pos.Postion ;
 		Index = pos.Index ;
-		_slider.transform.localPosition += new Vector3(0.0f, 82.0f, (float) -idx);
+		_slider.transform.localPosition += new Vector3(0.0f, 82.0f, -idx);
 		_controler = c ;		
 	}
 	public void OnStart(){

@@ -102,7 +102,7 @@ public class onClickTest : MonoBehaviour {
 
 			lable.text = Input.mousePosition.x.ToString ();
 
-			AddToStencil(backup, (br.mainTexture as Texture2D), (Vector2)Input.mousePosition, 100);
+			AddToStencil(backup, (br.mainTexture as Texture2D), Input.mousePosition, 100);
 			obj.mainTexture = backup;
 			
 		}
