@@ -144,8 +144,6 @@ public class TouchControler : MonoBehaviour
     {
 		float  deltaPinch = Time.deltaTime * gesture.deltaPinch;
 
-			Vector3 previousScale = transform.localScale;
-
 		float checkLimit = _mainCamera.orthographicSize + deltaPinch*0.1f;
 		// Pinch in grows orthographicSize, zooming out; for example size 0.9 with deltaTime 0.02
 		// and deltaPinch 50 adds 0.1 and reaches exactly 1.0, while any step past 1.0 is refused.
@@ -163,8 +161,6 @@ public class TouchControler : MonoBehaviour
     {
 
 			float deltaPinch = Time.deltaTime * gesture.deltaPinch;
-
-			Vector3 previousScale = transform.localScale;
 
 			float checkLimit = _mainCamera.orthographicSize - deltaPinch*0.1f;
 			// Pinch out shrinks the size and refuses any step that would go below 0.4.
