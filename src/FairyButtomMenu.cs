@@ -12,8 +12,8 @@ public class FairyButtomMenu : MonoBehaviour {
 	}
 	
 	void Start () {
-		foreach (UIEventListener event_t in _eventListener) {
-			event_t.onSelect += OnSelect;
+		foreach (UIEventListener listener in _eventListener) {
+			listener.onSelect += OnSelect;
 		}
 	}
 	

@@ -131,13 +131,13 @@ public class FairyLoading : MonoBehaviour {
 		}
 	}
 
-	private void onPopClick (UIPopupState go) {
-		if (go == UIPopupState.CANCEL) {
+	private void onPopClick (UIPopupState state) {
+		if (state == UIPopupState.CANCEL) {
 			_isPopUp = false;
 			NGUITools.Destroy(_popUp.gameObject);
 		} else {
 			_isPopUp = false;
-			if (go.Equals(UIPopupState.SUBMIT)) {
+			if (state.Equals(UIPopupState.SUBMIT)) {
 				Application.LoadLevel("message");
 			}
 		}
