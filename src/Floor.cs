@@ -366,8 +366,8 @@ public class Floor : MonoBehaviour
             if (e.Response.text[0] == '0')
             {
                 string str = e.Response.text.Remove(0, 1);
-                System.Collections.Hashtable _hashReq = (System.Collections.Hashtable)JSON.JsonDecode(str);
-                System.Collections.Hashtable _action = _hashReq["Action"] as System.Collections.Hashtable;
+                System.Collections.Hashtable _response = (System.Collections.Hashtable)JSON.JsonDecode(str);
+                System.Collections.Hashtable _action = _response["Action"] as System.Collections.Hashtable;
 
                 if (_action.ContainsKey("RemainCount") && _action.ContainsKey("ItemID"))
                 {
