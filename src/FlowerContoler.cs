@@ -78,9 +78,9 @@ public class FlowerContoler : MonoBehaviour {
 				floor.onSpriteChange();
 				flower.initFlower() ;
 			} else {
-				GameObject prefab = NGUITools.AddChild (this.gameObject, _flowerPrefab);
-				prefab.name = "Flower" + string.Format ("{0:00}", sub ["CellIndex"]);
-				flower = prefab.GetComponent<Flower> ();
+				GameObject flowerObject = NGUITools.AddChild (this.gameObject, _flowerPrefab);
+				flowerObject.name = "Flower" + string.Format ("{0:00}", sub ["CellIndex"]);
+				flower = flowerObject.GetComponent<Flower> ();
 				flower.setCell (sub ["CellIndex"]);
 				flower.setItemID (sub ["ItemID"]);				
 				flower.setSN(sub["FlowerSN"]);
@@ -123,9 +123,9 @@ public class FlowerContoler : MonoBehaviour {
     //꽃을 추가한다.
     public void addFlower(Hashtable table)
     {
-        GameObject prefab = NGUITools.AddChild(this.gameObject, _flowerPrefab);
-        prefab.name = "Flower" + string.Format("{0:00}", table["CellIndex"]);
-        Flower flower = prefab.GetComponent<Flower>();
+        GameObject flowerObject = NGUITools.AddChild(this.gameObject, _flowerPrefab);
+        flowerObject.name = "Flower" + string.Format("{0:00}", table["CellIndex"]);
+        Flower flower = flowerObject.GetComponent<Flower>();
         flower.setCell(table["CellIndex"]);
         flower.setItemID(table["FlowerItemID"]);
         flower.setSN(table["FlowerSN"]);
@@ -196,9 +196,9 @@ public class FlowerContoler : MonoBehaviour {
         ArrayList positions = _positionMgr.FloorPostions;
         foreach (Hashtable sub in flowerInfo)
         {
-            GameObject prefab = NGUITools.AddChild(this.gameObject, _flowerPrefab);
-            prefab.name = "Flower" + string.Format("{0:00}", sub["CellIndex"]);
-            Flower flower = prefab.GetComponent<Flower>();
+            GameObject flowerObject = NGUITools.AddChild(this.gameObject, _flowerPrefab);
+            flowerObject.name = "Flower" + string.Format("{0:00}", sub["CellIndex"]);
+            Flower flower = flowerObject.GetComponent<Flower>();
             flower.setCell(sub["CellIndex"]);
             flower.setItemID(sub["ItemID"]);
             
