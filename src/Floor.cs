@@ -250,7 +250,7 @@ public class Floor : MonoBehaviour
             if (_haveItem.Count > 0 || _haveItem._free)
             {
                 _haveItem.minnerCount();
-                int _itemID = System.Convert.ToInt32(gesture.pickObject.name);
+                int _cellIndex = System.Convert.ToInt32(gesture.pickObject.name);
                 //파라마터 설정
                 if (ActionStatus == ActionState.State.SEED)
                 {
@@ -286,13 +286,13 @@ public class Floor : MonoBehaviour
                 {
                     if (ctrl.getTypeComponet() == 0)
                     {
-                        containerGameObject = ctrl.Add(_itemID, ActionStatus);
+                        containerGameObject = ctrl.Add(_cellIndex, ActionStatus);
                     }
                     else
                     {
-                        containerGameObject = ctrl.Add(_itemID, ActionStatus);
+                        containerGameObject = ctrl.Add(_cellIndex, ActionStatus);
                     }
-                    ctrl.setRecevieObject(this.gameObject, _itemID);
+                    ctrl.setRecevieObject(this.gameObject, _cellIndex);
                     _actionSprite.enabled = false;
                 }
                 onSpriteChange();
