@@ -128,19 +128,18 @@ public class ActionState
     /// Stored values 0, 1 and 2 give WATER, COMPOST and WATCH; anything else, including 3, gives
     /// NONE, so INIT is never produced here.
     /// </summary>
-    public static ServerActionState CurrentState(int nsActionstate)
+    public static ServerActionState CurrentState(int actionState)
     {
-        int dataBaseArtnumber = nsActionstate;
         ServerActionState state = ServerActionState.NONE;        
-        if(dataBaseArtnumber == 0)
+        if(actionState == 0)
         {
             state = ServerActionState.WATER;
         }
-        else if (dataBaseArtnumber == 1)
+        else if (actionState == 1)
         {
             state = ServerActionState.COMPOST;
         }
-        else if (dataBaseArtnumber == 2)
+        else if (actionState == 2)
         {
             state = ServerActionState.WATCH;
         }
