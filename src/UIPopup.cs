@@ -160,7 +160,7 @@ public class UIPopup : MonoBehaviour
 
     public static UIPopup makeOneMessagePopup(int errortype)
     {
-        UIPopup popup = (NGUITools.AddChild(GameObject.Find("Panel") , Resources.Load ("prefab/PopupM1") as GameObject) as GameObject).GetComponent<UIPopup>();
+        UIPopup popup = NGUITools.AddChild(GameObject.Find("Panel") , Resources.Load ("prefab/PopupM1") as GameObject).GetComponent<UIPopup>();
         popup.popkind = UIPopup.POPUP.ERROR;
 		popup.errortype = errortype;
 
@@ -170,7 +170,7 @@ public class UIPopup : MonoBehaviour
     }
     public static UIPopup makeOneMessagePopupFariyLoding(int errortype)
     {
-        UIPopup popup = (NGUITools.AddChild(GameObject.Find("Panel") , Resources.Load ("prefab/PopupM1") as GameObject) as GameObject).GetComponent<UIPopup>();
+        UIPopup popup = NGUITools.AddChild(GameObject.Find("Panel") , Resources.Load ("prefab/PopupM1") as GameObject).GetComponent<UIPopup>();
         popup.popkind = UIPopup.POPUP.ERROR;
 		popup.errortype = errortype;
 
@@ -180,7 +180,7 @@ public class UIPopup : MonoBehaviour
     }
 	public static UIPopup makeOneMessagePopupFairy(int errortype)
 	{
-		UIPopup popup = (NGUITools.AddChild(GameObject.Find("ExUiPanel") , Resources.Load ("prefab/PopupM1") as GameObject) as GameObject).GetComponent<UIPopup>();
+		UIPopup popup = NGUITools.AddChild(GameObject.Find("ExUiPanel") , Resources.Load ("prefab/PopupM1") as GameObject).GetComponent<UIPopup>();
 		popup.popkind = UIPopup.POPUP.ERROR;
 		popup.errortype = errortype;
 
@@ -192,7 +192,7 @@ public class UIPopup : MonoBehaviour
 
     public static UIPopup makeTwoMessagePopup(int errortype)
     {
-        UIPopup popup = (NGUITools.AddChild(GameObject.Find("Panel") , Resources.Load ("prefab/PopupM2") as GameObject) as GameObject).GetComponent<UIPopup>(); 
+        UIPopup popup = NGUITools.AddChild(GameObject.Find("Panel") , Resources.Load ("prefab/PopupM2") as GameObject).GetComponent<UIPopup>(); 
         popup.popkind = UIPopup.POPUP.ERROR; 
 		popup.errortype = errortype;
 
@@ -202,7 +202,7 @@ public class UIPopup : MonoBehaviour
 
     public static UIPopup makeTwoMessagePopup(string message)
     {
-        UIPopup popup = (NGUITools.AddChild(GameObject.Find("Panel") , Resources.Load ("prefab/Popup2Button") as GameObject) as GameObject).GetComponent<UIPopup>(); 
+        UIPopup popup = NGUITools.AddChild(GameObject.Find("Panel") , Resources.Load ("prefab/Popup2Button") as GameObject).GetComponent<UIPopup>(); 
         popup.popkind = UIPopup.POPUP.ERROR;
         popup.mainText = message;
 
@@ -211,7 +211,7 @@ public class UIPopup : MonoBehaviour
 
     public static UIPopup makeOneMessagePopup(string message)
     {
-        UIPopup popup = (NGUITools.AddChild(GameObject.Find("Panel") , Resources.Load ("prefab/PopupM1") as GameObject) as GameObject).GetComponent<UIPopup>();
+        UIPopup popup = NGUITools.AddChild(GameObject.Find("Panel") , Resources.Load ("prefab/PopupM1") as GameObject).GetComponent<UIPopup>();
         popup.popkind = UIPopup.POPUP.GENERAL;
         popup.mainText = message;
 
