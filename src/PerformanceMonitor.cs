@@ -18,8 +18,7 @@ static class PerformanceMonitor
     {
       lock (counters)
       {
-        var result = counters.Values.OrderBy(counter => counter.Name).ToList();
-        return result;
+        return counters.Values.OrderBy(counter => counter.Name).ToList();
       }
     }
   }
@@ -66,7 +65,7 @@ static class PerformanceMonitor
     /// Count starts at 1, so this never divides by zero; samples of 10 and 30 give Time 40, Count
     /// 2, Average 20.
     /// </summary>
-    public float Average { get { return (float)Time / (float)Count; } }
+    public float Average { get { return (float)Time / Count; } }
 
     public void Increment(long ms)
     {

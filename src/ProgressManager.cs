@@ -25,7 +25,7 @@ public class ProgressManager : MonoBehaviour {
 			{
 				GameObject go = new GameObject();
 				go.name = "ProgressManager";
-				mInstance = go.AddComponent<ProgressManager>() as ProgressManager;
+				mInstance = go.AddComponent<ProgressManager>();
 			}
 			return mInstance;
 		}

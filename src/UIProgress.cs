@@ -31,8 +31,7 @@ public class UIProgress:MonoBehaviour {
 	 * 'animateDestroy'라는 메서드명으로 외부에서 호출. destroy전에 실행
 	 */ 
 	public void animateDestroy() {
-		BoxCollider[] mCulist=mCollider;
-		foreach(BoxCollider box in mCulist)	
+		foreach(BoxCollider box in mCollider)	
 		{
 		box.size =new Vector3();
 		box.center =new  Vector3();
