@@ -64,7 +64,7 @@ public class Toast  {
 		}
 		else if (type.Equals(TYPE.TOURNAMENT))
 		{
-			text = UError.getEMessage((UError.TOAST_TOURNAMENT_TIME));
+			text = UError.getEMessage(UError.TOAST_TOURNAMENT_TIME);
 		}
 		ts.Content =  text;
 		ts.OnStart();

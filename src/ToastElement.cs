@@ -50,9 +50,7 @@ public class ToastElement : MonoBehaviour {
 	///オープン 
 	public void OnStart()
 	{		
-		float ftime = mfDeTime;
-		
-		StartCoroutine(WaitAlphaBegin( ftime ));
+		StartCoroutine(WaitAlphaBegin( mfDeTime ));
 	}
 	
 	///Alpha

@@ -376,9 +376,7 @@ public class UError
     
     public static string getEMessage(int type)
     {
-        LANG lang = UContext.LANGUAGE;        
-        Dictionary<int,string> dic = null;
-        dic = KOR_ERROR;
+        Dictionary<int,string> dic = KOR_ERROR;
         
         if (!dic.ContainsKey(type))
         {
@@ -389,10 +387,7 @@ public class UError
     
     public static string getGardenLoadWord(int idx)
     {
-        LANG lang = UContext.LANGUAGE;
-        
-        Dictionary<int,string> dic = null;
-        dic = KOR_GARDEN;
+        Dictionary<int,string> dic = KOR_GARDEN;
         
         if (!dic.ContainsKey(idx))
         {
