@@ -46,10 +46,10 @@ public class StudioInfo : StudioParent
         UDebug.Log(uri);
         if (mDownManager.ContatinTexture(uri))
         {
-            Texture2D t = mDownManager.getTexture(uri);
-            if (t != null)
+            Texture2D texture = mDownManager.getTexture(uri);
+            if (texture != null)
             {
-                mtxTitle.material.mainTexture = t;
+                mtxTitle.material.mainTexture = texture;
                 mtxTitle.material.mainTexture.filterMode = FilterMode.Point;
                 mtxTitle.enabled = true;
             }
@@ -78,27 +78,27 @@ public class StudioInfo : StudioParent
     {
         if (errortype == 0)
         {
-            string z = www.text;
+            string strRes = www.text;
             UDebug.Log(www.text);
-            Dictionary<System.Object, System.Object> s = mHttpcon.Parser.PassingOneNodeXmlReading(z);
-            int httpres = System.Convert.ToInt32(s["Result"]);
+            Dictionary<System.Object, System.Object> dic = mHttpcon.Parser.PassingOneNodeXmlReading(strRes);
+            int httpres = System.Convert.ToInt32(dic["Result"]);
 
             if (httpres == 0)
             {
-                mlbName.text = s["FamName"].ToString();
-                mlbMaster.text = s["MasterName"].ToString();
+                mlbName.text = dic["FamName"].ToString();
+                mlbMaster.text = dic["MasterName"].ToString();
 
 
-                string tempdate = Utils.FormatDate(s["CreateTime"].ToString()).Substring(0, 10);
+                string tempdate = Utils.FormatDate(dic["CreateTime"].ToString()).Substring(0, 10);
 
                 mlbDate.text = tempdate;
-                mlbEmPoint.text = s["MemberCount"].ToString() + " / " + s["MemberCountLimit"].ToString();
-                mlbIntro.text = s["Intro"].ToString();
-                mlbLvl.text = s["FamLevel"].ToString();
-                mlbWeekTeam.text = System.Convert.ToInt32(s["TeamWeekPoint"].ToString()).ToString("#,#");
-                mlbAllTeam.text = System.Convert.ToInt32(s["TeamDayPoint"].ToString()).ToString("#,#");
-                mlbWeekSp.text = System.Convert.ToInt32(s["WeekPoint"].ToString()).ToString("#,#");
-                mlbAllSp.text = System.Convert.ToInt32(s["DayPoint"].ToString()).ToString("#,#");
+                mlbEmPoint.text = dic["MemberCount"].ToString() + " / " + dic["MemberCountLimit"].ToString();
+                mlbIntro.text = dic["Intro"].ToString();
+                mlbLvl.text = dic["FamLevel"].ToString();
+                mlbWeekTeam.text = System.Convert.ToInt32(dic["TeamWeekPoint"].ToString()).ToString("#,#");
+                mlbAllTeam.text = System.Convert.ToInt32(dic["TeamDayPoint"].ToString()).ToString("#,#");
+                mlbWeekSp.text = System.Convert.ToInt32(dic["WeekPoint"].ToString()).ToString("#,#");
+                mlbAllSp.text = System.Convert.ToInt32(dic["DayPoint"].ToString()).ToString("#,#");
 
                 if (mlbWeekTeam.text == string.Empty)
                 {
@@ -116,13 +116,13 @@ public class StudioInfo : StudioParent
                 {
                     mlbAllSp.text = "0";
                 }
-                PrefsManager.Instance.setFamMemberGrade(s["MemberGrade"].ToString());
+                PrefsManager.Instance.setFamMemberGrade(dic["MemberGrade"].ToString());
                                                              
                 if (mlbIntro.text == string.Empty)
                 {
                     mlbIntro.text = UError.getEMessage(UError.FAM_INTRO_EMPTY);
                 }
-                string ranking = s["FamRank"].ToString();
+                string ranking = dic["FamRank"].ToString();
                 if (string.IsNullOrEmpty(ranking) || ranking == "0")
                 {
                     mlbRank.text = "(Ranking -)";
@@ -132,18 +132,18 @@ public class StudioInfo : StudioParent
                     mlbRank.text = "(Ranking" + System.Convert.ToInt32(ranking).ToString("#,#") + ")";
                 }
 
-                string tempfamexp = System.Convert.ToInt32(s["FamExp"]).ToString("#,#");
+                string tempfamexp = System.Convert.ToInt32(dic["FamExp"]).ToString("#,#");
                 if (tempfamexp == string.Empty)
                 {
                     tempfamexp = "0";
                 }
-                float mfPercentage = (float)(System.Convert.ToDouble(s["FamExp"]) / System.Convert.ToDouble(s["ReqExp"])) * 100;
+                float percentage = (float)(System.Convert.ToDouble(dic["FamExp"]) / System.Convert.ToDouble(dic["ReqExp"])) * 100;
 
-                mlbPercent.text = tempfamexp + "/" + System.Convert.ToInt32(s["ReqExp"]).ToString("#,#");
+                mlbPercent.text = tempfamexp + "/" + System.Convert.ToInt32(dic["ReqExp"]).ToString("#,#");
                
-                mProgress.sliderValue = mfPercentage / 100f;
+                mProgress.sliderValue = percentage / 100f;
 
-                string strEmblemID = s["EmblemID"].ToString();
+                string strEmblemID = dic["EmblemID"].ToString();
                 if (System.Convert.ToInt32(strEmblemID) == 255)
                 {
                     strEmblemID = (100000000L + System.Convert.ToInt32(PrefsManager.Instance.getFamSN())).ToString();
