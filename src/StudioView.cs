@@ -26,22 +26,22 @@ public class StudioView : StudioParent {
             if (www.url.Contains("Fam/WMobileFamBoardView.aspx"))
             {
                 string responseStr = www.text;
-                Dictionary<System.Object, System.Object> d = mHttpcon.Parser.PassingOneNodeXmlReading(responseStr);
-                string fstr = d["Result"].ToString();
-                if (fstr.Equals("0"))
+                Dictionary<System.Object, System.Object> dic = mHttpcon.Parser.PassingOneNodeXmlReading(responseStr);
+                string result = dic["Result"].ToString();
+                if (result.Equals("0"))
                 {
-                    mlbContent.text = d["Msg"].ToString();
+                    mlbContent.text = dic["Msg"].ToString();
                 }
                 else
                 {
-                    UIPopup.makeOneMessagePopup(System.Convert.ToInt32(fstr));
+                    UIPopup.makeOneMessagePopup(System.Convert.ToInt32(result));
                 }
 
             }
             else {
-                Toast t = new Toast();
-                t.init();
-                t.MakeToast02(mParentPanel.gameObject, UError.getEMessage(UError.FAM_BOARD_DELETE), ToastFinished);
+                Toast toast = new Toast();
+                toast.init();
+                toast.MakeToast02(mParentPanel.gameObject, UError.getEMessage(UError.FAM_BOARD_DELETE), ToastFinished);
 
             }
             
@@ -63,9 +63,9 @@ public class StudioView : StudioParent {
         }
         else if (go.name.Equals("btnEdit"))
         {
-			StudioBoardModify a = moveStudioBoardModify().GetComponent<StudioBoardModify>();
-            a.setWriteItem(mstrMsgID, mstrWriteUser, mlbTitle.text, mlbContent.text, mIconSprtie.spriteName, mnPage, mnNotice);
-            a.setPreGameojbect(gameObject);
+			StudioBoardModify modify = moveStudioBoardModify().GetComponent<StudioBoardModify>();
+            modify.setWriteItem(mstrMsgID, mstrWriteUser, mlbTitle.text, mlbContent.text, mIconSprtie.spriteName, mnPage, mnNotice);
+            modify.setPreGameojbect(gameObject);
             TweenAlpha.Begin(gameObject, 0, 0);
 
 		}
@@ -79,8 +79,8 @@ public class StudioView : StudioParent {
             moveStudioInfo();
         }
         else if (go.name.Equals("btnReply")) {
-			StudioBoardReply a =moveStudioBoardReply().GetComponent<StudioBoardReply>();
-            a.setReply(mstrMsgID, mIconSprtie.spriteName, mlbTitle.text, mlbNick.text, mlbDate.text, mlbViewCount.text, mlbReplyCount.text);
+			StudioBoardReply reply =moveStudioBoardReply().GetComponent<StudioBoardReply>();
+            reply.setReply(mstrMsgID, mIconSprtie.spriteName, mlbTitle.text, mlbNick.text, mlbDate.text, mlbViewCount.text, mlbReplyCount.text);
             NGUITools.Destroy(this.gameObject);
         }
 	}

@@ -89,18 +89,18 @@ public class StudioWrite : StudioParent {
         if (errortype==0)
         {
             string responseStr = www.text;
-            Dictionary<System.Object, System.Object> d = mHttpcon.Parser.PassingOneNodeXmlReading(responseStr);
-            string fstr = d["Result"].ToString();
-            if (fstr.Equals("0"))
+            Dictionary<System.Object, System.Object> dic = mHttpcon.Parser.PassingOneNodeXmlReading(responseStr);
+            string result = dic["Result"].ToString();
+            if (result.Equals("0"))
             {
-                Toast t = new Toast();
-                t.init();
-                t.MakeToast02(mParentPanel.gameObject,UError.getEMessage(UError.FAM_BOARD_WRITE),ToastFinished);
+                Toast toast = new Toast();
+                toast.init();
+                toast.MakeToast02(mParentPanel.gameObject,UError.getEMessage(UError.FAM_BOARD_WRITE),ToastFinished);
                 
             }
             else
             {
-                UIPopup.makeOneMessagePopup(System.Convert.ToInt32(fstr));
+                UIPopup.makeOneMessagePopup(System.Convert.ToInt32(result));
             }
         }
         else
