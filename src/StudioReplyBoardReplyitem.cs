@@ -37,7 +37,7 @@ public class StudioReplyBoardReplyitem : MonoBehaviour {
     {
         get { return mstrReplyID; }
     }
-    public string DaTE
+    public string Date
     {
         set { mlbDate.text = value; }
         get { return mlbDate.text; }
@@ -77,9 +77,9 @@ public class StudioReplyBoardReplyitem : MonoBehaviour {
         }
         else if (go.name.Equals("btnEdit"))
         {
-            StudioBoardReplyModify a = NGUITools.AddChild(mParentPanel, mPrefabReplyBoardReplyModify).GetComponent<StudioBoardReplyModify>();
-            a.setReplyModify(mstrIcon, mstrTitle, mstrContentNick, mstrContentdate, mstrViewCount, mstrRecount, mstrMessageID);
-            a.setReplyItem(mlbContent.text, mstrWriteSN, mstrReplyID);
+            StudioBoardReplyModify replyModify = NGUITools.AddChild(mParentPanel, mPrefabReplyBoardReplyModify).GetComponent<StudioBoardReplyModify>();
+            replyModify.setReplyModify(mstrIcon, mstrTitle, mstrContentNick, mstrContentdate, mstrViewCount, mstrRecount, mstrMessageID);
+            replyModify.setReplyItem(mlbContent.text, mstrWriteSN, mstrReplyID);
             NGUITools.Destroy(mInsReplyBoardReply);
         }
     }
@@ -93,15 +93,15 @@ public class StudioReplyBoardReplyitem : MonoBehaviour {
         int count = System.Convert.ToInt32(mstrRecount) - 1;
         if (count > 0)
         {
-            StudioBoardReply a=NGUITools.AddChild(mParentPanel, mPrefabStudioReply).GetComponent<StudioBoardReply>();
-            a.setReply(mstrMessageID, mstrIcon, mstrTitle, mstrContentNick, mstrContentdate, mstrViewCount, count.ToString());
+            StudioBoardReply replyList=NGUITools.AddChild(mParentPanel, mPrefabStudioReply).GetComponent<StudioBoardReply>();
+            replyList.setReply(mstrMessageID, mstrIcon, mstrTitle, mstrContentNick, mstrContentdate, mstrViewCount, count.ToString());
             NGUITools.Destroy(mInsReplyBoardReply);
         }
         else
         {
-            Toast t = new Toast();
-            t.init();
-            t.MakeToast02(mParentPanel.gameObject, UError.getEMessage(UError.FAM_BOARD_REPLY_EMPTY), ToastFinished2);
+            Toast toast = new Toast();
+            toast.init();
+            toast.MakeToast02(mParentPanel.gameObject, UError.getEMessage(UError.FAM_BOARD_REPLY_EMPTY), ToastFinished2);
         }
     }
     void ToastFinished(UITweener tweener)
@@ -119,18 +119,18 @@ public class StudioReplyBoardReplyitem : MonoBehaviour {
         {
             if (www.url.Contains("Fam/WMobileFamBoardReplyDel.aspx"))
             {
-                string uri = www.text;
-                Dictionary<System.Object, System.Object> d = mHttpcon.Parser.PassingOneNodeXmlReading(uri);
-                string fstr = d["Result"].ToString();
-                if (fstr.Equals("0"))
+                string strRes = www.text;
+                Dictionary<System.Object, System.Object> dic = mHttpcon.Parser.PassingOneNodeXmlReading(strRes);
+                string result = dic["Result"].ToString();
+                if (result.Equals("0"))
                 {
-                    Toast t = new Toast();
-                    t.init();
-                    t.MakeToast02(mParentPanel.gameObject, UError.getEMessage(UError.FAM_BOARD_REPLY_DELETE), ToastFinished);
+                    Toast toast = new Toast();
+                    toast.init();
+                    toast.MakeToast02(mParentPanel.gameObject, UError.getEMessage(UError.FAM_BOARD_REPLY_DELETE), ToastFinished);
                 }
                 else
                 {
-                    UIPopup.makeOneMessagePopup(System.Convert.ToInt32(fstr));
+                    UIPopup.makeOneMessagePopup(System.Convert.ToInt32(result));
                 }
             }
             else
