@@ -107,16 +107,15 @@ public class StudioBoardList : StudioParent{
 
             Dictionary<object, object> dic = mHttpcon.Parser.PassingOneNodeXmlReading(strRes);
 
-            int nPage = mnPage;
             UDebug.Log(dic["FamBoardList"]);
             List<Dictionary<string, string>> list = mHttpcon.Parser.PassingChildListNodeXmlReading(dic["FamBoardList"]);
             if (null != list)
             {
                 foreach (Dictionary<string, string> item in list)
                 {
-                    GameObject chart = NGUITools.AddChild(mGrid.gameObject, mContentItem);
-                    chart.GetComponent<UIEventListener>().onClick += OnClick;
-                    StudioBoardItem info = chart.GetComponent<StudioBoardItem>();
+                    GameObject row = NGUITools.AddChild(mGrid.gameObject, mContentItem);
+                    row.GetComponent<UIEventListener>().onClick += OnClick;
+                    StudioBoardItem info = row.GetComponent<StudioBoardItem>();
 
                     info.Title = item["Title"];
                     info.ViewCount = item["ReadCount"];

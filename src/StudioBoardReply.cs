@@ -30,15 +30,14 @@ public class StudioBoardReply : StudioParent{
             string strRes = www.text;
 
             Dictionary<object, object> dic = mHttpcon.Parser.PassingOneNodeXmlReading(strRes);
-            int nPage = mnCurrentPage;
 
             List<Dictionary<string, string>> list = mHttpcon.Parser.PassingChildListNodeXmlReading(dic["FamBoardReplyList"]);
             if (null != list)
             {
                 foreach (Dictionary<string, string> item in list)
                 {
-                    GameObject chart = NGUITools.AddChild(mTable.gameObject, mContentItem);
-                    StudioReplyBoardReplyitem info = chart.GetComponent<StudioReplyBoardReplyitem>();
+                    GameObject row = NGUITools.AddChild(mTable.gameObject, mContentItem);
+                    StudioReplyBoardReplyitem info = row.GetComponent<StudioReplyBoardReplyitem>();
                     info.setReplyItem(item["Nick"], item["Time"], item["Msg"], item["UserSN"], item["ReplyID"], mstrMsgid,
                                         mlbRecount.text, mlbTitle.text, mspIcon.spriteName, mlbDate.text, mlbViewcount.text, 
                                         mlbNick.text, this.gameObject
