@@ -156,7 +156,7 @@ public class StudioBoardModify : StudioParent{
         }
         else
         {
-            UIPopup.makeOneMessagePopup(errortype); ;
+            UIPopup.makeOneMessagePopup(errortype);
         }
 
         www.Dispose();

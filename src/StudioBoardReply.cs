@@ -70,7 +70,7 @@ public class StudioBoardReply : StudioParent{
         }
         else
         {
-            UIPopup.makeOneMessagePopup(errortype); ;
+            UIPopup.makeOneMessagePopup(errortype);
         }
 
         www.Dispose();

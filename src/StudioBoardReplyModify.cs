@@ -70,12 +70,12 @@ public class StudioBoardReplyModify : StudioParent{
             }
             else
             {
-                UIPopup.makeOneMessagePopup(Convert.ToInt32(result)); ;
+                UIPopup.makeOneMessagePopup(Convert.ToInt32(result));
             }
         }
         else
         {
-            UIPopup.makeOneMessagePopup(errortype); ;
+            UIPopup.makeOneMessagePopup(errortype);
         }
 
         www.Dispose();

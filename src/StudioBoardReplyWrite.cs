@@ -66,7 +66,7 @@ public class StudioBoardReplyWrite : StudioParent{
         else
         {
             UDebug.Log(errortype);
-            UIPopup.makeOneMessagePopup(errortype); ;
+            UIPopup.makeOneMessagePopup(errortype);
         }
 
         www.Dispose();
