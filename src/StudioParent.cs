@@ -45,12 +45,12 @@ public abstract class StudioParent : MonoBehaviour
     }
     public void OnClose()
     {
-        ButtomMenu a = AddChild(mParentPanel,mBottomMenu).GetComponent<ButtomMenu>();
-        a.OnBottomMenu();
+        ButtomMenu bottomMenu = AddChild(mParentPanel,mBottomMenu).GetComponent<ButtomMenu>();
+        bottomMenu.OnBottomMenu();
     }
-    private GameObject AddChild(GameObject p, GameObject c)
+    private GameObject AddChild(GameObject parent, GameObject prefab)
     {
-        return NGUITools.AddChild(p, c);
+        return NGUITools.AddChild(parent, prefab);
     }
     protected void moveStudioBoardList(int page)
     {

@@ -146,12 +146,12 @@ public class StudioReplyBoardReplyitem : MonoBehaviour {
     }
 
 
-    public void setReplyItem(string nick, string date, string content, string writesn, string replyid, string msgid, string replycount, string title, string icon, string contentdate, string viewcount, string contentnick,GameObject Parent)
+    public void setReplyItem(string nick, string date, string content, string writesn, string replyid, string msgid, string replycount, string title, string icon, string contentdate, string viewcount, string contentnick,GameObject parent)
     {
         mPrefabStudioReply = Resources.Load("prefab/StudioBoardReply") as GameObject;
         mPrefabStudioBoardList = Resources.Load("prefab/StudioBoardList") as GameObject;
         mPrefabReplyBoardReplyModify = Resources.Load("prefab/StudioBoardReplyModify") as GameObject;
-        mInsReplyBoardReply=Parent;
+        mInsReplyBoardReply=parent;
         foreach (UIEventListener evt in mEventListener)
         {
             evt.onClick += OnClick;
