@@ -18,11 +18,11 @@ public class StudioWrite : StudioParent {
     {
         mIconPrefab = Resources.Load("prefab/StudioWriteIcon") as GameObject;
 
-        for (int i1 = 1; i1 < 25; i1++)
+        for (int i = 1; i < 25; i++)
         {
             GameObject go = NGUITools.AddChild(mTableIcon.gameObject, mIconPrefab);
             go.GetComponent<UIEventListener>().onClick += OnClick;
-            go.GetComponent<StudioWriteIcon>().setIcon(i1.ToString());
+            go.GetComponent<StudioWriteIcon>().setIcon(i.ToString());
         }
         miptContent.defaultText = UError.getEMessage(UError.FAM_BOARD_WRITE_BODY);
         miptTitle.defaultText = UError.getEMessage(UError.FAM_BOARD_WRITE_TITLE);
@@ -52,12 +52,12 @@ public class StudioWrite : StudioParent {
             ArrayList aSlangdata = DataManager.Instance.getSlangList();
             foreach (string temp in aSlangdata) {
                 string slang = temp.Trim();
-                string check = string.Empty;
+                string hearts = string.Empty;
                 for (int i = 0, j = slang.Length; i < j; i++) {
-                    check += "♡";
+                    hearts += "♡";
                 }
-                tempTitle = tempTitle.Replace(slang, check);
-                tempCont = tempCont.Replace(slang, check);
+                tempTitle = tempTitle.Replace(slang, hearts);
+                tempCont = tempCont.Replace(slang, hearts);
             }
             mHttpcon.onConnection(mHttpcon.Parser.ReqFamBoardWrite(PrefsManager.Instance.getStudioSN(), PrefsManager.Instance.getUserNick(), tempTitle, tempCont, mstrSelectIconNumber, (mcbNotice.isChecked ? 1 : 0).ToString()));
 
