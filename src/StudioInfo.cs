@@ -146,7 +146,7 @@ public class StudioInfo : StudioParent
                 string strEmblemID = dic["EmblemID"].ToString();
                 if (System.Convert.ToInt32(strEmblemID) == 255)
                 {
-                    strEmblemID = (100000000L + System.Convert.ToInt32(PrefsManager.Instance.getFamSN())).ToString();
+                    strEmblemID = (DownloadManager.PARAM_NUMBER + System.Convert.ToInt32(PrefsManager.Instance.getFamSN())).ToString();
                 }
                 else {
                     strEmblemID = "famEmblem_" + System.Convert.ToInt32(strEmblemID).ToString("00");
