@@ -23,7 +23,7 @@ public class Character : MonoBehaviour {
 		
 		if( mDownLoadmgr.ContatinTexture(path))
 		{
-			Texture2D texture = (Texture2D)mDownLoadmgr.getTexture(path);
+			Texture2D texture = mDownLoadmgr.getTexture(path);
 			if( texture != null )
 				OnCharacterVIsible(texture);		
 			else 

@@ -97,7 +97,7 @@ public class EventPage : MonoBehaviour {
 		}else if( go.name.Equals( "Event"))
 		{
             if(mDownLoadmgr.ContatinTexture(DownloadManager.NOTICE_IMAGE)){
-                Texture2D texture = (Texture2D)mDownLoadmgr.getTexture (DownloadManager.NOTICE_IMAGE);
+                Texture2D texture = mDownLoadmgr.getTexture (DownloadManager.NOTICE_IMAGE);
                 if (texture != null) 
                 {
                     mEventPost.material.mainTexture = texture;

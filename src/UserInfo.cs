@@ -63,7 +63,7 @@ public class UserInfo : MonoBehaviour
 		}
 		float expLevelData = DataManager.Instance.getExpLevelData(a, userExp);
 		this.progressExpbar.sliderValue = expLevelData / 100f;
-		this.lbExp.text = Convert.ToString(Mathf.RoundToInt(expLevelData) + "%");
+		this.lbExp.text = Mathf.RoundToInt(expLevelData) + "%";
 		TweenPosition tweenPosition = TweenPosition.Begin(base.transform.GetChild(0).gameObject, 0.1f, new Vector3(-140f, 275f, 0f));
 		tweenPosition.eventReceiver = base.gameObject;
 		tweenPosition.callWhenFinished = "OnAnimationFinish";
