@@ -61,7 +61,7 @@ public class EventPage : MonoBehaviour {
 	
 	public void OnResponse(WWW www, int errortype)
 	{		
-		if(errortype == 0)
+		if(errortype == UError.NOT_ERROR)
 		{
 			Toast toast	 = new Toast();			
 			toast.init ();
