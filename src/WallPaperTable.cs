@@ -4,7 +4,7 @@ using UnityEngine;
 using Holoville.HOTween;
 
 public class WallPaperTable : MonoBehaviour {
-    private UISprite[] heros;
+    private UISprite[] wallPaperSprites;
 
     public UILabel titleLabel;
 
@@ -39,15 +39,15 @@ public class WallPaperTable : MonoBehaviour {
 
     private IEnumerator DelayStart(float delayTime) {
 		yield return new WaitForSeconds(delayTime);
-        heros = gameObject.GetComponentsInChildren<UISprite>();
+        wallPaperSprites = gameObject.GetComponentsInChildren<UISprite>();
         SetPosition(false);
        
-        for (int i = 0; i < heros.Length; ++i) {
-			int temp 		= Mathf.Abs(seq - i);
-            heros[i].depth = 0 - (temp + 1);
+        for (int i = 0; i < wallPaperSprites.Length; ++i) {
+			int distance 		= Mathf.Abs(seq - i);
+            wallPaperSprites[i].depth = 0 - (distance + 1);
             if (seq == i)
             {
-                heros[i].depth = 1;
+                wallPaperSprites[i].depth = 1;
             }
         }
 	}
@@ -82,12 +82,12 @@ public class WallPaperTable : MonoBehaviour {
             HOTween.To(mTrans, 0.1F, tweenParam);
             HOTween.Play();
 
-            for (int i = 0; i < heros.Length; ++i) {
-                int temp    = Mathf.Abs(seq - i);
-                heros[i].depth = 0 - (temp + 1);
+            for (int i = 0; i < wallPaperSprites.Length; ++i) {
+                int distance    = Mathf.Abs(seq - i);
+                wallPaperSprites[i].depth = 0 - (distance + 1);
                 if (seq == i)
                 {
-                    heros[i].depth = 1;
+                    wallPaperSprites[i].depth = 1;
                 }
             }
         }
@@ -110,8 +110,7 @@ public class WallPaperTable : MonoBehaviour {
 
 	private void OnDrag(Vector2 delta) {
 		var ray 		= UICamera.currentCamera.ScreenPointToRay(UICamera.lastTouchPosition);
-        float o = 0f;
-		var mousepos 	= ray.GetPoint(o);
+		var mousepos 	= ray.GetPoint(0f);
 
 		if (!mIsDragging) {
 			mIsDragging 		= true;
@@ -130,8 +129,7 @@ public class WallPaperTable : MonoBehaviour {
 		var box					= GetComponent<Collider>();
 		if (box != null) {
 			var ray 			= UICamera.currentCamera.ScreenPointToRay(UICamera.lastTouchPosition);
-			var o = 0f;
-			mDragStartPosition 	= ray.GetPoint(o);
+			mDragStartPosition 	= ray.GetPoint(0f);
 			mStartPosition		= mTrans.position;
 			box.enabled 		= !isPressed;
 		}
@@ -146,7 +144,7 @@ public class WallPaperTable : MonoBehaviour {
 	#region getter
 
 	public String getSpriteName() {
-        return heros[seq].spriteName;
+        return wallPaperSprites[seq].spriteName;
 	}
 
 	#endregion
