@@ -73,8 +73,8 @@ public class WallPaper : MonoBehaviour {
 			
             PrefsManager.Instance.setWallPaperSeq(mTable.seq);
 			
-            Dictionary<string, string> _reqTable1 = mHttpcon.Parser.ReqSetWallPaper(mTable.seq);
-            mHttpcon.onConnection(_reqTable1);
+            Dictionary<string, string> request = mHttpcon.Parser.ReqSetWallPaper(mTable.seq);
+            mHttpcon.onConnection(request);
 			
 			ButtomMenu bottom = NGUITools.AddChild(transform.parent.gameObject, mBottomMenu).GetComponent<ButtomMenu>();
 			bottom.OnBottomMenu();

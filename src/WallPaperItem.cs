@@ -6,7 +6,7 @@ public class WallPaperItem : MonoBehaviour {
     private Vector3 scale = new Vector3();
     private float cellWidth;
     private float downScale;
-    private WallPaperTable hTable;
+    private WallPaperTable table;
 
     public string mstrSpriteName = null;
     public string mstrWallPaperName = null;
@@ -15,9 +15,9 @@ public class WallPaperItem : MonoBehaviour {
         mTrans = this.transform;
         scale = mTrans.localScale;
         mParent = mTrans.parent;
-        hTable = mParent.GetComponent<WallPaperTable>();
-        cellWidth = hTable.cellWidth;
-        downScale = hTable.downScale;
+        table = mParent.GetComponent<WallPaperTable>();
+        cellWidth = table.cellWidth;
+        downScale = table.downScale;
 		mstrSpriteName = GetComponent<UISprite>().spriteName;
     }
 
