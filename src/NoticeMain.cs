@@ -12,11 +12,10 @@ public class NoticeMain : MonoBehaviour
 	private void Start()
 	{
 		this.mButtomMenu = (Resources.Load("prefab/BottmMenu") as GameObject);
-		UIEventListener[] onClickListener = this.OnClickListener;
-		for (int i = 0; i < onClickListener.Length; i++)
+		UIEventListener[] listeners = this.OnClickListener;
+		for (int i = 0; i < listeners.Length; i++)
 		{
-			UIEventListener uIEventListener = onClickListener[i];
-			uIEventListener.onClick += new UIEventListener.VoidDelegate(this.OnClick);
+			listeners[i].onClick += new UIEventListener.VoidDelegate(this.OnClick);
 		}
 		if (this.mWebView == null)
 		{
@@ -37,8 +36,8 @@ public class NoticeMain : MonoBehaviour
 			{
 				this.mWebView.HideWebView();
 			}
-			ButtomMenu component = NGUITools.AddChild(base.transform.parent.gameObject, this.mButtomMenu).GetComponent<ButtomMenu>();
-			component.OnBottomMenu();
+			ButtomMenu bottomMenu = NGUITools.AddChild(base.transform.parent.gameObject, this.mButtomMenu).GetComponent<ButtomMenu>();
+			bottomMenu.OnBottomMenu();
 			NGUITools.Destroy(base.gameObject);
 		}
 		else if (go.name.Equals("Home"))
@@ -69,8 +68,8 @@ public class NoticeMain : MonoBehaviour
 			{
 				this.mWebView.HideWebView();
 			}
-			ButtomMenu component = NGUITools.AddChild(base.transform.parent.gameObject, this.mButtomMenu).GetComponent<ButtomMenu>();
-			component.OnBottomMenu();
+			ButtomMenu bottomMenu = NGUITools.AddChild(base.transform.parent.gameObject, this.mButtomMenu).GetComponent<ButtomMenu>();
+			bottomMenu.OnBottomMenu();
 			NGUITools.Destroy(base.gameObject);
 		}
 	}

@@ -49,19 +49,19 @@ public class UserInfo : MonoBehaviour
 	private void Start()
 	{
 		PrefsManager instance = PrefsManager.Instance;
-		string a = instance.getUserLevel();
+		string level = instance.getUserLevel();
 		string userExp = instance.getUserExp();
 		this.lbNick.text = instance.getUserNick();
-		this.lbLevel.text = a;
-		int num = Convert.ToInt32(instance.getUserCash());
-		this.lbCash.text = string.Format("{0:n0}", num);
-		int num2 = Convert.ToInt32(instance.getUserDen());
-		this.lbDen.text = string.Format("{0:n0}", num2);
+		this.lbLevel.text = level;
+		int cash = Convert.ToInt32(instance.getUserCash());
+		this.lbCash.text = string.Format("{0:n0}", cash);
+		int den = Convert.ToInt32(instance.getUserDen());
+		this.lbDen.text = string.Format("{0:n0}", den);
 		if (this.spStarRank != null)
 		{
 			this.spStarRank.spriteName = UserInfo.START_RANK[int.Parse(instance.getUserStarRank())];
 		}
-		float expLevelData = DataManager.Instance.getExpLevelData(a, userExp);
+		float expLevelData = DataManager.Instance.getExpLevelData(level, userExp);
 		this.progressExpbar.sliderValue = expLevelData / 100f;
 		this.lbExp.text = Mathf.RoundToInt(expLevelData) + "%";
 		TweenPosition tweenPosition = TweenPosition.Begin(base.transform.GetChild(0).gameObject, 0.1f, new Vector3(-140f, 275f, 0f));
