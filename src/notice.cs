@@ -214,32 +214,32 @@ public class notice : MonoBehaviour {
 	
 	void onUpdateTime()
 	{
-		string arr = System.DateTime.Now.ToString(datePatt);
+		string time = System.DateTime.Now.ToString(datePatt);
 		
-		mlbTimer.text = arr.Replace("PM", UError.getEMessage(UError.AFTER_NOON)).Replace("AM", UError.getEMessage(UError.BEFORE_NOON));
+		mlbTimer.text = time.Replace("PM", UError.getEMessage(UError.AFTER_NOON)).Replace("AM", UError.getEMessage(UError.BEFORE_NOON));
 	}
 
 #endregion	
 	
 	void OnClick(GameObject go)
 	{					
-		String str = string.Empty;
+		String finishMethod = string.Empty;
 		if(go.name.Equals("BtnClose"))
 		{
-			str = "OnNextPage";
+			finishMethod = "OnNextPage";
 			
 		}else if(go.name.Equals("BtnMessage"))
 		{						
-			str = "OnNextPage";
+			finishMethod = "OnNextPage";
 			DataManager.Instance.OnNextPageEvent = DataManager.NEXT_EVENT.MESSAGE;
 				
 		}else if(go.name.Equals("BtnFeed"))
 		{			
-			str = "OnNextPage";
+			finishMethod = "OnNextPage";
 			DataManager.Instance.OnNextPageEvent = DataManager.NEXT_EVENT.FEED;
 		}else
 		{
-			str = "OnNextPage";
+			finishMethod = "OnNextPage";
 			DataManager.Instance.OnNextPageEvent = DataManager.NEXT_EVENT.SPEED_MESSAGE;
 		}
 		
@@ -257,7 +257,7 @@ public class notice : MonoBehaviour {
 			if(i == (childs -2))
 			{
 				spp.eventReceiver  = gameObject;
-				spp.callWhenFinished = str;
+				spp.callWhenFinished = finishMethod;
 			}
 				
 		}
@@ -294,11 +294,11 @@ public class notice : MonoBehaviour {
 	
 	void initItem()
 	{
-		string str = DataManager.Instance.getCashData().ToString();
-		if(str == null)
+		string xml = DataManager.Instance.getCashData().ToString();
+		if(xml == null)
 			return;
 		
-		Dictionary<object, object> rootnode = mHttpcon.Parser.PassingOneNodeXmlReading(str);
+		Dictionary<object, object> rootnode = mHttpcon.Parser.PassingOneNodeXmlReading(xml);
 		
 		List<Dictionary<string, string>> list = mHttpcon.Parser.PassingChildListNodeXmlReading(rootnode["SpeedMsg"]);
 		
@@ -328,11 +328,11 @@ public class notice : MonoBehaviour {
 					item.NickName = child["Nick"] + item.mlbNick.text;
 					
 					//2014-07-14 15:58:55
-					string temp = child["UpdateDate"];
-					temp = temp.Replace("-", "/");
-					temp = temp.Replace("-", "/").Remove(0, 2);
-					temp = temp.Remove(temp.Length - 3);
-					item.UpdateDate = temp;
+					string updateDate = child["UpdateDate"];
+					updateDate = updateDate.Replace("-", "/");
+					updateDate = updateDate.Replace("-", "/").Remove(0, 2);
+					updateDate = updateDate.Remove(updateDate.Length - 3);
+					item.UpdateDate = updateDate;
 					
 					item.index = index;
 					
