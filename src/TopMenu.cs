@@ -109,7 +109,7 @@ public class TopMenu : MonoBehaviour
     void initHaveItem()
     {
         WebServiceProxy proxy = CreateProxy();
-        proxy.OnCompleted += HandleProxyChatSendOnCompleted;
+        proxy.OnCompleted += HandleProxyItemListOnCompleted;
         Dictionary<string, string> data = _parser.ReqFairyHaveItem(PrefsManager.Instance.getFiarySN());
         // Timeout is 10 seconds; the returned state is STARTED only when the proxy was idle and
         // the device has network, otherwise a state such as DISCONNECTED is logged and the handler
@@ -123,7 +123,7 @@ public class TopMenu : MonoBehaviour
         }
     }
 
-    private void HandleProxyChatSendOnCompleted(object sender, WebServiceProxyResponseArgs e)
+    private void HandleProxyItemListOnCompleted(object sender, WebServiceProxyResponseArgs e)
     {
         if (e.State == EnumWebServiceProxyState.COMPLETED)
         {
@@ -139,12 +139,12 @@ public class TopMenu : MonoBehaviour
                     // The reply is an object whose Item array holds entries with ItemID and
                     // RemainCount; for example ItemID "3" updates every item whose HaveItem state
                     // equals ActionState.ItemIDToActionState("3"), while IDs above 4 are skipped.
-                    ArrayList DataJsonData = (ArrayList)containerHashTable["Item"];
-                    foreach (Hashtable itemResInfoRes in DataJsonData)
+                    ArrayList items = (ArrayList)containerHashTable["Item"];
+                    foreach (Hashtable itemInfo in items)
                     {
-                        string itemID = itemResInfoRes["ItemID"].ToString();
-                        int Item = Convert.ToInt32(itemID);
-                        if (Item <= 4)
+                        string itemID = itemInfo["ItemID"].ToString();
+                        int itemNumber = Convert.ToInt32(itemID);
+                        if (itemNumber <= 4)
                         {
                             foreach (GameObject go in _actionItems)
                             {
@@ -153,7 +153,7 @@ public class TopMenu : MonoBehaviour
 
                                 if (actionState == haveItem._actionState)
                                 {
-                                    haveItem.setCount(itemResInfoRes["RemainCount"].ToString());
+                                    haveItem.setCount(itemInfo["RemainCount"].ToString());
                                 }
                             }
                         }
