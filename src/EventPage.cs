@@ -131,15 +131,15 @@ public class EventPage : MonoBehaviour {
 	
 	private void OnApplicationPause( bool ispause )
 	{
-		long lTimer = CurrentTimeMillis();
+		long now = CurrentTimeMillis();
 		if(mbReviewState){
 			if(ispause)
 			{
-				mlpretimer  = lTimer;
+				mlpretimer  = now;
 				return;
 			}else{
-				long ltime = lTimer - mlpretimer;
-				if(ltime > TIME_OUT && ltime < TIME_OUT + 9926667)
+				long elapsed = now - mlpretimer;
+				if(elapsed > TIME_OUT && elapsed < TIME_OUT + 9926667)
 				{					
 					mHttpcon.onConnection( mHttpcon.Parser.ReqSendReviewItem());	
 					mlpretimer 		= 0;
@@ -155,8 +155,7 @@ public class EventPage : MonoBehaviour {
 	private long CurrentTimeMillis()
 	{		
 		DateTime date = new DateTime(1970,1,1);
-		long ltimer	  = (long)(DateTime.UtcNow - date).TotalMilliseconds;
-		return ltimer;
+		return (long)(DateTime.UtcNow - date).TotalMilliseconds;
 	}
 	
 
