@@ -50,10 +50,10 @@ public class BtnUserInfo : MonoBehaviour {
 			minsUserinfo.GetComponent<UserInfo>().OnDestory();	
 			
 		}else{
-			GameObject OldOne = GameObject.Find("UserInfo(Clone)");
-			if(OldOne != null)
+			GameObject oldUserInfo = GameObject.Find("UserInfo(Clone)");
+			if(oldUserInfo != null)
 			{
-				OldOne.GetComponent<UserInfo>().OnDestory();
+				oldUserInfo.GetComponent<UserInfo>().OnDestory();
 			}
 			mBtnBackGround.spriteName = "Btn_AvartarInfo.png_Click";
 			minsUserinfo = NGUITools.AddChild( mBtnBackGround.transform.parent.gameObject, mUserInfoPrefab);

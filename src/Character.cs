@@ -18,8 +18,8 @@ public class Character : MonoBehaviour {
 			mspNonCha.spriteName = "Nocharacter_W"; mspNonCha.MakePixelPerfect();
 		}
 		mDownLoadmgr = DownloadManager.instance;
-		long ln = 100000000 + System.Convert.ToInt32(PrefsManager.Instance.getUserSN());		
-		string path = DownloadManager.PROFILE_IMAGE + ln + ".png";
+		long imageId = 100000000 + System.Convert.ToInt32(PrefsManager.Instance.getUserSN());		
+		string path = DownloadManager.PROFILE_IMAGE + imageId + ".png";
 		
 		if( mDownLoadmgr.ContatinTexture(path))
 		{

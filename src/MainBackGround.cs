@@ -64,28 +64,28 @@ public class MainBackGround : MonoBehaviour {
 
 	public void setWallPaperSprite(string name)
 	{
-		UIAtlas mAtlas  = null;
+		UIAtlas atlas  = null;
 
 		// Each atlas holds two sprites, chosen by the digits in the name, e.g. WallPaper_0004
 		// loads Wallpaper3 Atlas; a name matching none leaves the atlas null.
 		if ( name.Contains("0000") || name.Contains("0001") )
 		{
-			mAtlas = Resources.Load("image/wallpaper/Wallpaper1 Atlas", typeof(UIAtlas)) as UIAtlas;
+			atlas = Resources.Load("image/wallpaper/Wallpaper1 Atlas", typeof(UIAtlas)) as UIAtlas;
 		}
 		else if ( name.Contains("0002") || name.Contains("0003") )
 		{
-			mAtlas = Resources.Load("image/wallpaper/Wallpaper2 Atlas", typeof(UIAtlas)) as UIAtlas;
+			atlas = Resources.Load("image/wallpaper/Wallpaper2 Atlas", typeof(UIAtlas)) as UIAtlas;
 		}
 		else if ( name.Contains("0004") || name.Contains("0005") )
 		{
-			mAtlas = Resources.Load("image/wallpaper/Wallpaper3 Atlas", typeof(UIAtlas)) as UIAtlas;
+			atlas = Resources.Load("image/wallpaper/Wallpaper3 Atlas", typeof(UIAtlas)) as UIAtlas;
 		}		
 		else if ( name.Contains("0006") || name.Contains("0007") )
 		{
-			mAtlas = Resources.Load("image/wallpaper/Wallpaper4 Atlas", typeof(UIAtlas)) as UIAtlas;
+			atlas = Resources.Load("image/wallpaper/Wallpaper4 Atlas", typeof(UIAtlas)) as UIAtlas;
 		}
 
-		mBackSprite.atlas = mAtlas;
+		mBackSprite.atlas = atlas;
 		mBackSprite.spriteName = name;
 		mBackSprite.MakePixelPerfect();
 	}	

@@ -50,12 +50,12 @@ public class TopBar : MonoBehaviour
 
 		// Scroll distance and time come from the text length, e.g. 10 characters scroll to x =
 		// -220 over 10/4 = 2 seconds by integer division; fewer than 4 characters give 0.
-		int length = text.Length * 22;
+		int width = text.Length * 22;
 		
 		Marquee01 = lbNick.gameObject.AddComponent<TweenPosition>();
 
 		Marquee01.from = new Vector3(330.0591f,0.0f,0.0f);
-		Marquee01.to   = new Vector3(-length,0.0f,0.0f);
+		Marquee01.to   = new Vector3(-width,0.0f,0.0f);
 		Marquee01.duration = text.Length / 4;
 		Marquee01.style = UITweener.Style.Once;
 		Marquee01.onFinished = OnLoopFinished;
@@ -66,10 +66,10 @@ public class TopBar : MonoBehaviour
 	{
 		lbNick.text = text;
 
-		int length = text.Length * 22;
+		int width = text.Length * 22;
 		
 		Marquee01.from = new Vector3(330.0591f,0.0f,0.0f);
-		Marquee01.to   = new Vector3(-length,0.0f,0.0f);
+		Marquee01.to   = new Vector3(-width,0.0f,0.0f);
 		Marquee01.duration = text.Length / 4;
 		Marquee01.style = UITweener.Style.Loop;
 
