@@ -23,7 +23,7 @@ public class TimerSwitch : MonoBehaviour
 
 	public GameObject mFingerEraser;
 	
-	float mStartTime;
+	float mRemainingTime;
 	
 	static float TIME_OUT = 30 * 1000F;
 
@@ -91,9 +91,9 @@ public class TimerSwitch : MonoBehaviour
 	{
 		if(mTimer.IsRunning)
 		{
-			mStartTime =  TIME_OUT - mTimer.ElapsedMilliseconds;					
+			mRemainingTime =  TIME_OUT - mTimer.ElapsedMilliseconds;					
 			
-			if(mStartTime > 0)
+			if(mRemainingTime > 0)
 			{
 			}
 		}
@@ -145,9 +145,9 @@ public class notice : MonoBehaviour {
 		
 		mHttpcon = GetComponent("UPost") as WebAdvanced;
 		
-		foreach(UIEventListener d in mOnClickListener)
+		foreach(UIEventListener listener in mOnClickListener)
 		{
-			d.onClick = OnClick;	    
+			listener.onClick = OnClick;	    
 		}
 		
 		onUpdateTime();
