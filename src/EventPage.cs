@@ -61,7 +61,7 @@ public class EventPage : MonoBehaviour {
 	
 	public void OnResponse(WWW www, int errortype)
 	{		
-		if(errortype == 0)
+		if(errortype == UError.NOT_ERROR)
 		{
 			Toast toast	 = new Toast();			
 			toast.init ();
@@ -97,7 +97,7 @@ public class EventPage : MonoBehaviour {
 		}else if( go.name.Equals( "Event"))
 		{
             if(mDownLoadmgr.ContatinTexture(DownloadManager.NOTICE_IMAGE)){
-                Texture2D texture = (Texture2D)mDownLoadmgr.getTexture (DownloadManager.NOTICE_IMAGE);
+                Texture2D texture = mDownLoadmgr.getTexture (DownloadManager.NOTICE_IMAGE);
                 if (texture != null) 
                 {
                     mEventPost.material.mainTexture = texture;
@@ -131,15 +131,15 @@ public class EventPage : MonoBehaviour {
 	
 	private void OnApplicationPause( bool ispause )
 	{
-		long lTimer = CurrentTimeMillis();
+		long now = CurrentTimeMillis();
 		if(mbReviewState){
 			if(ispause)
 			{
-				mlpretimer  = lTimer;
+				mlpretimer  = now;
 				return;
 			}else{
-				long ltime = lTimer - mlpretimer;
-				if(ltime > TIME_OUT && ltime < TIME_OUT + 9926667)
+				long elapsed = now - mlpretimer;
+				if(elapsed > TIME_OUT && elapsed < TIME_OUT + 9926667)
 				{					
 					mHttpcon.onConnection( mHttpcon.Parser.ReqSendReviewItem());	
 					mlpretimer 		= 0;
@@ -155,8 +155,7 @@ public class EventPage : MonoBehaviour {
 	private long CurrentTimeMillis()
 	{		
 		DateTime date = new DateTime(1970,1,1);
-		long ltimer	  = (long)(DateTime.UtcNow - date).TotalMilliseconds;
-		return ltimer;
+		return (long)(DateTime.UtcNow - date).TotalMilliseconds;
 	}
 	
 
