@@ -92,7 +92,7 @@ public class Bee : MonoBehaviour {
 	/// Only the first reply character is read; codes other than '0', '9' and '2' leave the bee in
 	/// place. The proxy is disposed whatever the state.
 	/// </summary>
-	private void HandleProxyChatSendOnCompleted(System.Object sender, WebServiceProxyResponseArgs e)
+	private void HandleProxyBugKillOnCompleted(System.Object sender, WebServiceProxyResponseArgs e)
 	{
 		if(e.State == EnumWebServiceProxyState.COMPLETED)
 		{
@@ -123,7 +123,7 @@ public class Bee : MonoBehaviour {
 	/// </summary>
 	void doSpringPositionFinished(){
 		WebServiceProxy proxy = this.CreateProxy();
-		proxy.OnCompleted += HandleProxyChatSendOnCompleted;
+		proxy.OnCompleted += HandleProxyBugKillOnCompleted;
 		
 		Parser parser = new Parser();
 		

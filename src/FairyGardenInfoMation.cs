@@ -49,7 +49,7 @@ public class FairyGardenInfoMation : MonoBehaviour {
 		Application.LoadLevel ("login");
 	}
 	
-	private void HandleProxyChatSendOnCompleted (object sender, WebServiceProxyResponseArgs e) {
+	private void HandleProxyGardenInfoOnCompleted (object sender, WebServiceProxyResponseArgs e) {
 		if (e.State == EnumWebServiceProxyState.COMPLETED) {
 			
 			char ResultCode = e.Response.text [0];
@@ -78,10 +78,10 @@ public class FairyGardenInfoMation : MonoBehaviour {
 	}
 	
 	public void RenewGarden () {
-		WebServiceProxy proxyChatSend = CreateProxy();
+		WebServiceProxy proxyInfoSend = CreateProxy();
 		
-	    proxyChatSend.OnCompleted += HandleProxyChatSendOnCompleted;
-		EnumWebServiceProxyState state = proxyChatSend.POST(
+	    proxyInfoSend.OnCompleted += HandleProxyGardenInfoOnCompleted;
+		EnumWebServiceProxyState state = proxyInfoSend.POST(
 			Parser.WEB_URL + "FairyGarden/WMobileGardenInfo.aspx", 
 		  	string.Empty, 
 			PrefsManager.Instance.SessionCookietable(), 
@@ -98,7 +98,7 @@ public class FairyGardenInfoMation : MonoBehaviour {
 		while (true) {
 			if(GameObject.Find("Gage(Clone)") == null){
 				WebServiceProxy proxyInfoSend = CreateProxy();
-				proxyInfoSend.OnCompleted += HandleProxyChatSendOnCompleted;
+				proxyInfoSend.OnCompleted += HandleProxyGardenInfoOnCompleted;
 				EnumWebServiceProxyState state = proxyInfoSend.POST(
 					Parser.WEB_URL + "FairyGarden/WMobileGardenInfo.aspx", 
 					string.Empty, 

@@ -86,9 +86,9 @@ public class FairyLoading : MonoBehaviour {
 			UDebug.Log (itemInfo);
 			bundle.Unload(false);
 			_preMgr.setItemContainer (itemInfo);
-			WebServiceProxy proxyChatSend = CreateProxy();
-			proxyChatSend.OnCompleted += HandleProxyChatSendOnCompleted;
-			EnumWebServiceProxyState state = proxyChatSend.POST(
+			WebServiceProxy proxyInfoSend = CreateProxy();
+			proxyInfoSend.OnCompleted += HandleProxyGardenInfoOnCompleted;
+			EnumWebServiceProxyState state = proxyInfoSend.POST(
 				Parser.WEB_URL + "FairyGarden/WMobileGardenInfo.aspx", 
 				string.Empty, 
 				PrefsManager.Instance.SessionCookietable(), 
@@ -143,7 +143,7 @@ public class FairyLoading : MonoBehaviour {
 		}
 	}
 
-	private void HandleProxyChatSendOnCompleted (object sender, WebServiceProxyResponseArgs e) {
+	private void HandleProxyGardenInfoOnCompleted (object sender, WebServiceProxyResponseArgs e) {
 		if (e.State == EnumWebServiceProxyState.COMPLETED) {
 			StopCoroutine ("TimeOut");
 			Toast toast = new Toast ();

@@ -358,7 +358,7 @@ public class Floor : MonoBehaviour
     }
 
 
-    private void HandleProxyChatSendOnCompleted(object sender, WebServiceProxyResponseArgs e)
+    private void HandleProxyFloorActionOnCompleted(object sender, WebServiceProxyResponseArgs e)
     {
         if (e.State == EnumWebServiceProxyState.COMPLETED)
         {
@@ -468,7 +468,7 @@ public class Floor : MonoBehaviour
     private WebServiceProxy OnProxyAction()
     {
         WebServiceProxy proxy = CreateProxy();
-        proxy.OnCompleted += HandleProxyChatSendOnCompleted;
+        proxy.OnCompleted += HandleProxyFloorActionOnCompleted;
 
         return proxy;
     }

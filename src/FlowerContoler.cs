@@ -237,7 +237,7 @@ public class FlowerContoler : MonoBehaviour {
     }
     private void FlowerMoveMent(int cellidx){
         WebServiceProxy proxy  = CreateProxy();
-        proxy.OnCompleted += new WebServiceProxyResponse(HandleProxyChatSendOnCompleted);
+        proxy.OnCompleted += new WebServiceProxyResponse(HandleProxyFlowerInfoOnCompleted);
         UDebug.Log(cellidx);
         Flower flower = getFlower(cellidx) ;
         Parser parser = new Parser();
@@ -249,7 +249,7 @@ public class FlowerContoler : MonoBehaviour {
         }
         
     }
-    private void HandleProxyChatSendOnCompleted(object sender, WebServiceProxyResponseArgs e ) {
+    private void HandleProxyFlowerInfoOnCompleted(object sender, WebServiceProxyResponseArgs e ) {
         if (e.State == EnumWebServiceProxyState.COMPLETED) {
             UDebug.Log("flower renew");
         }
