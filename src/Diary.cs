@@ -35,7 +35,7 @@ public class Diary : MonoBehaviour {
 
 
 
-		GameObject obj = NGUITools.AddChild(transform.parent.gameObject, mBottomMenu) as GameObject;
+		GameObject obj = NGUITools.AddChild(transform.parent.gameObject, mBottomMenu);
 		ButtomMenu bottomMenu = obj.GetComponent<ButtomMenu>();
 		bottomMenu.OnBottomMenu();
 		

@@ -160,7 +160,7 @@ public class DiaryList : MonoBehaviour {
 				{
 					foreach(Dictionary<string,string> mCount in mXmlChildList)
 					{
-						GameObject obj = NGUITools.AddChild(mDayListGrid.gameObject, mPostListItem) as GameObject;
+						GameObject obj = NGUITools.AddChild(mDayListGrid.gameObject, mPostListItem);
 						DayListItem dayList = obj.GetComponent<DayListItem>();
 
 						dayList.mstrIdx = mCount["DiaryPostID"];
@@ -179,7 +179,7 @@ public class DiaryList : MonoBehaviour {
 						}
 
 						dayList.mlbTime.text = time;
-						string str = mCount["DiaryContent"] as string;
+						string str = mCount["DiaryContent"];
 						dayList.mlbText.text = str;
 						int icon = Convert.ToInt32(mCount["PostEmotionIcon"])+1;
 						dayList.mspIcon.spriteName = "icon_" +icon.ToString();
@@ -201,7 +201,7 @@ public class DiaryList : MonoBehaviour {
 				{
 					foreach(Dictionary<string,string> mCount in mXmlChildList)
 					{
-						GameObject obj = NGUITools.AddChild(mDayListGrid.gameObject, mFeedListItem) as GameObject;
+						GameObject obj = NGUITools.AddChild(mDayListGrid.gameObject, mFeedListItem);
 						DayListItem dayList = obj.GetComponent<DayListItem>();
 
 						//컨텐츠 불러오기 피드 
@@ -331,7 +331,7 @@ public class DiaryList : MonoBehaviour {
 
 	void Update()
 	{
-		if(Input.GetKeyUp(KeyCode.Escape) && !(bool )GameObject.Find("PopupM1(Clone)"))
+		if(Input.GetKeyUp(KeyCode.Escape) && !GameObject.Find("PopupM1(Clone)"))
 		{
 			mHttpcon.OnResponse -= OnResponse;
 			if(ProgressManager.Instance.isProgress())

@@ -51,7 +51,7 @@ public class DiaryTable : MonoBehaviour {
 		mBottomMenu = Resources.Load("prefab/BottmMenu") as GameObject;
 		for(int idx =0; idx < COLUM_COUNT ; idx++)
 		{
-			GameObject obj = NGUITools.AddChild(this.gameObject, mColum) as GameObject;			
+			GameObject obj = NGUITools.AddChild(this.gameObject, mColum);			
 			
 			//이름변경
 			
@@ -102,7 +102,7 @@ public class DiaryTable : MonoBehaviour {
 
 		if(item1.isPost || item1.isFeed)
 		{
-			GameObject obj = NGUITools.AddChild(mPanel, mDiaryList) as GameObject;
+			GameObject obj = NGUITools.AddChild(mPanel, mDiaryList);
 			
 			//클릭한 리스트에서 날짜 추리기
 			
@@ -506,14 +506,14 @@ public class DiaryTable : MonoBehaviour {
 
 	void Update()
 	{
-		if(Input.GetKeyUp(KeyCode.Escape) && !(bool )GameObject.Find("PopupM1(Clone)") & !(bool )GameObject.Find("DiaryList(Clone)"))
+		if(Input.GetKeyUp(KeyCode.Escape) && !GameObject.Find("PopupM1(Clone)") & !GameObject.Find("DiaryList(Clone)"))
 		{
 			Diary toptap = GameObject.Find("Diary(Clone)").GetComponent<Diary>();
 			
 			toptap.OnActiveTopBar();
 			
 
-			GameObject obj = NGUITools.AddChild(GameObject.Find("Panel"), mBottomMenu) as GameObject;
+			GameObject obj = NGUITools.AddChild(GameObject.Find("Panel"), mBottomMenu);
 			
 			ButtomMenu bottomMenu = obj.GetComponent<ButtomMenu>();
 			

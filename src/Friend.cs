@@ -24,7 +24,7 @@ public class Friend : MonoBehaviour {
 	{
 
 		
-		GameObject obj = NGUITools.AddChild(transform.parent.gameObject, mBottomMenu) as GameObject;
+		GameObject obj = NGUITools.AddChild(transform.parent.gameObject, mBottomMenu);
 		ButtomMenu bottomMenu = obj.GetComponent<ButtomMenu>();
 		bottomMenu.OnBottomMenu();
 		

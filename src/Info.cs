@@ -111,7 +111,7 @@ public class Info : MonoBehaviour {
 
 		if( mDownLoadmgr.ContatinTexture(path))
 		{
-			Texture2D texture = (Texture2D)mDownLoadmgr.getTexture(path);
+			Texture2D texture = mDownLoadmgr.getTexture(path);
 			if( texture != null )
 				OnCharacterVIsible(texture);
 			else
@@ -231,7 +231,7 @@ public class Info : MonoBehaviour {
 				spStarRank.spriteName	= START_RANK[int.Parse(dic["StarRank"])];			
 				float fPoint =	DataManager.Instance.getExpLevelData( strLevel, strExp); //사용자 level 데이터를 가져온다.
 				progressExpbar.sliderValue = fPoint/100f;							
-				lbExp.text	 = System.Convert.ToString( Mathf.RoundToInt( fPoint ) + "%");
+				lbExp.text	 = Mathf.RoundToInt( fPoint ) + "%";
 				               
 			}					
 		}else{			

@@ -52,7 +52,7 @@ public class OptionSpeedMessage : MonoBehaviour {
             SortedDictionary<string,string> SortedLocalDic = PrefsManager.Instance.getSpeedMacroList() as SortedDictionary<string, string>;
             foreach(KeyValuePair<string, string> Dic in SortedLocalDic)
             {
-                GameObject SettingMessageGo = NGUITools.AddChild(mGrid.gameObject, SettingMessageItem) as GameObject;
+                GameObject SettingMessageGo = NGUITools.AddChild(mGrid.gameObject, SettingMessageItem);
                 OptionSpeedMessageItem SettingMessageComp = SettingMessageGo.GetComponent<OptionSpeedMessageItem>();
                 SettingMessageComp.mstrMessage = Dic.Value;
                 SettingMessageComp.mstrkey = Dic.Key;
@@ -77,7 +77,7 @@ public class OptionSpeedMessage : MonoBehaviour {
                 !GameObject.Find("PopupM1(Clone)")
                 && !GameObject.Find("OptionSpeedMsgWrite(Clone)"))
             {
-                ButtomMenu mButtonMenu = (NGUITools.AddChild(transform.parent.gameObject, mBottomMenu) as GameObject).GetComponent<ButtomMenu>();
+                ButtomMenu mButtonMenu = NGUITools.AddChild(transform.parent.gameObject, mBottomMenu).GetComponent<ButtomMenu>();
                 mButtonMenu.OnBottomMenu();
                 if( ProgressManager.Instance.isProgress()){
                     ProgressManager.Instance.StopAllprogress();
@@ -93,7 +93,7 @@ public class OptionSpeedMessage : MonoBehaviour {
     {
         if(go.name.Equals("BtnConfirm"))
         {
-            ButtomMenu mButtonMenu = (NGUITools.AddChild(transform.parent.gameObject, mBottomMenu) as GameObject).GetComponent<ButtomMenu>();
+            ButtomMenu mButtonMenu = NGUITools.AddChild(transform.parent.gameObject, mBottomMenu).GetComponent<ButtomMenu>();
             mButtonMenu.OnBottomMenu();
             DestroyImmediate(gameObject);
         }else if(go.name.Equals("BtnOptions")){

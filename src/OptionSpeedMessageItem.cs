@@ -23,7 +23,7 @@ public class OptionSpeedMessageItem : MonoBehaviour {
 	}
 
 	void OnClick() {
-        GameObject WriteComponent = NGUITools.AddChild(mPanel , mWritePop) as GameObject;
+        GameObject WriteComponent = NGUITools.AddChild(mPanel , mWritePop);
         OptionSpeedMessageWrite Write = WriteComponent.GetComponent<OptionSpeedMessageWrite>();
         Write.mstrSelectText = mstrMessage;
         Write.mstrKey = mstrkey;
