@@ -28,11 +28,11 @@ public abstract class Message : MonoBehaviour
 	{
 		if (this.mClickListener != null)
 		{
-			UIEventListener[] array = this.mClickListener;
-			for (int i = 0; i < array.Length; i++)
+			UIEventListener[] listeners = this.mClickListener;
+			for (int i = 0; i < listeners.Length; i++)
 			{
-				UIEventListener uIEventListener = array[i];
-				uIEventListener.onClick = new UIEventListener.VoidDelegate(this.OnClick);
+				UIEventListener listener = listeners[i];
+				listener.onClick = new UIEventListener.VoidDelegate(this.OnClick);
 			}
 		}
 		this.mParentPanel = base.transform.parent.gameObject;
@@ -71,13 +71,13 @@ public abstract class Message : MonoBehaviour
 
 	public void OnClose()
 	{
-		ButtomMenu component = this.AddChild(this.mParentPanel, this.mBottomMenu).GetComponent<ButtomMenu>();
-		component.OnBottomMenu();
+		ButtomMenu bottomMenu = this.AddChild(this.mParentPanel, this.mBottomMenu).GetComponent<ButtomMenu>();
+		bottomMenu.OnBottomMenu();
 	}
 
-	private GameObject AddChild(GameObject p, GameObject c)
+	private GameObject AddChild(GameObject parent, GameObject prefab)
 	{
-		return NGUITools.AddChild(p, c);
+		return NGUITools.AddChild(parent, prefab);
 	}
 
 	public void OnNotMessageLable(string text)

@@ -56,8 +56,8 @@ public class MyFeedList : MonoBehaviour
 
 	private void OnClick(GameObject go)
 	{
-		ButtomMenu component = NGUITools.AddChild(base.transform.parent.gameObject, this.mBottomMenu).GetComponent<ButtomMenu>();
-		component.OnBottomMenu();
+		ButtomMenu bottomMenu = NGUITools.AddChild(base.transform.parent.gameObject, this.mBottomMenu).GetComponent<ButtomMenu>();
+		bottomMenu.OnBottomMenu();
 		UnityEngine.Object.DestroyImmediate(base.gameObject);
 	}
 
@@ -65,65 +65,64 @@ public class MyFeedList : MonoBehaviour
 	{
 		if (errortype == 0)
 		{
-			Dictionary<object, object> dictionary = this.mHttpcon.Parser.PassingOneNodeXmlReading(www.text);
-			List<Dictionary<string, string>> list = this.mHttpcon.Parser.PassingChildListNodeXmlReading(dictionary["Feed"]);
+			Dictionary<object, object> xmlRoot = this.mHttpcon.Parser.PassingOneNodeXmlReading(www.text);
+			List<Dictionary<string, string>> list = this.mHttpcon.Parser.PassingChildListNodeXmlReading(xmlRoot["Feed"]);
 			if (list != null)
 			{
-				foreach (Dictionary<string, string> current in list)
+				foreach (Dictionary<string, string> feed in list)
 				{
-					GameObject gameObject = NGUITools.AddChild(this.mGrid.gameObject, this.mFeedItem);
-					FeedItem component = gameObject.GetComponent<FeedItem>();
-					string a = current["OwnerSN"];
-					Dictionary<string, string> feedListContent = DataManager.Instance.getFeedListContent(current["FeedCode"]);
-					int num = 0;
-					string text = string.Empty;
-					string text2 = string.Empty;
-					if (a.Equals(PrefsManager.Instance.getUserSN()))
+					FeedItem item = NGUITools.AddChild(this.mGrid.gameObject, this.mFeedItem).GetComponent<FeedItem>();
+					string ownerSN = feed["OwnerSN"];
+					Dictionary<string, string> feedListContent = DataManager.Instance.getFeedListContent(feed["FeedCode"]);
+					int count = 0;
+					string keyPrefix = string.Empty;
+					string content = string.Empty;
+					if (ownerSN.Equals(PrefsManager.Instance.getUserSN()))
 					{
-						num = Convert.ToInt32(feedListContent["mCount"]);
-						text2 = feedListContent["Content"];
-						text = "m";
+						count = Convert.ToInt32(feedListContent["mCount"]);
+						content = feedListContent["Content"];
+						keyPrefix = "m";
 					}
 					else
 					{
-						num = Convert.ToInt32(feedListContent["oCount"]);
-						text2 = feedListContent["FreindContent"];
-						text = "o";
+						count = Convert.ToInt32(feedListContent["oCount"]);
+						content = feedListContent["FreindContent"];
+						keyPrefix = "o";
 					}
-					int[] array = new int[num];
-					string[] array2 = new string[]
+					int[] argIndexes = new int[count];
+					string[] args = new string[]
 					{
 						string.Empty,
-						current["Arg1"],
-						current["Arg2"],
-						current["Arg3"]
+						feed["Arg1"],
+						feed["Arg2"],
+						feed["Arg3"]
 					};
-					string[] array3 = new string[num];
-					for (int i = 0; i < num; i++)
+					string[] putArgs = new string[count];
+					for (int i = 0; i < count; i++)
 					{
-						string key = text + (i + 1);
-						array[i] = Convert.ToInt32(feedListContent[key]);
-						array3[i] = array2[array[i]];
-						string oldValue = "%s";
-						int num2 = text2.IndexOf(oldValue);
-						text2 = text2.Insert(num2, "{" + i + "}");
-						num2 = text2.IndexOf(oldValue);
-						text2 = text2.Remove(num2, oldValue.Length);
+						string key = keyPrefix + (i + 1);
+						argIndexes[i] = Convert.ToInt32(feedListContent[key]);
+						putArgs[i] = args[argIndexes[i]];
+						string placeholder = "%s";
+						int start = content.IndexOf(placeholder);
+						content = content.Insert(start, "{" + i + "}");
+						start = content.IndexOf(placeholder);
+						content = content.Remove(start, placeholder.Length);
 					}
-					if (num == 1)
+					if (count == 1)
 					{
-						text2 = string.Format(text2, array2[array[0]]);
+						content = string.Format(content, args[argIndexes[0]]);
 					}
-					else if (num == 2)
+					else if (count == 2)
 					{
-						text2 = string.Format(text2, array2[array[0]], array2[array[1]]);
+						content = string.Format(content, args[argIndexes[0]], args[argIndexes[1]]);
 					}
-					else if (num == 3)
+					else if (count == 3)
 					{
-						text2 = string.Format(text2, array2[array[0]], array2[array[1]], array2[array[2]]);
+						content = string.Format(content, args[argIndexes[0]], args[argIndexes[1]], args[argIndexes[2]]);
 					}
-					component.Text = text2;
-					component.Date = current["FeedDate"].Replace("-", "/").Replace(" ", "\n");
+					item.Text = content;
+					item.Date = feed["FeedDate"].Replace("-", "/").Replace(" ", "\n");
 				}
 				this.mGrid.Reposition();
 			}
@@ -150,8 +149,8 @@ public class MyFeedList : MonoBehaviour
 			{
 				ProgressManager.Instance.StopAllprogress();
 			}
-			ButtomMenu component = NGUITools.AddChild(base.transform.parent.gameObject, this.mBottomMenu).GetComponent<ButtomMenu>();
-			component.OnBottomMenu();
+			ButtomMenu bottomMenu = NGUITools.AddChild(base.transform.parent.gameObject, this.mBottomMenu).GetComponent<ButtomMenu>();
+			bottomMenu.OnBottomMenu();
 			UnityEngine.Object.DestroyImmediate(base.gameObject);
 		}
 	}
