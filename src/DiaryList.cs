@@ -158,30 +158,29 @@ public class DiaryList : MonoBehaviour {
 				
 				if(mXmlChildList!=null)
 				{
-					foreach(Dictionary<string,string> mCount in mXmlChildList)
+					foreach(Dictionary<string,string> post in mXmlChildList)
 					{
 						GameObject obj = NGUITools.AddChild(mDayListGrid.gameObject, mPostListItem);
 						DayListItem dayList = obj.GetComponent<DayListItem>();
 
-						dayList.mstrIdx = mCount["DiaryPostID"];
-						string time = mCount["WriteTime"];
-						string[] time1 = time.Split(' ');
-						time = time1[0].Replace("-","/") + " ";
-						if(time1[1].Equals(UError.getEMessage(UError.BEFORE_NOON)))
+						dayList.mstrIdx = post["DiaryPostID"];
+						string time = post["WriteTime"];
+						string[] timeParts = time.Split(' ');
+						time = timeParts[0].Replace("-","/") + " ";
+						if(timeParts[1].Equals(UError.getEMessage(UError.BEFORE_NOON)))
 						{
-							string[] timeCut = time1[2].Split(':');
+							string[] timeCut = timeParts[2].Split(':');
 							time = time + (Convert.ToInt32(timeCut[0]) % 12).ToString("00") + ":" + timeCut[1];
 						}
 						else
 						{
-							string[] timeCut = time1[2].Split(':');
+							string[] timeCut = timeParts[2].Split(':');
 							time = time + (Convert.ToInt32(timeCut[0]) % 12 + 12) + ":" + timeCut[1];
 						}
 
 						dayList.mlbTime.text = time;
-						string str = mCount["DiaryContent"];
-						dayList.mlbText.text = str;
-						int icon = Convert.ToInt32(mCount["PostEmotionIcon"])+1;
+						dayList.mlbText.text = post["DiaryContent"];
+						int icon = Convert.ToInt32(post["PostEmotionIcon"])+1;
 						dayList.mspIcon.spriteName = "icon_" +icon.ToString();
 						dayList.mspIcon.MakePixelPerfect();
 
@@ -199,20 +198,20 @@ public class DiaryList : MonoBehaviour {
 				List<Dictionary<string,string>> mXmlChildList = mHttpcon.Parser.PassingChildListNodeXmlReading(mXmlList["Feed"]);
 				if(mXmlChildList!=null)
 				{
-					foreach(Dictionary<string,string> mCount in mXmlChildList)
+					foreach(Dictionary<string,string> feed in mXmlChildList)
 					{
 						GameObject obj = NGUITools.AddChild(mDayListGrid.gameObject, mFeedListItem);
 						DayListItem dayList = obj.GetComponent<DayListItem>();
 
 						//컨텐츠 불러오기 피드 
-						string ownerSN = mCount["OwnerSN"];
+						string ownerSN = feed["OwnerSN"];
 
-						dayList.mstrIdx = mCount["FeedID"];
+						dayList.mstrIdx = feed["FeedID"];
 
-						Dictionary<string,string> ContentAndCount = DataManager.Instance.getFeedListContent(mCount["FeedCode"]);
+						Dictionary<string,string> ContentAndCount = DataManager.Instance.getFeedListContent(feed["FeedCode"]);
 
 						int count = 0;
-						string sex= string.Empty;
+						string keyPrefix= string.Empty;
 						string content = string.Empty;
 
 						try
@@ -221,13 +220,13 @@ public class DiaryList : MonoBehaviour {
 							{
 								count = Convert.ToInt32(ContentAndCount["mCount"]);
 								content = ContentAndCount["Content"];
-								sex = "m";
+								keyPrefix = "m";
 							}
 							else
 							{
 								count = Convert.ToInt32(ContentAndCount["oCount"]);
 								content = ContentAndCount["FreindContent"];
-								sex = "o";
+								keyPrefix = "o";
 							}
 						}
 						catch
@@ -240,14 +239,14 @@ public class DiaryList : MonoBehaviour {
 						}
 
 
-						int[] numCount = new int[count];
-						string[] feedPlus = new string[]{string.Empty, mCount["Arg1"],mCount["Arg2"],mCount["Arg3"]};
+						int[] argIndexes = new int[count];
+						string[] args = new string[]{string.Empty, feed["Arg1"],feed["Arg2"],feed["Arg3"]};
 						string[] putArg = new string[count];
 						for(int i =0;i<count;i++)
 						{
-							string num = sex + (i+1);
-							numCount[i] = Convert.ToInt32(ContentAndCount[num]);
-							putArg[i] = feedPlus[numCount[i]];
+							string key = keyPrefix + (i+1);
+							argIndexes[i] = Convert.ToInt32(ContentAndCount[key]);
+							putArg[i] = args[argIndexes[i]];
 							if(content !=null && content!=string.Empty)
 							{
 								string replace = "%s";
@@ -264,15 +263,15 @@ public class DiaryList : MonoBehaviour {
 						}
 						if(count == 1)
 						{
-							content = string.Format(content,feedPlus[numCount[0]]);
+							content = string.Format(content,args[argIndexes[0]]);
 						}
 						else if(count ==2)
 						{
-							content = string.Format(content,feedPlus[numCount[0]],feedPlus[numCount[1]]);
+							content = string.Format(content,args[argIndexes[0]],args[argIndexes[1]]);
 						}
 						else if(count == 3)
 						{
-							content = string.Format(content,feedPlus[numCount[0]],feedPlus[numCount[1]],feedPlus[numCount[2]]);
+							content = string.Format(content,args[argIndexes[0]],args[argIndexes[1]],args[argIndexes[2]]);
 						}
 						if(string.IsNullOrEmpty(content))
 						{
@@ -280,7 +279,7 @@ public class DiaryList : MonoBehaviour {
 						}
 						dayList.mlbText.text = content;
 
-						string time = mCount["FeedDate"];
+						string time = feed["FeedDate"];
 						time = time.Substring(time.IndexOf(" ")+1);
 						dayList.mlbTime.text = time;
 

@@ -79,9 +79,9 @@ public class DiaryTable : MonoBehaviour {
 	{
 		onClearGrid();
 		
-		foreach(GameObject click in marDiaryColum)
+		foreach(GameObject colum in marDiaryColum)
 		{
-			DiaryItem item = click.GetComponent<DiaryItem>();
+			DiaryItem item = colum.GetComponent<DiaryItem>();
 
 			if(item.mDayIdx != idx)
 			{
@@ -91,16 +91,16 @@ public class DiaryTable : MonoBehaviour {
 		}
 
 
-		DiaryItem item1 =((GameObject)marDiaryColum[idx]).GetComponent<DiaryItem>();
+		DiaryItem clicked =((GameObject)marDiaryColum[idx]).GetComponent<DiaryItem>();
 
 
 		//new 아이콘 처리
-		if(item1.mspNewIcon.gameObject.activeSelf)
+		if(clicked.mspNewIcon.gameObject.activeSelf)
 		{
-			item1.mspNewIcon.gameObject.SetActive(false);
+			clicked.mspNewIcon.gameObject.SetActive(false);
 		}
 
-		if(item1.isPost || item1.isFeed)
+		if(clicked.isPost || clicked.isFeed)
 		{
 			GameObject obj = NGUITools.AddChild(mPanel, mDiaryList);
 			
@@ -108,22 +108,22 @@ public class DiaryTable : MonoBehaviour {
 			
 			DiaryList dList = obj.GetComponent<DiaryList>();
 			
-			dList.Year = item1.mYear.ToString();
-			dList.Month = item1.mMonth.ToString();
-			dList.Day = item1.mDay.ToString();
+			dList.Year = clicked.mYear.ToString();
+			dList.Month = clicked.mMonth.ToString();
+			dList.Day = clicked.mDay.ToString();
 
 			//피드,포스트 검사
 			
-			if(item1.isPost && item1.isFeed)
+			if(clicked.isPost && clicked.isFeed)
 			{
 				dList.onDayList(DiaryList.DIRAY.ALL);
 			}
-			else if(item1.isFeed)
+			else if(clicked.isFeed)
 			{
 				dList.onDayList(DiaryList.DIRAY.FEED);
 				
 			}
-			else if(item1.isPost)
+			else if(clicked.isPost)
 			{
 				dList.onDayList(DiaryList.DIRAY.PSOT);
 			}
@@ -218,20 +218,20 @@ public class DiaryTable : MonoBehaviour {
 		//달력초기화
 		ClearDay();
 
-		DateTime now = new DateTime(time.Year,time.Month,1);
+		DateTime firstDay = new DateTime(time.Year,time.Month,1);
 		
-		int mDays = DateTime.DaysInMonth(time.Year,time.Month);
+		int days = DateTime.DaysInMonth(time.Year,time.Month);
 		
-		mnstartIndex = (int)now.DayOfWeek;
+		mnstartIndex = (int)firstDay.DayOfWeek;
 		
-		int contentsDay = DateTime.Now.Day;	//현재 날
+		int today = DateTime.Now.Day;	//현재 날
 		
-		int today = 6;	//토요일
+		int saturday = 6;	//토요일
 		
 		int sunday = 7; //일요일
 		
 
-		for(int idx = 1; idx <= mDays; idx++)
+		for(int idx = 1; idx <= days; idx++)
 		{
 			int i = idx + mnstartIndex - 1;
 
@@ -258,7 +258,7 @@ public class DiaryTable : MonoBehaviour {
 
 			
 			//오늘 컨텐츠 표시
-			if(idx== contentsDay)
+			if(idx== today)
 			{
 				if(DateTime.Now.Month == time.Month)
 				{
@@ -273,10 +273,10 @@ public class DiaryTable : MonoBehaviour {
 			item.mlbDay.text = idx.ToString();
 			
 			//요일에따른 색깔변화
-			if(i == today)
+			if(i == saturday)
 			{
 				item.mlbDay.text = "[1e620b]" + idx;
-				today +=7;
+				saturday +=7;
 			}
 			if(i== sunday ||i == 0)
 			{
@@ -290,7 +290,7 @@ public class DiaryTable : MonoBehaviour {
 		}
 		
 
-		if(mnstartIndex + mDays -1 >= 35)
+		if(mnstartIndex + days -1 >= 35)
 		{
 			mBackGround.spriteName = "Diary_Monthly";
 			mBackGround.MakePixelPerfect();
@@ -335,10 +335,10 @@ public class DiaryTable : MonoBehaviour {
 
 				if(mXmlChildList!=null)
 				{
-					foreach(Dictionary<string,string> mCount in mXmlChildList)
+					foreach(Dictionary<string,string> row in mXmlChildList)
 					{
 
-						int idx =	Convert.ToInt32(mCount["Day"]) + (mnstartIndex-1);		
+						int idx =	Convert.ToInt32(row["Day"]) + (mnstartIndex-1);		
 					
 						GameObject post = marDiaryColum [idx] as GameObject;
 						
@@ -356,29 +356,29 @@ public class DiaryTable : MonoBehaviour {
 				{
 
 
-					foreach(Dictionary<string,string> mCount in mXmlChildList)
+					foreach(Dictionary<string,string> row in mXmlChildList)
 					{
-						int idx =	Convert.ToInt32(mCount["Day"]) + (mnstartIndex-1);		
+						int idx =	Convert.ToInt32(row["Day"]) + (mnstartIndex-1);		
 						
-						GameObject mFeed = marDiaryColum [idx] as GameObject;
+						GameObject colum = marDiaryColum [idx] as GameObject;
 						
-						DiaryItem item = mFeed.GetComponent<DiaryItem>();
+						DiaryItem item = colum.GetComponent<DiaryItem>();
 					
 						item.mspFeedIcon.gameObject.SetActive(true);
 						
-						if(mCount["New"].Equals("1"))
+						if(row["New"].Equals("1"))
 						{
 							item.mspNewIcon.gameObject.SetActive(true);
 						}
 						
-						if(!mCount["Cnt"].Equals("0"))
+						if(!row["Cnt"].Equals("0"))
 						{
 							item.isFeed = true;
 							item.mspFeedIcon.gameObject.SetActive(true);
-							if(!mCount["Cnt"].Equals("1"))
+							if(!row["Cnt"].Equals("1"))
 							{
 								item.mlbFeedCount.gameObject.SetActive(true);
-								item.mlbFeedCount.text = mCount["Cnt"];
+								item.mlbFeedCount.text = row["Cnt"];
 							}
 							
 						}
@@ -430,22 +430,22 @@ public class DiaryTable : MonoBehaviour {
 		
 		ProgressManager.Instance.StopAllprogress();
 	}
-	private void drawAnniSprite(DateTime dtime,bool type)
+	private void drawAnniSprite(DateTime dtime,bool isCouple)
 	{
 		for(int i = 100; i<= 900; i+= 100)
 		{
 			DateTime tempTime = dtime.AddDays(i);
 
-			int mDay = tempTime.Day + (mnstartIndex-1);		
+			int idx = tempTime.Day + (mnstartIndex-1);		
 			
-			GameObject mFeed = marDiaryColum [mDay] as GameObject;
+			GameObject colum = marDiaryColum [idx] as GameObject;
 			
-			DiaryItem item = mFeed.GetComponent<DiaryItem>();
+			DiaryItem item = colum.GetComponent<DiaryItem>();
 
 			if(item.mMonth.Equals(tempTime.Month) && item.mYear.Equals(tempTime.Year))
 			{
 				item.mspAnni.gameObject.SetActive(true);
-				if(!type)
+				if(!isCouple)
 				{
 					item.mspAnni.spriteName = "Diary_Icon_3";
 				}
@@ -457,16 +457,16 @@ public class DiaryTable : MonoBehaviour {
 		{
 			DateTime tempTime = dtime.AddDays(i);
 			
-			int mDay = tempTime.Day + (mnstartIndex-1);		
+			int idx = tempTime.Day + (mnstartIndex-1);		
 			
-			GameObject mFeed = marDiaryColum [mDay] as GameObject;
+			GameObject colum = marDiaryColum [idx] as GameObject;
 			
-			DiaryItem item = mFeed.GetComponent<DiaryItem>();
+			DiaryItem item = colum.GetComponent<DiaryItem>();
 		
 			if(item.mMonth.Equals(tempTime.Month) && item.mYear.Equals(tempTime.Year))
 			{
 				item.mspAnni.gameObject.SetActive(true);
-				if(!type)
+				if(!isCouple)
 				{
 					item.mspAnni.spriteName = "Diary_Icon_3";
 				}
@@ -478,16 +478,16 @@ public class DiaryTable : MonoBehaviour {
 		{
 			DateTime tempTime = dtime.AddYears(i);
 			
-			int mDay = tempTime.Day + (mnstartIndex-1);		
+			int idx = tempTime.Day + (mnstartIndex-1);		
 			
-			GameObject mFeed = marDiaryColum [mDay] as GameObject;
+			GameObject colum = marDiaryColum [idx] as GameObject;
 			
-			DiaryItem item = mFeed.GetComponent<DiaryItem>();
+			DiaryItem item = colum.GetComponent<DiaryItem>();
 			
 			if(item.mMonth.Equals(tempTime.Month) && item.mYear.Equals(tempTime.Year))
 			{
 				item.mspAnni.gameObject.SetActive(true);
-				if(!type)
+				if(!isCouple)
 				{
 					item.mspAnni.spriteName = "Diary_Icon_3";
 				}
@@ -508,9 +508,9 @@ public class DiaryTable : MonoBehaviour {
 	{
 		if(Input.GetKeyUp(KeyCode.Escape) && !GameObject.Find("PopupM1(Clone)") & !GameObject.Find("DiaryList(Clone)"))
 		{
-			Diary toptap = GameObject.Find("Diary(Clone)").GetComponent<Diary>();
+			Diary diary = GameObject.Find("Diary(Clone)").GetComponent<Diary>();
 			
-			toptap.OnActiveTopBar();
+			diary.OnActiveTopBar();
 			
 
 			GameObject obj = NGUITools.AddChild(GameObject.Find("Panel"), mBottomMenu);
@@ -527,7 +527,7 @@ public class DiaryTable : MonoBehaviour {
 				ProgressManager.Instance.StopAllprogress();
 			}
 			
-			Destroy(toptap.gameObject);
+			Destroy(diary.gameObject);
 
 		}
 	}
