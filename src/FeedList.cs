@@ -101,35 +101,35 @@ public class FeedList : MonoBehaviour {
 					
 					Dictionary<string, string> DicFeed = DataManager.Instance.getFeedListContent( dic["Code"]);
 					int count= Convert.ToInt32( DicFeed["oCount"]);//_list 크기
-					int[] args		= new int[count];
-					string[] info	= new string[]{string.Empty,dic["A1"],dic["A2"],dic["A3"]};
-					string[] parms	= new string[count];
-					string rec		= DicFeed["FreindContent"];
+					int[] argIndexes		= new int[count];
+					string[] args	= new string[]{string.Empty,dic["A1"],dic["A2"],dic["A3"]};
+					string[] putArgs	= new string[count];
+					string content		= DicFeed["FreindContent"];
 				
 					for( int i = 0 ; i < count ; i++ )
 					{
 						string key	= "o" +( i + 1 );
-						args[i]		= Convert.ToInt32(DicFeed[key]);
-						parms[i]	= info[args[i]];
+						argIndexes[i]		= Convert.ToInt32(DicFeed[key]);
+						putArgs[i]	= args[argIndexes[i]];
 						
 						string target		= "%s";
-					 	int	insert			= rec.IndexOf(target);
-					 	rec					= rec.Insert(insert, "{" + i + "}");
-					 	insert				= rec.IndexOf(target);
-						rec					= rec.Remove(insert,target.Length);
+					 	int	insert			= content.IndexOf(target);
+					 	content					= content.Insert(insert, "{" + i + "}");
+					 	insert				= content.IndexOf(target);
+						content					= content.Remove(insert,target.Length);
 						
 					}		
 					if( count == 1)
 					{					
-						rec				= string.Format( rec, info[args[0]]);	
+						content				= string.Format( content, args[argIndexes[0]]);	
 					}else if( count == 2)
 					{						
-						rec				= string.Format( rec, info[args[0]], info[args[1]]);	
+						content				= string.Format( content, args[argIndexes[0]], args[argIndexes[1]]);	
 					}else if( count == 3) 
 					{
-						rec				= string.Format( rec, info[args[0]], info[args[1]], info[args[2]]);	
+						content				= string.Format( content, args[argIndexes[0]], args[argIndexes[1]], args[argIndexes[2]]);	
 					}
-					item.Text		= rec;
+					item.Text		= content;
 					string date		= dic["Date"].Replace("-", "/").Replace(" ", "\n");
 					item.Date		= date;
 				}

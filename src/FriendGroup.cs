@@ -124,18 +124,18 @@ public class FriendGroup : MonoBehaviour {
 
     public void OnLastLine() {
         // Index of the last child row, or -1 when the group has no rows.
-        int childCount = mFriendItemTable.transform.childCount - 1;
+        int lastIndex = mFriendItemTable.transform.childCount - 1;
 
-        if (childCount >= 0) {
-        FriendItem friendItem = mFriendItemTable.transform.GetChild( childCount ).GetComponent<FriendItem>();
+        if (lastIndex >= 0) {
+        FriendItem friendItem = mFriendItemTable.transform.GetChild( lastIndex ).GetComponent<FriendItem>();
         friendItem.mspLastLine.gameObject.SetActive( false );
         friendItem.mspLastLine.enabled = false;
 
-            if (childCount != 0) {
+            if (lastIndex != 0) {
                 // Each row is 40 units tall and 20 units are added for padding; for 3 rows
-                // childCount is 2, giving a height of 40*3+20 = 140, while a single row keeps the
+                // lastIndex is 2, giving a height of 40*3+20 = 140, while a single row keeps the
                 // prefab's size.
-                mspItemBackGround.transform.localScale = new Vector3( 440.0f, 40.0f * ( childCount + 1 ) + 20.0f, 0.0f );
+                mspItemBackGround.transform.localScale = new Vector3( 440.0f, 40.0f * ( lastIndex + 1 ) + 20.0f, 0.0f );
             }
         } else {
             // 친구 항목이 0개 일경우
@@ -147,8 +147,8 @@ public class FriendGroup : MonoBehaviour {
         }
 
         // 오프라인 카운트 계산
-        foreach( KeyValuePair<string, FriendItem> barGroup in marFriend ) {
-            FriendItem fItem = barGroup.Value;
+        foreach( KeyValuePair<string, FriendItem> entry in marFriend ) {
+            FriendItem fItem = entry.Value;
 
             // A Location of "255" counts as offline; empty locations, such as every blocked row,
             // count as online.

@@ -77,7 +77,7 @@ public class FriendItem : MonoBehaviour {
     /// icon switches to its off variant when Location is "255".
     /// </summary>
     public void setGenderIcon() {
-        if (mstrGropuNumber.Equals( "10069" )) {
+        if (mstrGropuNumber.Equals( FriendGroup.BLACK )) {
             if (mstrGender.Equals( "0" )) {
                 mspGender.spriteName = "Icon_Gender_M_Off";
                 mspGender.transform.localScale = new Vector3( 13, 20, 0 );
@@ -87,7 +87,7 @@ public class FriendItem : MonoBehaviour {
             }
         }
 
-        if (mstrGropuNumber.Equals( "10068" )) {
+        if (mstrGropuNumber.Equals( FriendGroup.COUPLE )) {
             if (mstrLocation.Equals( "255" )) {
                 mspGender.spriteName = "Icon_Gender_Couple_Off";
                 mspGender.transform.localScale = new Vector3( 21f, 18f, 0f );
@@ -166,8 +166,8 @@ public class FriendItem : MonoBehaviour {
 
         // Only one menu can be open at a time: a click while any FriendMenu clone exists does
         // nothing.
-        GameObject mmInfoMenu  = GameObject.Find("FriendMenu(Clone)");
-        if (mmInfoMenu == null) {
+        GameObject openMenu  = GameObject.Find("FriendMenu(Clone)");
+        if (openMenu == null) {
         FriendMenu friendMenu = NGUITools.AddChild( mPanel, mInfoMenu ).GetComponent<FriendMenu>();
         friendMenu.UserSN = mstrFriendSN;
         friendMenu.UserNick = mstrNickName;

@@ -81,10 +81,10 @@ public class FriendTable : MonoBehaviour {
         if( errortype == 0 ) {
             // The result must hold every key read below (Group, Friend, Studio, Black, Couple,
             // Feed); the Dictionary indexer throws KeyNotFoundException on a missing one.
-            Dictionary<object, object> parser = mHttpcon.Parser.PassingOneNodeXmlReading(www.text);
+            Dictionary<object, object> result = mHttpcon.Parser.PassingOneNodeXmlReading(www.text);
 
             // XML 에서 각각 그룹 파싱
-            List<Dictionary<string, string>> al = mHttpcon.Parser.PassingChildListNodeXmlReading(parser["Group"]);
+            List<Dictionary<string, string>> al = mHttpcon.Parser.PassingChildListNodeXmlReading(result["Group"]);
 
             // When there is no group list at all, only the error label is shown and nothing is
             // built.
@@ -110,7 +110,7 @@ public class FriendTable : MonoBehaviour {
                 setEctGroup();
 
                 // 친구 파싱
-                al = mHttpcon.Parser.PassingChildListNodeXmlReading(parser["Friend"]);
+                al = mHttpcon.Parser.PassingChildListNodeXmlReading(result["Friend"]);
 
                 if(al != null) {
                     foreach (Dictionary<string,string> ht in al) {
@@ -136,7 +136,7 @@ public class FriendTable : MonoBehaviour {
                 }
 
                 // 패밀리
-                al = mHttpcon.Parser.PassingChildListNodeXmlReading(parser["Studio"]);
+                al = mHttpcon.Parser.PassingChildListNodeXmlReading(result["Studio"]);
 
                 if (al != null) {
                     foreach (Dictionary<string,string> ht in al) {
@@ -154,7 +154,7 @@ public class FriendTable : MonoBehaviour {
                 }
 
                 // 블랙
-                al = mHttpcon.Parser.PassingChildListNodeXmlReading(parser["Black"]);
+                al = mHttpcon.Parser.PassingChildListNodeXmlReading(result["Black"]);
 
                 if (al != null) {
                     foreach (Dictionary<string,string> ht in al) {
@@ -167,7 +167,7 @@ public class FriendTable : MonoBehaviour {
                 }
 
                 // 커플
-                al = mHttpcon.Parser.PassingChildListNodeXmlReading(parser["Couple"]);
+                al = mHttpcon.Parser.PassingChildListNodeXmlReading(result["Couple"]);
 
                 // Couple is one fixed row in the scene, not a group: every row overwrites the same
                 // FriendItem, so only the last one is shown.
@@ -195,7 +195,7 @@ public class FriendTable : MonoBehaviour {
 
                 // Each feed entry is offered to every group, and only the group holding that user
                 // applies it.
-                al = mHttpcon.Parser.PassingChildListNodeXmlReading(parser["Feed"]);
+                al = mHttpcon.Parser.PassingChildListNodeXmlReading(result["Feed"]);
                 if (al != null) {
                     foreach (Dictionary<string,string> ht in al) {
                         string strUserSN = ht["UserSN"];

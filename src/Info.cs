@@ -106,8 +106,8 @@ public class Info : MonoBehaviour {
 	private void OnCharacter()
 	{
 		mDownLoadmgr = DownloadManager.instance;
-		long ln = 100000000 + System.Convert.ToInt32(UserSN);		
-		string path = DownloadManager.PROFILE_IMAGE + ln + ".png";
+		long imageNumber = DownloadManager.PARAM_NUMBER + System.Convert.ToInt32(UserSN);		
+		string path = DownloadManager.PROFILE_IMAGE + imageNumber + ".png";
 
 		if( mDownLoadmgr.ContatinTexture(path))
 		{
