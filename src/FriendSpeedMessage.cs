@@ -178,13 +178,13 @@ public class FriendSpeedMessage : MessageItem {
                          : ARROW_SPRITE[ARROW_STATE.UP] );
     }
 
-    void OnPress( GameObject go, bool ischeck ) {
+    void OnPress( GameObject go, bool pressed ) {
         // The sprite name itself records the list state: the plain down arrow selects the down
         // pair with the pressed or released look, and any other name selects the up pair.
         if (mArrowSprite.spriteName.Equals( ARROW_SPRITE[ARROW_STATE.DOWN] )) {
-            mArrowSprite.spriteName = OnArrowDown( ischeck );
+            mArrowSprite.spriteName = OnArrowDown( pressed );
         } else {
-            mArrowSprite.spriteName = OnArrowUp( ischeck );
+            mArrowSprite.spriteName = OnArrowUp( pressed );
         }
     }
 

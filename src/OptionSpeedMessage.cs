@@ -50,12 +50,12 @@ public class OptionSpeedMessage : MonoBehaviour {
 	        }
 
             SortedDictionary<string,string> SortedLocalDic = PrefsManager.Instance.getSpeedMacroList() as SortedDictionary<string, string>;
-            foreach(KeyValuePair<string, string> Dic in SortedLocalDic)
+            foreach(KeyValuePair<string, string> pair in SortedLocalDic)
             {
                 GameObject SettingMessageGo = NGUITools.AddChild(mGrid.gameObject, SettingMessageItem);
                 OptionSpeedMessageItem SettingMessageComp = SettingMessageGo.GetComponent<OptionSpeedMessageItem>();
-                SettingMessageComp.mstrMessage = Dic.Value;
-                SettingMessageComp.mstrkey = Dic.Key;
+                SettingMessageComp.mstrMessage = pair.Value;
+                SettingMessageComp.mstrkey = pair.Key;
             }
             mGrid.Reposition();            
 

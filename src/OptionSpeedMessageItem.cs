@@ -23,8 +23,7 @@ public class OptionSpeedMessageItem : MonoBehaviour {
 	}
 
 	void OnClick() {
-        GameObject WriteComponent = NGUITools.AddChild(mPanel , mWritePop);
-        OptionSpeedMessageWrite Write = WriteComponent.GetComponent<OptionSpeedMessageWrite>();
+        OptionSpeedMessageWrite Write = NGUITools.AddChild(mPanel , mWritePop).GetComponent<OptionSpeedMessageWrite>();
         Write.mstrSelectText = mstrMessage;
         Write.mstrKey = mstrkey;
         Write.setModifyListener(ModifyFinishedListener);

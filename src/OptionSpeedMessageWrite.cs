@@ -37,19 +37,19 @@ public class OptionSpeedMessageWrite : MonoBehaviour {
 
 	void OnInput( GameObject go, string input){
         string userData = mUserInput.text;
-        byte[] lengthTest = Encoding.Default.GetBytes(userData);
-        if(lengthTest.Length > 30)
+        byte[] bytes = Encoding.Default.GetBytes(userData);
+        if(bytes.Length > 30)
         {
             mUserInput.text = userData.Remove(userData.Length - 1);
         }
-		go.transform.FindChild("viewbyte").GetComponent<UILabel>().text = "(" + lengthTest.Length + "/30byte)";
+		go.transform.FindChild("viewbyte").GetComponent<UILabel>().text = "(" + bytes.Length + "/30byte)";
 	}
 
     void OnClick(GameObject go)
     {
         if(go.name.Equals("BtnApply")){
             if(string.IsNullOrEmpty(mUserInput.text)){
-                UIPopup popup= UIPopup.makeOneMessagePopup(UError.getEMessage(UError.SPEED_MESSAGE_NO_MESSAGE));
+                UIPopup.makeOneMessagePopup(UError.getEMessage(UError.SPEED_MESSAGE_NO_MESSAGE));
             }else if(mstrSelectText.Equals(mUserInput.text)){
                 mModifyListener("cancel", string.Empty);
                 DestroyImmediate(gameObject);

@@ -80,8 +80,7 @@ public class SpeedMessageChat : MonoBehaviour {
 		pos.Set(-15f, 0f, -5f);
 		
 		int keyindex = System.Convert.ToInt32(index);
-		string k = string.Format("{0:0000000000}", keyindex);
-		instObj.name = k;
+		instObj.name = string.Format("{0:0000000000}", keyindex);
 		UIEventListener.Get(instObj).onPress = OnPress;
 		SpeedMessageChatItem chatitm = instObj.GetComponent<SpeedMessageChatItem>();
 		chatitm.MsgID = keyindex.ToString();
@@ -215,8 +214,7 @@ public class SpeedMessageChat : MonoBehaviour {
 			}
 		}
 		
-		string k =string.Format("{0:0000000000}", ++keyindex);
-		instObj.name = k;
+		instObj.name = string.Format("{0:0000000000}", ++keyindex);
 		UIEventListener.Get(instObj).onPress = OnPress;
 		SpeedMessageChatItem chatitm = instObj.GetComponent<SpeedMessageChatItem>();
 		chatitm.MsgID = keyindex.ToString();
@@ -295,10 +293,10 @@ public class SpeedMessageChat : MonoBehaviour {
 				mTable.Reposition();
 				onPopClick(UIPopupState.CANCEL);
 			}else{
-				Dictionary<object, object> nPD = mHttpcon.Parser.PassingOneNodeXmlReading(s);
-				int totalcount = int.Parse(nPD["TotalCount"].ToString());
+				Dictionary<object, object> rootnode = mHttpcon.Parser.PassingOneNodeXmlReading(s);
+				int totalcount = int.Parse(rootnode["TotalCount"].ToString());
 				if(totalcount > 0){
-					List<Dictionary<string, string>> listdic = mHttpcon.Parser.PassingChildListNodeXmlReading(nPD["SpeedMsg"]);
+					List<Dictionary<string, string>> listdic = mHttpcon.Parser.PassingChildListNodeXmlReading(rootnode["SpeedMsg"]);
 					if(listdic != null){
 						foreach(Dictionary<string, string> dic in listdic){
 							GameObject instObj;
@@ -468,12 +466,12 @@ public class SpeedMessageChat : MonoBehaviour {
 	/// <summary>
 	/// Ons the pop click.
 	/// </summary>
-	/// <param name='go'>
-	/// Go.
+	/// <param name='state'>
+	/// State.
 	/// </param>
-	void onPopClick(UIPopupState go){
+	void onPopClick(UIPopupState state){
 		isPopUp = false;
-		if(go.Equals(UIPopupState.SUBMIT)){
+		if(state.Equals(UIPopupState.SUBMIT)){
 			if(mPressItem != null){
 				mHttpcon.onConnection(mHttpcon.Parser.ReqSpeedChatDelete(GroupID, mPressItem.MsgID));
 			}

@@ -25,14 +25,14 @@ public class SpeedMessageGroup : Message  {
 	
 	public GameObject addItem(GameObject item)
 	{
-		bool bCheckvisible = mGridPanel.widgetsAreStatic;
+		bool wasStatic = mGridPanel.widgetsAreStatic;
 		mGridPanel.widgetsAreStatic = false;
 		
 		GameObject go = NGUITools.AddChild(mGrid.gameObject, item);
 		mGrid.Reposition();
 		mGridPanel.Refresh();
 		
-		mGridPanel.widgetsAreStatic = bCheckvisible;
+		mGridPanel.widgetsAreStatic = wasStatic;
 	
 		return go;
 	}
@@ -43,7 +43,7 @@ public class SpeedMessageGroup : Message  {
 		if(nChild <=0)
 			return;
 		
-		bool bCheckvisible = mGridPanel.widgetsAreStatic;
+		bool wasStatic = mGridPanel.widgetsAreStatic;
 		mGridPanel.widgetsAreStatic = false;
 		
 		for(int i = nChild -1; i >= 0 ; i--)
@@ -61,17 +61,17 @@ public class SpeedMessageGroup : Message  {
 		
 		mGridDragPanel.RestrictWithinBounds(true);
 		
-		SpringPanel sprint = mGridPanel.GetComponent<SpringPanel>();
-		if(sprint)
+		SpringPanel spring = mGridPanel.GetComponent<SpringPanel>();
+		if(spring)
 		{
-			Vector3 v = sprint.target;
+			Vector3 v = spring.target;
 			
 			v.Set(0, 0, 0);
 			
-			sprint.target = v;
+			spring.target = v;
 		}
 		
-		mGridPanel.widgetsAreStatic = bCheckvisible;
+		mGridPanel.widgetsAreStatic = wasStatic;
 	}
 	
 	void Update () 

@@ -43,11 +43,11 @@ public class SpeedReSendMessageWriteItem : MessageItem{
 		if(go.name.Equals("BtnCancel")){
 			DestroyImmediate(gameObject);	
 		}else if(go.name.Equals("BtnSend")){
-            string mMessage = string.Empty;
+            string message = string.Empty;
             if (mCheckBox.isChecked)
             {
-                mMessage = this.mUserInput.text;
-                if (mMessage.Length < 0 || string.IsNullOrEmpty(mMessage))
+                message = this.mUserInput.text;
+                if (message.Length < 0 || string.IsNullOrEmpty(message))
                 {
                     UIPopup.makeOneMessagePopup(UError.getEMessage(UError.NOT_EXISTS_TYPED_MSG));
                     return;
@@ -55,10 +55,10 @@ public class SpeedReSendMessageWriteItem : MessageItem{
             }
             else
             {
-                mMessage = this.mPopList.textLabel.text;
+                message = this.mPopList.textLabel.text;
             }
 			
-			mHttpcon.onConnection(mHttpcon.Parser.ReqSendSpeedMsg(this.UserSN, mMessage ));
+			mHttpcon.onConnection(mHttpcon.Parser.ReqSendSpeedMsg(this.UserSN, message ));
 		}else if(go.name.Equals("Popup List")){
 			mbPopListActive = mbPopListActive ? false : true;
 			mArrowSprite.spriteName = mbPopListActive == true ? OnArrowUp(false) : OnArrowDown(false);
@@ -96,11 +96,11 @@ public class SpeedReSendMessageWriteItem : MessageItem{
 		return state == true ? ARROW_SPRITE[ SpeedReSendMessageWriteItem.ARROW_STATE.PUSH_UP] : ARROW_SPRITE[ SpeedReSendMessageWriteItem.ARROW_STATE.UP];
 	}
 	
-	void OnPress(GameObject go, bool ischeck){
+	void OnPress(GameObject go, bool pressed){
 		if(mArrowSprite.spriteName.Equals(ARROW_SPRITE[ SpeedReSendMessageWriteItem.ARROW_STATE.DOWN])){
-			mArrowSprite.spriteName = OnArrowDown(ischeck);	
+			mArrowSprite.spriteName = OnArrowDown(pressed);	
 		}else{
-			mArrowSprite.spriteName = OnArrowUp(ischeck);
+			mArrowSprite.spriteName = OnArrowUp(pressed);
 		}
 	}
 
@@ -111,9 +111,9 @@ public class SpeedReSendMessageWriteItem : MessageItem{
 	/// Input.
 	/// </param>
 	void OnInput(GameObject go, string input ){
-		string inputchk = this.mUserInput.text;
-		byte[] revertb = System.Text.Encoding.Unicode.GetBytes(inputchk);
-		go.transform.FindChild("viewbyte").GetComponent<UILabel>().text = "(" + revertb.Length + "/45byte)";
+		string text = this.mUserInput.text;
+		byte[] bytes = System.Text.Encoding.Unicode.GetBytes(text);
+		go.transform.FindChild("viewbyte").GetComponent<UILabel>().text = "(" + bytes.Length + "/45byte)";
 	}
 	
 	/// <summary>

@@ -23,10 +23,10 @@ public class SpeedSendMessage : Message{
 	protected override void OnResponse(WWW www, int errortype){
 		
 		if(errortype == 0){
-			Dictionary<object, object> nPD = mHttpcon.Parser.PassingOneNodeXmlReading(www.text);
-			int totalcount = int.Parse(nPD["TotalCount"].ToString());
+			Dictionary<object, object> rootnode = mHttpcon.Parser.PassingOneNodeXmlReading(www.text);
+			int totalcount = int.Parse(rootnode["TotalCount"].ToString());
 			if(totalcount > 0){
-				List<Dictionary<string, string>> listdic = mHttpcon.Parser.PassingChildListNodeXmlReading(nPD["SpeedMsg"]);
+				List<Dictionary<string, string>> listdic = mHttpcon.Parser.PassingChildListNodeXmlReading(rootnode["SpeedMsg"]);
 
 				foreach(Dictionary<string, string> dic in listdic){
                     GameObject instObj = NGUITools.AddChild(mGrid.gameObject, mMessageItem);
