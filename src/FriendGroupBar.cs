@@ -1,6 +1,6 @@
 /*
  * Switches a group bar between its open and closed look whenever its parent is clicked. Each click
- * plays the attached UIButtonTween and swaps the plus/minus icon and the bar sprite, and isPlus
+ * plays the attached UIButtonTween and swaps the plus/minus icon and the bar sprite, and isOpen
  * records the current state.
  */
 using UnityEngine;
@@ -16,23 +16,23 @@ public class FriendGroupBar : MonoBehaviour {
     public UISprite spPlusMinner;
     public UISprite spGroupBar;
 
-    private bool isPlus;
+    private bool isOpen;
 
     void OnClick(GameObject go) {
         GetComponent<UIButtonTween>().Play( true );
 
-        if (!isPlus) {
+        if (!isOpen) {
             spPlusMinner.spriteName = "FriendsList_Icon_Minus";
             spPlusMinner.MakePixelPerfect();
             spGroupBar.spriteName = "FriendsList_Bar_Open";
 
-            isPlus = !isPlus;
+            isOpen = !isOpen;
         } else {
             spPlusMinner.spriteName = "FriendsList_Icon_Plus";
             spPlusMinner.MakePixelPerfect();
             spGroupBar.spriteName = "FriendsList_Bar_Normal";
 
-            isPlus = !isPlus;
+            isOpen = !isOpen;
         }
     }
 

@@ -87,13 +87,13 @@ public class FriendSpeedMessage : MessageItem {
                 // the masked text is written back to the input field.
                 foreach( string slang in slanglist ) {
                     string slangconvert = slang.Trim();
-                    string strVal = string.Empty;
+                    string hearts = string.Empty;
 
                     for(int i=0, n=slangconvert.Length; i < n; ++i) {
-                        strVal += "♡";
+                        hearts += "♡";
                     }
 
-                    strContent = strContent.Replace( slangconvert, strVal );
+                    strContent = strContent.Replace( slangconvert, hearts );
                 }
 
                 mUserInput.text = strContent;
