@@ -148,7 +148,7 @@ public class DiaryList : MonoBehaviour {
 	
 	private void OnResponse(WWW www,int errortype)
 	{
-		if(errortype==0)
+		if(errortype==UError.NOT_ERROR)
 		{
 			if(www.url.Contains("WMobileDiaryDayList.aspx"))
 			{

@@ -326,7 +326,7 @@ public class DiaryTable : MonoBehaviour {
 	private void OnResponse(WWW www,int errotype)
 	{
 
-		if(errotype==0)
+		if(errotype==UError.NOT_ERROR)
 		{
 			if(www.url.Contains("WMobileDiaryMonthList.aspx"))
 			{

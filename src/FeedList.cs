@@ -88,7 +88,7 @@ public class FeedList : MonoBehaviour {
 	
 	private void OnResponse(WWW www, int errortype)
 	{
-		if( errortype == 0)
+		if( errortype == UError.NOT_ERROR)
 		{
 			UDebug.Log( www.text);
 			Dictionary<object, object> XmlDic = mHttpcon.Parser.PassingOneNodeXmlReading( www.text );

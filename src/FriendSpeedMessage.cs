@@ -244,7 +244,7 @@ public class FriendSpeedMessage : MessageItem {
     }
 
     private void OnResponse( WWW www, int errortype ) {
-        if (errortype == 0) {
+        if (errortype == UError.NOT_ERROR) {
             // On success the popup stays until the message popup is clicked and OnFinished
             // destroys it; on error the popup stays open.
             UIPopup.makeOneMessagePopup( UError.getEMessage( UError.SENDED_SPEED_MSG ) ).SetClickDelegate( OnFinished );

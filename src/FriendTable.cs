@@ -78,7 +78,7 @@ public class FriendTable : MonoBehaviour {
 
     private void OnResponse(WWW www, int errortype) {
 
-        if( errortype == 0 ) {
+        if( errortype == UError.NOT_ERROR ) {
             // The result must hold every key read below (Group, Friend, Studio, Black, Couple,
             // Feed); the Dictionary indexer throws KeyNotFoundException on a missing one.
             Dictionary<object, object> result = mHttpcon.Parser.PassingOneNodeXmlReading(www.text);

@@ -216,7 +216,7 @@ public class Info : MonoBehaviour {
 	
 	private void OnResponse(UnityEngine.WWW www, int errortype)
 	{
-		if( errortype == 0)
+		if( errortype == UError.NOT_ERROR)
 		{
 			Dictionary<object, object> XmlDic = mHttpcon.Parser.PassingOneNodeXmlReading( www.text );
 			List<Dictionary<string, string>> list = mHttpcon.Parser.PassingChildListNodeXmlReading( XmlDic["UserInfo"] );

@@ -136,7 +136,7 @@ public class LOGIN_OnClick : MonoBehaviour
 
 	public void OnResponse(WWW www, int errortype)
 	{
-		if (errortype == 0)
+		if (errortype == UError.NOT_ERROR)
 		{
 			string responseText = www.text;
 			if (www.url.Contains("WMobileAppVersion.aspx"))

@@ -63,7 +63,7 @@ public class MyFeedList : MonoBehaviour
 
 	private void OnResponse(WWW www, int errortype)
 	{
-		if (errortype == 0)
+		if (errortype == UError.NOT_ERROR)
 		{
 			Dictionary<object, object> xmlRoot = this.mHttpcon.Parser.PassingOneNodeXmlReading(www.text);
 			List<Dictionary<string, string>> list = this.mHttpcon.Parser.PassingChildListNodeXmlReading(xmlRoot["Feed"]);

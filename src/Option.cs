@@ -140,7 +140,7 @@ public class Option : MonoBehaviour
 	
 	void OnResponse(WWW www, int errortype)
 	{
-		if(errortype == 0)
+		if(errortype == UError.NOT_ERROR)
 		{
 			if(www.url.Contains("WMobileSetAlram.aspx"))
 			{

@@ -74,7 +74,7 @@ public class OptionAlram : MonoBehaviour
 	
 	public void OnResponse(WWW www, int errortype)
 	{
-		if(errortype == 0)
+		if(errortype == UError.NOT_ERROR)
 		{
 			PrefsManager.Instance.setAlram(mnAlram);
 		}else

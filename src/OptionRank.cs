@@ -34,7 +34,7 @@ public class OptionRank : MonoBehaviour {
 	}
 
     void OnResponse( WWW www, int errortype){
-        if(errortype == 0){
+        if(errortype == UError.NOT_ERROR){
             Dictionary<object,object> tDic = mHttpcon.Parser.PassingOneNodeXmlReading(www.text);
 
             string rank = tDic["UserRank"].ToString();

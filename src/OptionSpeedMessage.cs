@@ -35,7 +35,7 @@ public class OptionSpeedMessage : MonoBehaviour {
 	}
 
 	void OnResponse( WWW www, int errortype){
-	    if(errortype == 0){
+	    if(errortype == UError.NOT_ERROR){
             Dictionary<object,object> tDic = mHttpcon.Parser.PassingOneNodeXmlReading(www.text);
 
             int TotalCount = Convert.ToInt32 (tDic["TotalCount"].ToString());

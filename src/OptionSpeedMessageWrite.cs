@@ -64,7 +64,7 @@ public class OptionSpeedMessageWrite : MonoBehaviour {
 
     void OnResponse( WWW www, int errortype)
     {
-        if(errortype == 0){
+        if(errortype == UError.NOT_ERROR){
             UIPopup popup = UIPopup.makeOneMessagePopup(UError.getEMessage(UError.SPEED_MSG_MODIFY));
             popup.SetClickDelegate(OnPopClick);
         }else{

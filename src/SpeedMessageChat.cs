@@ -285,7 +285,7 @@ public class SpeedMessageChat : MonoBehaviour {
 	/// Errortype.
 	/// </param>
 	void OnResponse(WWW www, int errortype){
-		if(errortype == 0){
+		if(errortype == UError.NOT_ERROR){
 			string s = www.text;
 			
 			if(www.url.Contains("WMobileSpeedMsgDelete.aspx")){

@@ -97,7 +97,7 @@ public class SpeedMessageGroup : Message  {
 
 	protected override void OnResponse(WWW www, int errortype)
 	{
-		if(errortype == 0)
+		if(errortype == UError.NOT_ERROR)
 		{
 			string xmldata = www.text;
 			

@@ -164,7 +164,7 @@ public class SpeedReSendMessageWriteItem : MessageItem{
 
     private void OnResponse(WWW www, int errortype)
     {
-        if (errortype == 0)
+        if (errortype == UError.NOT_ERROR)
         {
             UIPopup.makeOneMessagePopup(UError.getEMessage(UError.SENDED_SPEED_MSG)).SetClickDelegate(new ClickDelegate(OnFinished));
         }

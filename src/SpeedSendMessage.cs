@@ -22,7 +22,7 @@ public class SpeedSendMessage : Message{
 		
 	protected override void OnResponse(WWW www, int errortype){
 		
-		if(errortype == 0){
+		if(errortype == UError.NOT_ERROR){
 			Dictionary<object, object> rootnode = mHttpcon.Parser.PassingOneNodeXmlReading(www.text);
 			int totalcount = int.Parse(rootnode["TotalCount"].ToString());
 			if(totalcount > 0){

@@ -101,7 +101,7 @@ public class StudioBoardList : StudioParent{
 
     protected override void OnResponse(WWW www, int errortype)
     {
-        if (errortype == 0)
+        if (errortype == UError.NOT_ERROR)
         {
             string strRes = www.text;
 

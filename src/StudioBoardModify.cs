@@ -136,7 +136,7 @@ public class StudioBoardModify : StudioParent{
 
     protected override void OnResponse(WWW www, int errortype)
     {
-        if (errortype == 0)
+        if (errortype == UError.NOT_ERROR)
         {
             string strRes = www.text;
 

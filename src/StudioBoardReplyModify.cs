@@ -56,7 +56,7 @@ public class StudioBoardReplyModify : StudioParent{
 
     protected override void OnResponse(WWW www, int errortype)
     {
-        if (errortype == 0)
+        if (errortype == UError.NOT_ERROR)
         {
             string strRes = www.text;
             Dictionary<object, object> dic = mHttpcon.Parser.PassingOneNodeXmlReading(strRes);

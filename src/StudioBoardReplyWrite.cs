@@ -46,7 +46,7 @@ public class StudioBoardReplyWrite : StudioParent{
 
     protected override void OnResponse(WWW www, int errortype)
     {
-        if (errortype == 0)
+        if (errortype == UError.NOT_ERROR)
         {
             string strRes = www.text;
             Dictionary<object, object> dic = mHttpcon.Parser.PassingOneNodeXmlReading(strRes);

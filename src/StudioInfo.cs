@@ -76,7 +76,7 @@ public class StudioInfo : StudioParent
 
     protected override void OnResponse(WWW www, int errortype)
     {
-        if (errortype == 0)
+        if (errortype == UError.NOT_ERROR)
         {
             string strRes = www.text;
             UDebug.Log(www.text);

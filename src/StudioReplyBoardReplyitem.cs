@@ -115,7 +115,7 @@ public class StudioReplyBoardReplyitem : MonoBehaviour {
     }
     protected void OnResponse(WWW www, int errortype)
     {
-        if (errortype==0)
+        if (errortype==UError.NOT_ERROR)
         {
             if (www.url.Contains("Fam/WMobileFamBoardReplyDel.aspx"))
             {

@@ -21,7 +21,7 @@ public class StudioView : StudioParent {
 
     protected override void OnResponse(WWW www, int errortype)
 	{
-		if (errortype==0)
+		if (errortype==UError.NOT_ERROR)
 		{
             if (www.url.Contains("Fam/WMobileFamBoardView.aspx"))
             {

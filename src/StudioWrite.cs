@@ -86,7 +86,7 @@ public class StudioWrite : StudioParent {
     }
     protected override void OnResponse(WWW www, int errortype)
     {
-        if (errortype==0)
+        if (errortype==UError.NOT_ERROR)
         {
             string responseStr = www.text;
             Dictionary<System.Object, System.Object> dic = mHttpcon.Parser.PassingOneNodeXmlReading(responseStr);
